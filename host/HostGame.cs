@@ -1,0 +1,300 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>
+    /// The Unity player's part: boots the engine stand-in, builds the island scene and runs the
+    /// typed commands (show, tap, call, type, tick, quit).
+    /// </summary>
+    public class HostGame
+    {
+        static List<KeyValuePair<FieldInfo, object>> statics;
+
+        public bool Quitted { get; private set; }
+
+        public static HostGame Start(string dataDir)
+        {
+            Directory.CreateDirectory(dataDir);
+            Engine.Reset();
+            Engine.PersistentDataPath = Path.GetFullPath(dataDir);
+            RestoreGameStatics();
+            var kit = new SceneKit();
+            IslandScene.Build(kit);
+            kit.Finish();
+            Engine.Tick(Engine.FrameTime);
+            return new HostGame();
+        }
+
+        /// <summary>
+        /// Puts the game's static fields back to their first values, so a second game in the same
+        /// process (tests) starts as a fresh program would.
+        /// </summary>
+        static void RestoreGameStatics()
+        {
+            if (statics == null)
+            {
+                statics = new List<KeyValuePair<FieldInfo, object>>();
+                foreach (var type in Assembly.Load("Survival").GetTypes().Where(t => !t.IsGenericTypeDefinition))
+                    foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!field.IsInitOnly && !field.IsLiteral)
+                            statics.Add(new KeyValuePair<FieldInfo, object>(field, field.GetValue(null)));
+                return;
+            }
+            foreach (var pair in statics)
+                pair.Key.SetValue(null, pair.Value);
+        }
+
+        /// <summary>Runs one command line and returns what it printed.</summary>
+        public string Run(string line)
+        {
+            var output = new StringWriter();
+            var previous = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                Execute(line.Trim());
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("error: " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e));
+            }
+            finally
+            {
+                Console.SetOut(previous);
+            }
+            return output.ToString();
+        }
+
+        void Execute(string line)
+        {
+            if (line.Length == 0 || line.StartsWith("#"))
+                return;
+            var space = line.IndexOf(' ');
+            var command = space < 0 ? line : line.Substring(0, space);
+            var rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+            switch (command)
+            {
+                case "show":
+                    Console.Write(Show(rest.Length == 0 ? null : rest));
+                    return;
+                case "tap":
+                    Tap(rest);
+                    break;
+                case "call":
+                    Call(rest);
+                    break;
+                case "type":
+                    Type(rest);
+                    break;
+                case "tick":
+                    Engine.Tick(float.Parse(rest, CultureInfo.InvariantCulture));
+                    Console.WriteLine("time " + Time.time.ToString("0.##", CultureInfo.InvariantCulture));
+                    return;
+                case "quit":
+                    Quit();
+                    return;
+                default:
+                    Console.WriteLine("unknown command: " + command + " (show, tap, call, type, tick, quit)");
+                    return;
+            }
+            Engine.Tick(Engine.FrameTime);
+        }
+
+        public void Quit()
+        {
+            if (Quitted)
+                return;
+            Quitted = true;
+            Engine.Quit();
+        }
+
+        public void Tick(float seconds)
+        {
+            Engine.Tick(seconds);
+        }
+
+        /// <summary>The active objects under the named one (or the whole scene) with their widgets.</summary>
+        public string Show(string name)
+        {
+            var text = new StringBuilder();
+            if (name == null)
+            {
+                foreach (var root in Engine.Roots.Where(r => r != null && r.activeInHierarchy))
+                    Describe(root.transform, 0, text);
+            }
+            else
+            {
+                var go = FindActive(name);
+                if (go != null)
+                    Describe(go.transform, 0, text);
+            }
+            return text.ToString();
+        }
+
+        static void Describe(Transform t, int depth, StringBuilder text)
+        {
+            text.Append(' ', depth * 2).Append(t.name);
+            var go = t.gameObject;
+            var label = go.GetComponent<Text>();
+            if (label != null && label.enabled)
+                text.Append(" \"").Append(label.text).Append('"');
+            var image = go.GetComponent<Image>();
+            if (image != null && image.enabled && image.sprite != null)
+                text.Append(" [").Append(image.sprite.name).Append(']');
+            var button = go.GetComponent<Button>();
+            if (button != null)
+                text.Append(button.interactable ? " (button)" : " (button, disabled)");
+            var toggle = go.GetComponent<Toggle>();
+            if (toggle != null)
+                text.Append(toggle.isOn ? " [x]" : " [ ]").Append(toggle.interactable ? "" : " disabled");
+            var slider = go.GetComponent<Slider>();
+            if (slider != null)
+                text.Append(" =").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+            var input = go.GetComponent<InputField>();
+            if (input != null)
+                text.Append(" {").Append(input.text).Append('}');
+            text.AppendLine();
+            for (var i = 0; i < t.childCount; i++)
+            {
+                var child = t.GetChild(i);
+                if (child.gameObject.activeSelf)
+                    Describe(child, depth + 1, text);
+            }
+        }
+
+        /// <summary>An active object whose hierarchy path ends with the given name or path.</summary>
+        public static GameObject FindActive(string path)
+        {
+            var matches = new List<Transform>();
+            foreach (var root in Engine.Roots.Where(r => r != null && r.activeInHierarchy))
+                Collect(root.transform, "/" + path.Trim('/'), matches);
+            if (matches.Count == 0)
+            {
+                Console.WriteLine("not found: " + path);
+                return null;
+            }
+            if (matches.Count > 1)
+                Console.WriteLine("ambiguous: " + string.Join(", ", matches.Select(PathOf)) + "; using the first");
+            return matches[0].gameObject;
+        }
+
+        static void Collect(Transform t, string suffix, List<Transform> matches)
+        {
+            if (("/" + PathOf(t)).EndsWith(suffix, StringComparison.Ordinal))
+                matches.Add(t);
+            for (var i = 0; i < t.childCount; i++)
+                if (t.GetChild(i).gameObject.activeSelf)
+                    Collect(t.GetChild(i), suffix, matches);
+        }
+
+        static string PathOf(Transform t)
+        {
+            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+        }
+
+        static void Tap(string name)
+        {
+            var go = FindActive(name);
+            if (go == null)
+                return;
+            var button = go.GetComponent<Button>();
+            var toggle = go.GetComponent<Toggle>();
+            if (button != null)
+            {
+                if (button.interactable && button.enabled)
+                    button.onClick.Invoke();
+                else
+                    Console.WriteLine("disabled: " + name);
+            }
+            else if (toggle != null)
+            {
+                if (toggle.interactable && toggle.enabled)
+                    toggle.isOn = !toggle.isOn || (toggle.group != null && !toggle.group.allowSwitchOff);
+                else
+                    Console.WriteLine("disabled: " + name);
+            }
+            else
+                Console.WriteLine("not a button or toggle: " + name);
+        }
+
+        /// <summary>call Component[#n].Method args: a handler the scene's triggers or animation events call.</summary>
+        static void Call(string rest)
+        {
+            var parts = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            var dot = parts[0].LastIndexOf('.');
+            var target = parts[0].Substring(0, dot);
+            var methodName = parts[0].Substring(dot + 1);
+            var index = 0;
+            var hash = target.IndexOf('#');
+            if (hash >= 0)
+            {
+                index = int.Parse(target.Substring(hash + 1));
+                target = target.Substring(0, hash);
+            }
+            var all = Engine.Roots.Where(r => r != null)
+                .SelectMany(r => r.GetComponentsInChildren<Component>(true))
+                .Where(c => c.GetType().Name == target)
+                .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1)
+                .ToList();
+            if (index >= all.Count)
+            {
+                Console.WriteLine("not found: " + target + "#" + index);
+                return;
+            }
+            var component = all[index];
+            var args = parts.Skip(1).ToArray();
+            var method = component.GetType()
+                .GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length);
+            if (method == null)
+            {
+                Console.WriteLine("no method " + methodName + " with " + args.Length + " arguments on " + target);
+                return;
+            }
+            var parameters = method.GetParameters();
+            var values = new object[parameters.Length];
+            for (var i = 0; i < parameters.Length; i++)
+                values[i] = i < args.Length ? Convert(args[i], parameters[i].ParameterType) : parameters[i].DefaultValue;
+            var result = method.Invoke(component, values);
+            if (result is System.Collections.IEnumerator routine && component is MonoBehaviour behaviour)
+                behaviour.StartCoroutine(routine);
+            else if (method.ReturnType != typeof(void))
+                Console.WriteLine("=> " + result);
+        }
+
+        static object Convert(string arg, System.Type type)
+        {
+            if (type == typeof(string))
+                return arg;
+            if (type.IsEnum)
+                return Enum.Parse(type, arg, true);
+            if (type == typeof(bool))
+                return bool.Parse(arg);
+            return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+        }
+
+        static void Type(string rest)
+        {
+            var space = rest.IndexOf(' ');
+            var name = space < 0 ? rest : rest.Substring(0, space);
+            var go = FindActive(name);
+            var input = go == null ? null : go.GetComponent<InputField>();
+            if (input == null)
+            {
+                if (go != null)
+                    Console.WriteLine("not an input field: " + name);
+                return;
+            }
+            input.text = space < 0 ? "" : rest.Substring(space + 1);
+            input.onEndEdit.Invoke(input.text);
+        }
+    }
+}

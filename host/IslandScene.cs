@@ -1,0 +1,13 @@
+namespace Host
+{
+    /// <summary>
+    /// The island scene with the main menu over it, as the game's scenes hold it. Each area builds
+    /// its own objects; later areas can find earlier ones through the kit.
+    /// </summary>
+    public static class IslandScene
+    {
+        public static void Build(SceneKit kit)
+        {
+        }
+    }
+}
