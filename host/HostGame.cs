@@ -29,6 +29,7 @@ namespace Host
             var kit = new SceneKit();
             IslandScene.Build(kit);
             kit.Finish();
+            Zenject.DiContainer.InjectScene();
             Engine.Tick(Engine.FrameTime);
             return new HostGame();
         }

@@ -1,0 +1,52 @@
+// Stand-in for Unity's Input: the touches and pressed buttons/keys that the host feeds in for a frame.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum TouchPhase
+    {
+        Began,
+        Moved,
+        Stationary,
+        Ended
+    }
+
+    public enum KeyCode
+    {
+        LeftShift = 304,
+        LeftControl = 306
+    }
+
+    public struct Touch
+    {
+        public int fingerId;
+        public Vector2 position;
+        public TouchPhase phase;
+    }
+
+    public static class Input
+    {
+        static Touch[] current = new Touch[0];
+        static readonly HashSet<string> pressed = new HashSet<string>();
+
+        // The fed input lasts one frame: it is dropped once the frame's Update and coroutines have run.
+        static Input() { Engine.Frame += Clear; }
+
+        public static Touch[] touches { get { return (Touch[])current.Clone(); } }
+        public static int touchCount { get { return current.Length; } }
+
+        public static Touch GetTouch(int index) { return current[index]; }
+        public static bool GetButtonDown(string buttonName) { return pressed.Contains(buttonName); }
+        public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key.ToString()); }
+
+        // Host side: what the next frame sees; a button by its input name ("Jump"), a key by its KeyCode name.
+        public static void SetTouches(params Touch[] touches) { current = touches; }
+        public static void Press(string buttonOrKey) { pressed.Add(buttonOrKey); }
+
+        static void Clear()
+        {
+            current = new Touch[0];
+            pressed.Clear();
+        }
+    }
+}
