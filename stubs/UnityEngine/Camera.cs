@@ -6,6 +6,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
+        public float farClipPlane = 1000f;
         public RenderTexture targetTexture;
 
         // The first enabled camera tagged MainCamera, else the first enabled camera.

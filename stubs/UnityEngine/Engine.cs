@@ -56,8 +56,20 @@ namespace UnityEngine
             timeScale = 1f;
             frameCount = 0;
             Resources.cache.Clear();
+            TriggerMessages.Clear();
             PlayerPrefs.Unload();
             OpenedUrls.Clear();
+        }
+
+        // The host's stand-in for a prefab asset whose components the game reads (Resources.Load<GameObject>(path)).
+        public static GameObject Prefab(string path, params Type[] components)
+        {
+            var prefab = new GameObject(path.Substring(path.LastIndexOf('/') + 1), false, false);
+            foreach (var type in components)
+                prefab.AddComponent(type);
+            Resources.cache[typeof(GameObject).FullName + ":" + path] = prefab;
+            Resources.cache[typeof(Object).FullName + ":" + path] = prefab;
+            return prefab;
         }
 
         public static void Seed(int seed) { Random.rng = new System.Random(seed); }
@@ -87,6 +99,13 @@ namespace UnityEngine
                     Send(b, message, args);
         }
 
+        internal static void SendTo(GameObject go, string message, params object[] args)
+        {
+            foreach (var c in go.components.ToArray())
+                if (c is MonoBehaviour b && b.live && !b.destroyed)
+                    Send(b, message, args);
+        }
+
         public static void Quit()
         {
             SendToAll("OnApplicationQuit");
@@ -102,7 +121,11 @@ namespace UnityEngine
             time += deltaTime;
             RunStarts();
             Broadcast("FixedUpdate");
+            TriggerMessages.Step();
             Broadcast("Update");
+            foreach (var b in behaviours.ToArray())
+                if (b.live && b.started && !b.destroyed && b.GetComponent<Animator>() != null)
+                    Send(b, "OnAnimatorMove");
             RunInvokes();
             foreach (var c in coroutines.ToArray())
                 if (!c.done && c.Ready())

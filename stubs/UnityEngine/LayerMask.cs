@@ -1,4 +1,4 @@
-// Stand-in for Unity's LayerMask: the project's layer names and masks built from them.
+// Stand-in for Unity's LayerMask: the project's layer names (the host sets layers by name) and masks built from them.
 using System;
 
 namespace UnityEngine
@@ -12,14 +12,7 @@ namespace UnityEngine
             "Terrain", "NPC", "Buildings", "Resources", "ResourcesBig", "StaticBig", "StaticSmall", "Player"
         };
 
-        public int value;
-
-        public static implicit operator int(LayerMask mask) { return mask.value; }
-        public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
-
         public static int NameToLayer(string layerName) { return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName); }
-
-        public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] ?? "" : ""; }
 
         public static int GetMask(params string[] layerNames)
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's rendering objects and scene render settings: plain holders, nothing is drawn.
+// Stand-in for Unity's render textures and scene render settings: plain holders, nothing is drawn.
 namespace UnityEngine
 {
     public enum FogMode
@@ -32,32 +32,5 @@ namespace UnityEngine
 
         // There is no GPU memory to allocate.
         public bool Create() { return true; }
-    }
-
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
-
-    public class Material : Object
-    {
-        public Shader shader;
-        public Color color = Color.white;
-
-        public Material(Shader shader) { this.shader = shader; }
-    }
-
-    public class Renderer : Component
-    {
-        public bool enabled = true;
-        public Material material;
-    }
-
-    public class MeshRenderer : Renderer
-    {
-    }
-
-    public class SkinnedMeshRenderer : Renderer
-    {
     }
 }
