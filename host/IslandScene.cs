@@ -8,6 +8,12 @@ namespace Host
     {
         public static void Build(SceneKit kit)
         {
+            MenuScene.Build(kit);
+            WorldScene.Build(kit);
+            ShopScene.Build(kit);
+            CraftScene.Build(kit);
+            PetScene.Build(kit);
+            SettingsScene.Build(kit);
         }
     }
 }

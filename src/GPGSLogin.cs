@@ -185,6 +185,7 @@ public class GPGSLogin : MonoBehaviour
     {
         MyDebug.Log("GPGS Login");
         MyAppodeal.SetShow(true);
+        Social.localUser.Authenticate(AuthenticateCallBack);
     }
 
     /// <summary>

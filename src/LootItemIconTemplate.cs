@@ -37,12 +37,11 @@ public class LootItemIconTemplate : MonoBehaviour
     {
         position = pos;
         Icon.sprite = icon;
-        // The bar is only switched on, never off here, so a reused icon keeps a bar left over from
-        // an earlier durable item. The ratio assumes maxDurability is non-zero; for example, 30 of
-        // 120 gives 0.25.
+        // The bar shows only for a durable item. The ratio assumes maxDurability is non-zero; for
+        // example, 30 of 120 gives 0.25.
+        Durability.gameObject.SetActive(durability > 0);
         if (durability > 0)
         {
-            Durability.gameObject.SetActive(true);
             Durability.value = durability / maxDurability;
         }
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using Survival.Interface.Game;
-using Survival.Interface.Player;
 using DevToDev;
 using AppodealAds.Unity.Api;
 

@@ -5,8 +5,6 @@ using UnityEngine;
 
 using Survival.Save;
 
-using BreakInfinity;
-
 using System;
 
 using UniRx;
@@ -15,7 +13,6 @@ using System.Threading;
 
 using Survival.Interface.Game.Offer;
 using Survival.Interface.Game;
-using Survival.Interface.Player.Inventary;
 
 /// <summary>
 /// Lazily created singleton that Appodeal calls back into for both interstitial and rewarded
@@ -79,7 +76,7 @@ public class MyAppodeal : IInterstitialAdListener, IRewardedVideoAdListener
         Appodeal.setInterstitialCallbacks(this);
         Appodeal.setRewardedVideoCallbacks(this);
 
-        if (BuildSettings.Market == BuildSetting.Google)
+        if (BuildSettings.Market == TargetMarket.GOOGLE)
         {
             Appodeal.disableNetwork("chartboost");
             Appodeal.disableNetwork("mailru");

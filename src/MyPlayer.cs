@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Survival;
-using Survival.Interface.Dino;
 using Survival.Save;
 using UnityEngine;
 using Survival.Interface.Game.Sales;
 using Survival.Incendent;
 using UniRx;
 using Survival.Interface;
-using Survival.Core.SimpleServices;
 
 /// <summary>
 /// Singleton holding all player state. The instance getter creates it lazily, and NewGame replaces
@@ -310,10 +308,9 @@ public class MyPlayer
         for (int i = 0; i < awards.moneys.Count; i++)
         {
             Balance.Add(awards.moneys[i].currency, awards.moneys[i].amount);
-            // This call runs inside the loop and sends the whole moneys list each time, so it is
-            // reported once per currency entry.
-            MyAnalytics.AddCurrency(awards.moneys, "Resources");
         }
+        if (awards.moneys.Count > 0)
+            MyAnalytics.AddCurrency(awards.moneys, "Resources");
         AddItem(awards.items.ToArray(), place, ignoreProgress);
     }
 
@@ -327,7 +324,7 @@ public class MyPlayer
         {
             string name = add_item[i].name;
             int count = add_item[i].amount;
-            AddItem(PlayerItemsColection.ItemFoSave(name, count), place);
+            AddItem(PlayerItemsColection.ItemFoSave(name, count), place, ignoreProgress);
         }
     }
 
@@ -937,8 +934,8 @@ public class MyPlayer
     }
 
     /// <summary>
-    /// Damage starts at 1. A matching tool gives its attack, and a matching left-hand tool adds the
-    /// main-arm attack a second time. Otherwise base attack is used, scaled by the weapon factor
+    /// Damage starts at 1. A matching tool gives its attack, and a matching left-hand tool adds its
+    /// own attack. Otherwise base attack is used, scaled by the weapon factor
     /// when anything is held, and all arm slots take wear. Resources whose type_hp is not hp always
     /// get damage 1.
     /// </summary>
@@ -962,7 +959,7 @@ public class MyPlayer
                     if (armLeft != null && armLeft.itemInfo.type == resourcesTemplate.type)
                     {
                         useArm.Add(armLeft.itemInfo.slot);
-                        damage += armMain.itemInfo.getStatValue(StatEnum.ATTACK);
+                        damage += armLeft.itemInfo.getStatValue(StatEnum.ATTACK);
                     }
                 }
             }

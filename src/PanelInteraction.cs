@@ -5,12 +5,8 @@ using UnityEngine.UI;
 using DG.Tweening;
 using UnityStandardAssets.CrossPlatformInput;
 using UnityEngine.EventSystems;
-using ExitGames.Client.Photon;
-using SoftMasking;
 using System;
-using Survival.Network.Core;
 using UniRx;
-using WebCoreLib;
 using System.Text;
 using Survival.Interface.Game.Offer;
 using Survival.Incendent;
@@ -805,6 +801,7 @@ public class PanelInteraction : MonoBehaviour
         }
         CancelInvoke("ActionEnd");
         Invoke("ActionEnd", delay);
+        CancelInvoke("UpdateActionCD");
         InvokeRepeating("UpdateActionCD", WAIT_TIME, WAIT_TIME);
         if (
             action == EnumInteractionAction.ANIMAL_ATTACK ||

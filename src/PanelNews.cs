@@ -46,6 +46,11 @@ public class PanelNews : MonoBehaviour
         // -1 means no info panel is shown yet; SwitchPanel sets 1 on its first call.
         _currentPanel = -1;
         _toMovePanel = -1;
+        // The news shipped in Resources; a dated one stays on the list for ShelfLife days.
+        var localFile = NewsCollection.LoadFromTextAsset("News/news");
+        _localNews = localFile.news;
+        ShelfLife = localFile.shelfLife;
+        _currentNews = _localNews.FindAll(news => news.OnShelf(ShelfLife));
     }
 
     void OnEnable()

@@ -66,7 +66,7 @@ public class PanelShopSnuck : MonoBehaviour
             return;
         }
         ShopTemplateActionsMoney[] mAction = new ShopTemplateActionsMoney[1];
-        mAction[0] = new ShopTemplateActionsMoney("GOLD", Currency.GOLD, _balance, false);
+        mAction[0] = new ShopTemplateActionsMoney("GOLD", Currency.GOLD, (int)amount, false);
         Survival.Interface.Game.Offer.RewardPanel.Instance.Show(null, mAction, null, Currency.GOLD, new Survival.Incendent.ActionEntityWhereFromShop());
         MyAnalytics.AddCurrency(mAction, "SNUCK");
         UpdatePanel();

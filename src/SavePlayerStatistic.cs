@@ -103,14 +103,14 @@ public class SavePlayerStatistic
 	{
 		var serializer = new XmlSerializer(typeof(SavePlayerStatistic), new XmlRootAttribute("statistics"));
 
-		var dir = new DirectoryInfo(_path);
+		var dir = new DirectoryInfo(Application.persistentDataPath + "/data/");
 		if (!dir.Exists)
 		{
 			dir.Create();
 		}
-		// The result is ignored and no new file is written. If neither file exists, Load returns
-		// null.
-		Survival.LoadSaveHelper.CheckCurrentAndOld("data/statistics", out _path, serializer);
+		// When neither file validates, default statistics are written and loaded.
+		if (!Survival.LoadSaveHelper.CheckCurrentAndOld("data/statistics", out _path, serializer))
+			Survival.LoadSaveHelper.Save(_path, new SavePlayerStatistic(), "statistics");
 
 		var stat = Survival.LoadSaveHelper.Load<SavePlayerStatistic>(_path);
 		return stat;

@@ -83,8 +83,6 @@ public class ShootController : MonoBehaviour
             return;
         }
 
-        isShoot = true;
-        arrowPlayer.gameObject.SetActive(true);
         bulletObj = PullObjects.Get(template.itemInfo.itemName);
         if (bulletObj == null)
         {
@@ -96,6 +94,9 @@ public class ShootController : MonoBehaviour
         {
             return;
         }
+
+        isShoot = true;
+        arrowPlayer.gameObject.SetActive(true);
     }
     public void ShootEvent()
     {

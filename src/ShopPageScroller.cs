@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using DG.Tweening;
 using UniRx;
 using UnityEngine;
@@ -95,24 +96,11 @@ public class ShopPageScroller : MonoBehaviour, IBeginDragHandler, IDragHandler
 
         _disposable.Clear();
         _currentPage = page;
-        int length = _slotItems.Count;
+        // Hidden offers are left out before paging, so each offer is on one page only.
+        var shown = _slotItems.FindAll(t => t.CanAddInOfferList());
+        int length = shown.Count;
 
-        var currentItems = new List<ShopTemplate>();
-
-        // Paging starts at page × ItemsToPage in the raw list, but hidden offers are skipped, so
-        // one page can draw items from later pages.
-        for (int i = _currentPage * ItemsToPage; i < length; i++)
-        {
-            if (_slotItems[i].CanAddInOfferList())
-            {
-                currentItems.Add(_slotItems[i]);
-            }
-
-            if (currentItems.Count >= ItemsToPage)
-            {
-                break;
-            }
-        }
+        var currentItems = shown.Skip(_currentPage * ItemsToPage).Take(ItemsToPage).ToList();
 
         int slotFilled = currentItems.Count;
 
@@ -181,8 +169,7 @@ public class ShopPageScroller : MonoBehaviour, IBeginDragHandler, IDragHandler
             }
         }
 
-        // The page count uses the unfiltered list. For example, 7 items at 3 per page gives 3
-        // pages, even if some offers are hidden.
+        // For example, 7 shown offers at 3 per page gives 3 pages.
         _maxPage = Mathf.CeilToInt((float) length / (float) ItemsToPage);
         _isLastPage = _maxPage <= (_currentPage + 1);
         MyAnalytics.ViewPage(_itemType.ToString(), page.ToString());

@@ -14,10 +14,10 @@ public abstract class ShopTemplateAction
     public int IntervalNumber;
 
     /// <summary>
-    /// Stays null when the attribute is absent.
+    /// Stays 0 when the attribute is absent.
     /// </summary>
     [XmlAttribute("weight")]
-    public float? Weight;
+    public float Weight;
 
     /// <summary>
     /// Not marked with any XML attribute, so it maps to an element named Bonus.
@@ -47,7 +47,7 @@ public class ShopTemplateActionsItems : ShopTemplateAction
     public int amount = 1;
 
     [XmlAttribute("in_stock")]
-    public int? InStock;
+    public int InStock;
 
     /// <summary>
     /// NonSerialized has no effect on XmlSerializer; the field is private, so it is skipped anyway.
@@ -104,7 +104,7 @@ public class ShopTemplateActionsMoney : ShopTemplateAction
     public int amount;
 
     [XmlAttribute("in_stock")]
-    public int? InStock;
+    public int InStock;
 
     public ShopTemplateActionsMoney()
     {
@@ -138,7 +138,7 @@ public class ShopTemplateActionsPet : ShopTemplateAction
     public NPCColorEnum color;
 
     [XmlAttribute("in_stock")]
-    public int? InStock;
+    public int InStock;
 
     public ShopTemplateActionsPet()
     {

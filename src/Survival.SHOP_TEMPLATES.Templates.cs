@@ -38,7 +38,7 @@ public class ShopTemplate
     public bool isEggMap;
 
     [XmlAttribute("ribbon")]
-    public ShopRibbon ribbon;
+    public RibbonType ribbon;
 
     //визуальные параметры шаблона
     public ShopTemplateProperties properties = new ShopTemplateProperties();

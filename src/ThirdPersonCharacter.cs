@@ -1,18 +1,11 @@
 using System.Linq;
 using DG.Tweening;
-using DG.Tweening.Core;
-using Stat;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using UnityEngine.Rendering;
 using UnityStandardAssets.ImageEffects;
 using UnityStandardAssets.CrossPlatformInput;
-using MSystem.Utility;
-using MyGame;
-using MyGame.Utility;
-using UnityEngine.Serialization;
 using Quaternion = UnityEngine.Quaternion;
 using Vector3 = UnityEngine.Vector3;
 
@@ -97,6 +90,7 @@ public class ThirdPersonCharacter : MonoBehaviour
     
     bool _weaponDisabled;
 
+    private bool _defaultFog;
     private Color _defaultFogColor;
     private float _defaultFogDensity;
     private float _defaultFogStartDistance;
@@ -402,11 +396,11 @@ public class ThirdPersonCharacter : MonoBehaviour
         if (!isFog)
         {
             SceneController.instance.UnderwaterPanel.SetUnderwaterEffect(true);
-            // Fog settings are saved and changed only on high quality levels.
-            // RemoveUnderwaterEffect restores these saved values, so on lower levels it writes
-            // back fields that were never captured.
+            // Fog settings are saved and changed only on high quality levels, and
+            // RemoveUnderwaterEffect restores them only there.
             if (MyGameManager.qualityLevel > 1)
             {
+                _defaultFog = RenderSettings.fog;
                 _defaultFogColor = RenderSettings.fogColor;
                 _defaultFogDensity = RenderSettings.fogDensity;
                 _defaultFogStartDistance = RenderSettings.fogStartDistance;
@@ -430,23 +424,27 @@ public class ThirdPersonCharacter : MonoBehaviour
         if (isFog)
         {
             isFog = false;
-            // The clip layer, the fog restore and the panel reset all happen only when the camera
-            // has a GlobalFog component. Without one, only isFog is cleared.
+            // Only switching GlobalFog off needs the camera to have one; the clip layer, the fog
+            // saved on high quality levels and the panel effect are always put back.
             if (m_Cam.GetComponent<GlobalFog>() != null)
             {
                 m_Cam.GetComponent<GlobalFog>().enabled = false;
-                
-                SceneIsland.instance.averageFPS.cameraClipLayer.DefaultClipLayer();
-                
+            }
+
+            SceneIsland.instance.averageFPS.cameraClipLayer.DefaultClipLayer();
+
+            if (MyGameManager.qualityLevel > 1)
+            {
+                RenderSettings.fog = _defaultFog;
                 RenderSettings.fogColor = _defaultFogColor;
                 RenderSettings.fogDensity = _defaultFogDensity;
                 RenderSettings.fogStartDistance = _defaultFogStartDistance;
                 RenderSettings.fogMode = _defaultFogMode;
+            }
 
-                if (SceneController.instance != null)
-                {
-                    SceneController.instance.UnderwaterPanel.SetUnderwaterEffect(false);
-                }
+            if (SceneController.instance != null)
+            {
+                SceneController.instance.UnderwaterPanel.SetUnderwaterEffect(false);
             }
         }
     }

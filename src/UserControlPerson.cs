@@ -243,6 +243,7 @@ public class UserControlPerson : MonoBehaviour
 
             Vector3 point = pet.transform.position;
             point += pet.transform.right * petCntrl.STOPPING_DISTANCE / 2;
+            transform.position = point;
         }
         MountUpParticles.Play();
 

@@ -240,7 +240,7 @@ namespace Survival
 		/// <param name="value">object to save</param>
 		/// <param name="path">save path</param>
 		/// <param name="root">root name of the xml</param>
-		public static void Save<T>(string path, object value, string root) where T : class
+		public static void Save<T>(string path, T value, string root) where T : class
 		{
 			// Writes synchronously with no temp file and no backup rotation. Collections use it to
 			// create a first file.
@@ -299,7 +299,8 @@ namespace Survival
 		}
 
 		/// <summary>
-		/// Builds a new cipher per call, with the key taken from PrivateKey.
+		/// Builds a new cipher per call, with the key taken from PrivateKey and the same bytes as IV,
+		/// so that what one call encrypts another decrypts.
 		/// </summary>
 		static RijndaelManaged CreateRijndaelManaged()
 		{
@@ -311,6 +312,7 @@ namespace Survival
 			// it is shorter than 16 bytes.
 			Array.Copy(pass, 0, fillByte, 0, 16);
 			rDel.Key = fillByte;
+			rDel.IV = fillByte;
 			rDel.Mode = CipherMode.CBC;
 			rDel.Padding = PaddingMode.PKCS7;
 			return rDel;

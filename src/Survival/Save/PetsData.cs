@@ -38,7 +38,7 @@ namespace Survival.Save
 		{
 			var serializer = new XmlSerializer(typeof(PetsData), new XmlRootAttribute("pets_data"));
 
-			var dir = new DirectoryInfo(_path);
+			var dir = new DirectoryInfo(Application.persistentDataPath + "/data/");
 			if (!dir.Exists)
 			{
 				dir.Create();

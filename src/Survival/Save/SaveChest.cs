@@ -37,7 +37,7 @@ namespace Survival.Save
 		{
 			var serializer = new XmlSerializer(typeof(SaveChest), new XmlRootAttribute("chests"));
 
-			var dir = new DirectoryInfo(_path);
+			var dir = new DirectoryInfo(Application.persistentDataPath + "/data/");
 			if (!dir.Exists)
 			{
 				dir.Create();

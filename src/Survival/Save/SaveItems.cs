@@ -41,7 +41,7 @@ namespace Survival.Save
 		{
 			var serializer = new XmlSerializer(typeof(SaveItems), new XmlRootAttribute("items"));
 
-			var dir = new DirectoryInfo(_path);
+			var dir = new DirectoryInfo(Application.persistentDataPath + "/data/");
 			if (!dir.Exists)
 			{
 				dir.Create();

@@ -36,7 +36,7 @@ namespace Survival.Save
 		{
 			var serializer = new XmlSerializer(typeof(SaveStats), new XmlRootAttribute("stats"));
 
-			var dir = new DirectoryInfo(_path);
+			var dir = new DirectoryInfo(Application.persistentDataPath + "/data/");
 			if (!dir.Exists)
 			{
 				dir.Create();

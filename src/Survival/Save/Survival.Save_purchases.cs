@@ -15,8 +15,7 @@ namespace Survival.Save
     public class SavePurchases
     {
         /// <summary>
-        /// Each entry records one shop template by name; duplicates are allowed, since AddPurchase
-        /// appends without checking for an existing entry.
+        /// Each entry records one shop template by name and the time of its last purchase.
         /// </summary>
         [XmlElement("purchases")]
         public List<PurchaseTemplate> Items = new List<PurchaseTemplate>();
@@ -47,7 +46,7 @@ namespace Survival.Save
         public static SavePurchases LoadFromPersistentData()
         {
             XmlSerializer serializer = new XmlSerializer(typeof(SavePurchases), new XmlRootAttribute("purchases"));
-            DirectoryInfo info = new DirectoryInfo(_path);
+            DirectoryInfo info = new DirectoryInfo(Application.persistentDataPath + "/data/");
             if (!info.Exists)
             {
                 info.Create();
@@ -72,9 +71,9 @@ namespace Survival.Save
 
             var item = save.Items.FirstOrDefault(itm => itm.name == shopTemplate.name);
 
-            // The new entry keeps dateTime at DateTime.MinValue, because only the name is set
-            // here.
-            save.Items.Add(new PurchaseTemplate() { name = shopTemplate.name });
+            if (item == null)
+                save.Items.Add(item = new PurchaseTemplate() { name = shopTemplate.name });
+            item.dateTime = MyNetworkTime.Instance.GetTimeUTC();
 
             LoadSaveHelper.SaveWithBackup("purchases", save, "data/purchases");
         }

@@ -104,7 +104,7 @@ namespace Survival.Save
         public static SaveTemp LoadFromPersistentData()
         {
             XmlSerializer serializer = new XmlSerializer(typeof(SaveTemp), new XmlRootAttribute("temp"));
-            DirectoryInfo info = new DirectoryInfo(_path);
+            DirectoryInfo info = new DirectoryInfo(Application.persistentDataPath + "/data/");
             if (!info.Exists)
             {
                 info.Create();

@@ -40,7 +40,7 @@ namespace Survival.Save
         public static SaveTutorial LoadFromPersistentData()
 		{
             XmlSerializer serializer = new XmlSerializer(typeof(SaveTutorial), new XmlRootAttribute("tutorial"));
-            DirectoryInfo info = new DirectoryInfo(_path);
+            DirectoryInfo info = new DirectoryInfo(Application.persistentDataPath + "/data/");
             if (!info.Exists)
             {
                 info.Create();

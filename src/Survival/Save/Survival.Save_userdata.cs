@@ -50,7 +50,7 @@ namespace Survival.Save
         public static SaveUserData LoadFromPersistentData()
         {
             XmlSerializer serializer = new XmlSerializer(typeof(SaveUserData), new XmlRootAttribute("user_data"));
-            DirectoryInfo info = new DirectoryInfo(_path);
+            DirectoryInfo info = new DirectoryInfo(Application.persistentDataPath + "/user_data/");
             if (!info.Exists)
             {
                 info.Create();

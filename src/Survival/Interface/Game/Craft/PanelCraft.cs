@@ -1,5 +1,4 @@
 using Survival;
-using Survival.Quest;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -123,10 +122,9 @@ namespace Survival.Interface.Game.Craft
                 toggleGroup[i].isOn = RecipeCollection.types[i].CompareTo(selectType) == 0;
             }
             UseToggle = true;
-            // page is set here, but ToogleOnValueChanged then resets it to 0, so the page shown is
-            // always the first one whatever p is.
-            page = p;
             ToogleOnValueChanged();
+            // Set after ToogleOnValueChanged, which goes back to page 0.
+            page = p;
             ShowPage();
         }
 
@@ -216,8 +214,6 @@ namespace Survival.Interface.Game.Craft
             {
                 if (craftRecipe.FindOnPage(string.Empty, find_recipe.type, i, find_recipe.recipe_name))
                 {
-                    // SetSelectType resets the page to 0, so the page found here is not the one
-                    // shown once i > 0.
                     SetSelectType(find_recipe.type, i);
                     craftRecipe.SelectOnPage(find_recipe.recipe_name);
                     break;

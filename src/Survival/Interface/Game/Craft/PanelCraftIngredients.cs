@@ -144,15 +144,14 @@ namespace Survival.Interface.Game.Craft
         public void BtnMultiplyMax()
         {
             multiply = 1;
-            // Counts up until the player cannot afford the amount, then steps back one. The step
-            // back happens only above 2, so when even 1 is unaffordable the count stays 2;
-            // CheckCraft then fails and the craft button is disabled.
+            // Counts up until the player cannot afford the amount, then steps back one; when even
+            // 1 is unaffordable the count stays 1 and the craft button is disabled.
             while (MyPlayer.instance.items.CheckCraft(selectRecipe, multiply))
             {
                 multiply++;
             }
 
-            if (multiply > 2)
+            if (multiply > 1)
             {
                 multiply--;
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Survival.Notifications;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
@@ -186,11 +185,13 @@ namespace Survival.Interface.Game.Pet
         }
 
         /// <summary>
-        /// The preview model is swapped only when the shown one belongs to a different npc. If no
-        /// prefab is found, CurrentNpc becomes null and no model stays visible.
+        /// Keeps the colour for buying and calling. The preview model is swapped only when the
+        /// shown one belongs to a different npc. If no prefab is found, CurrentNpc becomes null and
+        /// no model stays visible.
         /// </summary>
         public void SetColor(NPCColorEnum color)
         {
+            this.color = color;
             if (CurrentNpc == null || npc.name != CurrentNpc.name)
             {
                 GameObject petPrefab = GetNpcPrefab(npc.name);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Survival.Interface.DialogBoxes.YesNoDialog;
 using UniRx;
 using UnityEngine;
 

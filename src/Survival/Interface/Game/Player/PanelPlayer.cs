@@ -240,7 +240,7 @@ namespace Survival.Interface.Game.Player
                 selectSlot.SetTemplate(clickItem);
 
                 MyAnalytics.EquipItem(clickItem.itemInfo.itemName);
-                MyPlayer.instance.EquipItem(clickItem,useEffect: true);
+                MyPlayer.instance.EquipItem(clickItem,idEqip: true);
             }
             else
             {

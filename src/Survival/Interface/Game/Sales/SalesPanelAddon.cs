@@ -76,9 +76,8 @@ namespace Survival.Interface.Game.Sales
 
         private void SetNewItemPrice(ShopTemplate shopItem, CategoryDiscountSaleParams discParams)
         {
-            // The coefficient is the fraction of the price kept, so 0.7 shows as "-30%". Float
-            // rounding can print extra digits.
-            var saleCost = (1 - discParams.SaleCostCoef) * 100;
+            // The coefficient is the fraction of the price kept, so 0.7 shows as "-30%".
+            var saleCost = Mathf.RoundToInt((1 - discParams.SaleCostCoef) * 100);
             PricePercentCoefText.text = "-" + saleCost + "%";
 
             // The price is floored: a cost of 99 at 0.7 gives 69.3, shown as 69.
@@ -173,9 +172,8 @@ namespace Survival.Interface.Game.Sales
                     // under one extra, so it becomes 4.
                     if (newAddamount - shopItem.items[0].amount < 1)
                         newAddamount = shopItem.items[0].amount + 1;
-                    // This is the new total for one item, while SetNewItemAmount prints it after
-                    // "+", as "x3 +4".
-                    addedAmount = Mathf.FloorToInt(newAddamount);
+                    // Only the extra count is printed after "+", as "x3 +1".
+                    addedAmount = Mathf.FloorToInt(newAddamount) - shopItem.items[0].amount;
                 }
                 else
                     addedAmount = (int) bonParams.SaleQuantityCoef;

@@ -193,9 +193,8 @@ namespace Survival.Interface.Game.Shop
                     template.money = new ShopTemplateActionsMoney[0];
                 }
 
-                // ToList copies only the list, not its elements. The amounts are scaled in place,
-                // so the bonus changes the template's own money entries.
-                var money = template.money.ToList();
+                // The entries are copied, so the bonus scales this purchase only, not the template.
+                var money = template.money.Select(m => new ShopTemplateActionsMoney(m.name, m.currency, m.amount, m.Bonus)).ToList();
 
                 foreach (var templateActionsMoney in money)
                 {

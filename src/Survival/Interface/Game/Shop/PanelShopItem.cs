@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using DG.Tweening;
 using Survival.Incendent;
 using Survival.Interface.Game.Offer;
@@ -155,8 +156,9 @@ namespace Survival.Interface.Game.Shop
         {
         
             int cost, amount;
-            // Sale pricing supplies the cost and the extra amount that are used below.
+            // Sale pricing supplies the cost and the extra amount of each item that are used below.
             SalesChecker.Instance.GetCurrentCostAmount(template, out cost, out amount);
+            var items = template.items.Select(i => new ShopTemplateActionsItems(i.name, i.amount + amount, i.Bonus)).ToArray();
 
             if (!CheckAddItem(template, amount))
             {
@@ -180,7 +182,7 @@ namespace Survival.Interface.Game.Shop
                     {
                         // Rewards are computed before the balance is deducted. Note that
                         // template.money is passed here unscaled.
-                        ShopTemplate resultRewards = EssencesBonusManager.Instance.CheckForBonus(template.items,
+                        ShopTemplate resultRewards = EssencesBonusManager.Instance.CheckForBonus(items,
                                 template.money, template.pet, EssenceSourceEnum.shop);
 
                         Balance.golds -= cost;
@@ -204,7 +206,7 @@ namespace Survival.Interface.Game.Shop
                     if (Balance.crystalEgg >= cost)
                     {
 
-                        ShopTemplate resultRewards = EssencesBonusManager.Instance.CheckForBonus(template.items,
+                        ShopTemplate resultRewards = EssencesBonusManager.Instance.CheckForBonus(items,
                                 template.money, template.pet, EssenceSourceEnum.shop);
 
                         Balance.crystalEgg -= cost;
@@ -226,10 +228,10 @@ namespace Survival.Interface.Game.Shop
 
                 case Currency.ADS:
 
-                    // The claim is recorded whether or not the video was shown, so a failed load
-                    // still starts the cooldown.
+                    // The claim is recorded only when the video was shown; that starts the cooldown.
                     if (MyAppodeal.showRewardedVideo("Free_" + template.name, "shop"))
                     {
+                        SavePurchases.AddPurchase(template);
 
                         #region Analytics
 
@@ -247,8 +249,6 @@ namespace Survival.Interface.Game.Shop
 
                         #endregion
                     }
-
-                    SavePurchases.AddPurchase(template);
 
                     break;
 

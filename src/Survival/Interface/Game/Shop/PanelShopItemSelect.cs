@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using DG.Tweening;
+using Survival.Interface.Game.Sales;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
@@ -96,16 +97,19 @@ namespace Survival.Interface.Game.Shop
             FadeSlot(1, .3f, Ease.Linear);
             CurrencyIcon.gameObject.SetActive(true);
             textCost.text = selectTemplate.cost.ToString();
+            // Buying charges the sale price, so that is what the balance must cover.
+            int cost, amount;
+            SalesChecker.Instance.GetCurrentCostAmount(selectTemplate, out cost, out amount);
 
             switch (selectTemplate.currency)
             {
                 case Currency.GOLD:
-                    btnBuy.interactable = selectTemplate != null && Balance.golds >= selectTemplate.cost;
+                    btnBuy.interactable = selectTemplate != null && Balance.golds >= cost;
                     CurrencyIcon.sprite = MyLoad.GetIcon(Currency.GOLD);
                     break;
 
                 case Currency.SAPPHIRE:
-                    btnBuy.interactable = selectTemplate != null && Balance.crystalEgg >= selectTemplate.cost;
+                    btnBuy.interactable = selectTemplate != null && Balance.crystalEgg >= cost;
                     CurrencyIcon.sprite = MyLoad.GetIcon(Currency.SAPPHIRE);
                     break;
 

@@ -1,0 +1,8 @@
+public enum Conduct
+{
+    STATIC,
+    TIMER,
+    INVENTORY,
+    DINO,
+    PURCHASED
+}

@@ -1,0 +1,9 @@
+public enum Currency
+{
+    GOLD,
+    SAPPHIRE,
+    REAL,
+    ADS,
+    ANCILLARY,
+    SNUCK
+}

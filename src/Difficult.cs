@@ -1,0 +1,5 @@
+public enum Difficult
+{
+    EASY,
+    HARD
+}

@@ -1,0 +1,13 @@
+public enum EquipedSlot
+{
+    None,
+    LeftArm,
+    RightArm,
+    BothArm,
+    Head,
+    Head2,
+    Body,
+    HightLeg,
+    BottomLeg,
+    Quiver
+}

@@ -1,0 +1,6 @@
+public enum EssenceSourceEnum
+{
+    shop,
+    offers,
+    dino
+}

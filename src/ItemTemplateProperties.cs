@@ -1,0 +1,7 @@
+using System.Xml.Serialization;
+
+public class ItemTemplateProperties
+{
+    [XmlAttribute("is_for_use")]
+    public bool is_for_use;
+}

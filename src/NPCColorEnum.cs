@@ -1,0 +1,7 @@
+public enum NPCColorEnum
+{
+    NORMAL,
+    RED,
+    GREEN,
+    BLUE
+}

@@ -1,0 +1,6 @@
+public enum OptionTabs
+{
+    Shop,
+    Map,
+    Bag
+}

@@ -1,0 +1,205 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Threading;
+using System.Xml.Serialization;
+using GooglePlayGames;
+using GooglePlayGames.BasicApi.SavedGame;
+using Survival;
+using UnityEngine;
+
+/// <summary>
+/// Save slots 0..2. The save files carry no slot in their paths, so data/ holds the files of one
+/// slot (named in slots/current) and every other slot's files wait in slots/&lt;n&gt;/; choosing a
+/// slot swaps its files into data/. A slot may also be tied to a cloud saved game (slots/cloud&lt;n&gt;).
+/// </summary>
+public static class SaveController
+{
+    static int currentSlot = -1;
+
+    public static int CurrentSlot
+    {
+        get { return currentSlot; }
+        set
+        {
+            currentSlot = value;
+            if (value >= 0 && value != DataSlot())
+                SwapIn(value);
+        }
+    }
+
+    static string Pdp(string path)
+    {
+        return Application.persistentDataPath + "/" + path;
+    }
+
+    /// <summary>
+    /// The slot whose files are in data/, or -1.
+    /// </summary>
+    static int DataSlot()
+    {
+        return File.Exists(Pdp("slots/current")) ? int.Parse(File.ReadAllText(Pdp("slots/current"))) : -1;
+    }
+
+    /// <summary>
+    /// The folder of a slot's files, relative to persistentDataPath.
+    /// </summary>
+    static string SlotPath(int id)
+    {
+        return id == DataSlot() ? "data" : "slots/" + id;
+    }
+
+    static void SwapIn(int id)
+    {
+        WaitForSaves();
+        int owner = DataSlot();
+        Directory.CreateDirectory(Pdp("slots"));
+        if (Directory.Exists(Pdp("data")))
+        {
+            if (owner >= 0)
+                Directory.Move(Pdp("data"), Pdp("slots/" + owner));
+            else
+                Directory.Delete(Pdp("data"), true);
+        }
+        if (Directory.Exists(Pdp("slots/" + id)))
+            Directory.Move(Pdp("slots/" + id), Pdp("data"));
+        Directory.CreateDirectory(Pdp("data"));
+        File.WriteAllText(Pdp("slots/current"), id.ToString());
+        Balance.Reload();
+    }
+
+    /// <summary>
+    /// Empties the current slot for a new game.
+    /// </summary>
+    public static void ClearSlot()
+    {
+        // With no slot chosen, data/ may still hold another slot's files: those are put away first.
+        if (currentSlot != DataSlot())
+            SwapIn(currentSlot);
+        WaitForSaves();
+        if (Directory.Exists(Pdp("data")))
+            Directory.Delete(Pdp("data"), true);
+        Directory.CreateDirectory(Pdp("data"));
+        Balance.Reload();
+    }
+
+    /// <summary>
+    /// Saves are written on background threads through &lt;name&gt;Temp.xml files; this lets the
+    /// ones in flight land before data/ is moved or packed (the pause covers a thread that has not
+    /// made its temp file yet).
+    /// </summary>
+    public static void WaitForSaves()
+    {
+        Thread.Sleep(100);
+        SpinWait.SpinUntil(() => !Directory.Exists(Pdp("data")) || Directory.GetFiles(Pdp("data"), "*Temp.xml").Length == 0, 5000);
+    }
+
+    /// <summary>
+    /// data is null when the slot holds no saved game.
+    /// </summary>
+    public static void LoadFromDisk(int id, out SaveLoad data)
+    {
+        var serializer = new XmlSerializer(typeof(SavePlayerStatistic), new XmlRootAttribute("statistics"));
+        string path;
+        data = null;
+        if (LoadSaveHelper.CheckCurrentAndOld(SlotPath(id) + "/statistics", out path, serializer))
+            data = new SaveLoad { statistic = LoadSaveHelper.Load<SavePlayerStatistic>(path) };
+    }
+
+    public static void SetCloudFileName(int id, string fileName)
+    {
+        Directory.CreateDirectory(Pdp("slots"));
+        File.WriteAllText(Pdp("slots/cloud" + id), fileName);
+    }
+
+    public static string GetCloudFileName(int id)
+    {
+        return File.Exists(Pdp("slots/cloud" + id)) ? File.ReadAllText(Pdp("slots/cloud" + id)) : string.Empty;
+    }
+
+    /// <summary>
+    /// The callback gets the chosen saved game's name, or null when none was chosen.
+    /// </summary>
+    public static void SelectSlotToSave(Action<string> callback)
+    {
+        SelectSlot(true, callback);
+    }
+
+    public static void SelectSlotToLoad(Action<string> callback)
+    {
+        SelectSlot(false, callback);
+    }
+
+    static void SelectSlot(bool allowCreate, Action<string> callback)
+    {
+        PlayGamesPlatform.Instance.SavedGame.ShowSelectSavedGameUI(Localization.GetText("#SaveSlots"), 3, allowCreate, false,
+            (status, game) => callback(status == SelectUIStatus.SavedGameSelected ? game.Filename : null));
+    }
+
+    /// <summary>
+    /// Writes the current slot's files, packed, to the slot's cloud saved game if it has one.
+    /// </summary>
+    public static void SaveToCloud()
+    {
+        var client = PlayGamesPlatform.Instance.SavedGame;
+        if (currentSlot < 0 || GetCloudFileName(currentSlot) == string.Empty)
+            return;
+        WaitForSaves();
+        client.OpenWithAutomaticConflictResolution(GetCloudFileName(currentSlot), DataSource.ReadCacheOrNetwork,
+            ConflictResolutionStrategy.UseLongestPlaytime, (status, game) =>
+            {
+                if (status == SavedGameRequestStatus.Success)
+                    client.CommitUpdate(game, Pack(Pdp("data")), (s, g) => { });
+            });
+    }
+
+    /// <summary>
+    /// Replaces slot id's files with those of its cloud saved game. No cover image is committed
+    /// with a save (SaveToCloud), so urlCallback never gets an icon address.
+    /// </summary>
+    public static void LoadFromCloud(int id, Action<SaveLoad> dataCallback, Action<string> urlCallback)
+    {
+        var client = PlayGamesPlatform.Instance.SavedGame;
+        client.OpenWithAutomaticConflictResolution(GetCloudFileName(id), DataSource.ReadCacheOrNetwork,
+            ConflictResolutionStrategy.UseLongestPlaytime, (status, game) =>
+            {
+                if (status != SavedGameRequestStatus.Success)
+                {
+                    dataCallback(null);
+                    return;
+                }
+                client.ReadBinaryData(game, (s, bytes) =>
+                {
+                    SaveLoad data = null;
+                    if (s == SavedGameRequestStatus.Success && bytes.Length > 0)
+                    {
+                        Unpack(bytes, Pdp(SlotPath(id)));
+                        LoadFromDisk(id, out data);
+                    }
+                    dataCallback(data);
+                });
+            });
+    }
+
+    static byte[] Pack(string dir)
+    {
+        using (var stream = new MemoryStream())
+        {
+            using (var zip = new ZipArchive(stream, ZipArchiveMode.Create))
+            {
+                foreach (var file in Directory.GetFiles(dir))
+                    zip.CreateEntryFromFile(file, Path.GetFileName(file));
+            }
+            return stream.ToArray();
+        }
+    }
+
+    static void Unpack(byte[] bytes, string dir)
+    {
+        WaitForSaves();
+        if (Directory.Exists(dir))
+            Directory.Delete(dir, true);
+        using (var zip = new ZipArchive(new MemoryStream(bytes)))
+            zip.ExtractToDirectory(dir);
+    }
+}

@@ -1,0 +1,151 @@
+using System;
+using System.Collections;
+using Survival.Save;
+using UnityEngine;
+
+/// <summary>
+/// Starts, saves and loads the game in the current slot (SaveController keeps the slots apart)
+/// and moves the player to the start point or the bed.
+/// </summary>
+public class SaveManager : MonoBehaviour
+{
+    /// <summary>
+    /// Seconds played and not yet added to the statistics.
+    /// </summary>
+    float playTime;
+
+    void Update()
+    {
+        if (!MyPlayer.instance.inMenu)
+            playTime += Time.deltaTime;
+    }
+
+    void OnApplicationQuit()
+    {
+        SaveController.WaitForSaves();
+    }
+
+    /// <summary>
+    /// A fresh player with the tutorial's start items and fresh save data, at the start point.
+    /// </summary>
+    public void NewGame()
+    {
+        SaveController.ClearSlot();
+        ParseObjects.instance.Temp = new SaveTemp();
+        ParseObjects.instance.Pets = new PetsData();
+        ParseObjects.instance.TimerResPetCollection.Timers = PetResurrectionTimersCollection.LoadFromPersistentData().Timers;
+        ParseObjects.instance.PurchasesSave = new SavePurchases();
+        MyPlayer.instance.Clear();
+        MyPlayer.instance.NewGame();
+        MyPlayer.instance.AddStartItemsTutorial();
+        playTime = 0;
+        UserControlPerson.instance.SetPosition(GetSpawnPoint.GetPoint(), Quaternion.Euler(GetSpawnPoint.GetRotation()));
+    }
+
+    public void SaveGame()
+    {
+        SaveData();
+    }
+
+    public void SaveData(Action callback = null)
+    {
+        var player = MyPlayer.instance;
+        var data = ParseObjects.instance;
+        player.statistic.time += (long)playTime;
+        playTime -= (long)playTime;
+        player.SaveMainData();
+        player.SaveTrashData();
+        SavePlayerStatistic.SaveCurrentStatistic(data.PlayerStatistic);
+        SaveTemp.SaveCurrentTemp(data.Temp);
+        SavePlayerPosition.SaveCurrentPosition(data.PlayerPosition);
+        SaveItems.SaveCurrentItems(data.ItemsSave);
+        SaveStats.SaveCurrentStats(data.Stats);
+        SaveChest.SaveCurrentChest(data.Chests);
+        PetsData.SaveCurrentPets(data.Pets);
+        PetResurrectionTimersCollection.SaveCurrentTimers(data.TimerResPetCollection);
+        SaveTutorial.SaveCurrentTutorial(new SaveTutorial
+        {
+            TutorialQuest = TutorialController.instance.IsActive,
+            TutorialStep = (int)TutorialController.instance.TutorialStep
+        });
+        SaveSceneData();
+        SaveController.SaveToCloud();
+        if (callback != null)
+            callback();
+    }
+
+    /// <summary>
+    /// The current region's buildings and despawned resources.
+    /// </summary>
+    public void SaveSceneData()
+    {
+        MyPlayer.instance.SaveBuildings();
+        MyPlayer.instance.SaveDespawnedResources();
+        SaveBuildings.SaveCurrentBuildings(ParseObjects.instance.Buildings);
+        SaveDespawnedResources.SaveCurrentDespawnedResources(ParseObjects.instance.DespawnedResources);
+    }
+
+    public void LoadSceneData()
+    {
+        ParseObjects.instance.Buildings = SaveBuildings.LoadFromPersistentData();
+        ParseObjects.instance.DespawnedResources = SaveDespawnedResources.LoadFromPersistentData();
+    }
+
+    /// <summary>
+    /// Reads the current slot's files, then the player from them; a game saved in another region
+    /// brings that region in first.
+    /// </summary>
+    public void LoadGame()
+    {
+        var data = ParseObjects.instance;
+        data.Temp = SaveTemp.LoadFromPersistentData();
+        if (!string.IsNullOrEmpty(data.Temp.playerRegion) && data.Temp.playerRegion != SceneIsland.instance.Region)
+            SceneLoading.instance.SetRegion(data.Temp.playerRegion);
+        data.PlayerStatistic = SavePlayerStatistic.LoadFromPersistentData();
+        data.PlayerPosition = SavePlayerPosition.LoadFromPersistentData();
+        data.ItemsSave = SaveItems.LoadFromPersistentData();
+        data.Stats = SaveStats.LoadFromPersistentData();
+        data.Chests = SaveChest.LoadFromPersistentData();
+        data.Pets = PetsData.LoadFromPersistentData();
+        data.TimerResPetCollection.Timers = PetResurrectionTimersCollection.LoadFromPersistentData().Timers;
+        data.PurchasesSave = SavePurchases.LoadFromPersistentData();
+        LoadSceneData();
+        var tutorial = SaveTutorial.LoadFromPersistentData();
+        TutorialController.instance.SetStep(tutorial != null && tutorial.TutorialQuest && tutorial.TutorialStep >= 0
+            ? (TutorialController.TutorialSteps)tutorial.TutorialStep : TutorialController.TutorialSteps.Close);
+        MyPlayer.instance.Load();
+        playTime = 0;
+        UserControlPerson.instance.SetPosition(MyPlayer.instance.savePosition, MyPlayer.instance.saveRotation);
+    }
+
+    public void SetThirdPerson()
+    {
+        UserControlPerson.instance.SetCamera(false);
+    }
+
+    /// <summary>
+    /// The player fell out of the world: back to the bed.
+    /// </summary>
+    public void BtnMoveToBedClick()
+    {
+        SetPlayerOnBedPosition();
+    }
+
+    /// <summary>
+    /// To the bed when it is in this region, otherwise to the region's spawn point.
+    /// </summary>
+    public void SetPlayerOnBedPosition()
+    {
+        var player = MyPlayer.instance;
+        if (player.bedPosition != Vector3.zero && player.bedRegion == SceneIsland.instance.Region)
+            UserControlPerson.instance.position = player.bedPosition;
+        else
+            UserControlPerson.instance.position = GetSpawnPoint.GetPoint();
+    }
+
+    public IEnumerator TakeScreanShot(Action<Texture2D> callback, int superSize)
+    {
+        yield return new WaitForEndOfFrame();
+        callback(ScreenCapture.CaptureScreenshotAsTexture(superSize));
+    }
+}

@@ -1,0 +1,5 @@
+public enum ScrollDirection
+{
+    Left,
+    Right
+}

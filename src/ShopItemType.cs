@@ -1,0 +1,7 @@
+public enum ShopItemType
+{
+    ITEM,
+    GOLD,
+    SAPPHIRE,
+    SPECIAL
+}

@@ -1,0 +1,11 @@
+public enum SpectialOfferType
+{
+    None,
+    Pterodactyl,
+    Kentrosaurus,
+    Sapphire,
+    Gold,
+    Axe,
+    PickAxe,
+    Special
+}

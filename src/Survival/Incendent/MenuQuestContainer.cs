@@ -1,0 +1,6 @@
+namespace Survival.Incendent
+{
+    public class MenuQuestContainer
+    {
+    }
+}

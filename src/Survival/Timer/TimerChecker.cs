@@ -1,0 +1,6 @@
+namespace Survival.Timer
+{
+    public class TimerChecker
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public enum TargetMarket
+{
+    GOOGLE,
+    IOS,
+    AMAZON,
+    ONE_PF
+}

@@ -1,0 +1,5 @@
+public enum TypeView
+{
+    ART,
+    MODEL
+}
