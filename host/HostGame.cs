@@ -279,6 +279,17 @@ namespace Host
                 return Enum.Parse(type, arg, true);
             if (type == typeof(bool))
                 return bool.Parse(arg);
+            if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(UnityEngine.EventSystems.PointerEventData))
+            {
+                // A screen point or a position: "x,y" or "x,y,z".
+                var xyz = arg.Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+                var point = new Vector3(xyz[0], xyz[1], xyz.Length > 2 ? xyz[2] : 0f);
+                if (type == typeof(Vector3))
+                    return point;
+                if (type == typeof(Vector2))
+                    return (Vector2)point;
+                return new UnityEngine.EventSystems.PointerEventData { position = point };
+            }
             return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
         }
 

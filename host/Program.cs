@@ -1,11 +1,12 @@
 using System;
-using System.IO;
+using System.Collections.Generic;
+using System.Globalization;
 using Stubs;
 
 namespace Host
 {
     /// <summary>
-    /// THE START: `dotnet run --project host [-- --data DIR] [--set KEY=VALUE ...]`. Boots the game,
+    /// THE START: `dotnet run --project host [-- --data DIR] [--set KEY=VALUE ...] [--snuck-server PORT[:CLIENT=BALANCE]]`. Boots the game,
     /// prints the scene, then reads one command a line from stdin until quit or end of input.
     /// </summary>
     public static class Program
@@ -22,9 +23,22 @@ namespace Host
                     var pair = args[++i].Split(new[] { '=' }, 2);
                     StandInSettings.Set(pair[0], pair.Length > 1 ? pair[1] : "");
                 }
+                else if (args[i] == "--snuck-server" && i + 1 < args.Length)
+                {
+                    // PORT[:CLIENT=BALANCE,...]: the SNUCK wallet stand-in on 127.0.0.1 with these balances.
+                    var spec = args[++i].Split(new[] { ':' }, 2);
+                    var balances = new Dictionary<string, float>();
+                    if (spec.Length > 1)
+                        foreach (var entry in spec[1].Split(','))
+                        {
+                            var pair = entry.Split('=');
+                            balances[pair[0]] = float.Parse(pair[1], CultureInfo.InvariantCulture);
+                        }
+                    SnuckServer.Start(int.Parse(spec[0]), balances);
+                }
                 else
                 {
-                    Console.Error.WriteLine("usage: Host [--data DIR] [--set KEY=VALUE]...");
+                    Console.Error.WriteLine("usage: Host [--data DIR] [--set KEY=VALUE]... [--snuck-server PORT[:CLIENT=BALANCE,...]]");
                     return 2;
                 }
             }
@@ -34,6 +48,7 @@ namespace Host
             while (!game.Quitted && (line = Console.ReadLine()) != null)
                 Console.Write(game.Run(line));
             game.Quit();
+            SnuckServer.Stop();
             return 0;
         }
     }

@@ -1,6 +1,7 @@
 /// <summary>
-/// The game's start-up: Init loads the data collections. pause is set while an ad or the share
-/// screen covers the game; fullMenu while a full-screen menu is open.
+/// The game's start-up: Init loads the data collections, starts the analytics session and the ads.
+/// pause is set while an ad or the share screen covers the game; fullMenu while a full-screen menu
+/// is open.
 /// </summary>
 public class MApplication
 {
@@ -13,5 +14,7 @@ public class MApplication
     public void Init()
     {
         ParseObjects.instance.LoadCollections();
+        MyAnalytics.StartSession();
+        MyAppodeal.instance.Init();
     }
 }

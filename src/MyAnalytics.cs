@@ -528,7 +528,7 @@ public class MyAnalytics
         if (abCategory == Survival.Save.ABTestVersion.B)
             LogEvent("Shop and bank", "ABTest", "Player_B_Enter");
         else
-            LogEvent("Shop and bank", "ABTest", "Player_A_Enter ");
+            LogEvent("Shop and bank", "ABTest", "Player_A_Enter");
     }
 
     public static void ViewPage(string type, string page)

@@ -109,6 +109,7 @@ public class SaveManager : MonoBehaviour
         data.Pets = PetsData.LoadFromPersistentData();
         data.TimerResPetCollection.Timers = PetResurrectionTimersCollection.LoadFromPersistentData().Timers;
         data.PurchasesSave = SavePurchases.LoadFromPersistentData();
+        data.CurrentUserSale = Survival.Interface.Game.Sales.UserSale.LoadFromPersistentData();
         LoadSceneData();
         var tutorial = SaveTutorial.LoadFromPersistentData();
         TutorialController.instance.SetStep(tutorial != null && tutorial.TutorialQuest && tutorial.TutorialStep >= 0

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Root of the island scene: the region being played and the scene objects the game reaches
-/// through it.
+/// through it. Dropped items and loaded drop boxes are put into the world here.
 /// </summary>
 public class SceneIsland : MonoBehaviour
 {
@@ -23,5 +23,24 @@ public class SceneIsland : MonoBehaviour
     {
         instance = this;
         CurrentScene = ParseObjects.instance.scenes.GetScene(Region);
+        Events.instance.AddListener<EventPlayerDropItem>(PlayerDropItem);
+        Events.instance.AddListener<EventDropBoxSpawn>(DropboxController.Spawn);
+    }
+
+    void OnDestroy()
+    {
+        Events.instance.RemoveListener<EventPlayerDropItem>(PlayerDropItem);
+        Events.instance.RemoveListener<EventDropBoxSpawn>(DropboxController.Spawn);
+    }
+
+    // Dropped items lie in a new drop box at the player's feet.
+    void PlayerDropItem(EventPlayerDropItem e)
+    {
+        var boxs = MyPlayer.instance.dropBox.boxs;
+        int id = 1;
+        while (boxs.ContainsKey(id))
+            id++;
+        boxs[id] = new DropBox { position = player.position, items = e.items };
+        DropboxController.Spawn(new EventDropBoxSpawn { id = id, box = boxs[id] });
     }
 }

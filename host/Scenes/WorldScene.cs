@@ -215,8 +215,6 @@ namespace Host
 
             if (island)
             {
-                Target(kit, root.transform, "DropBox", "DropboxController", "Buildings", new Vector3(-6, 0, -6), typeof(DropboxController))
-                    .GetComponent<DropboxController>().id = 1;
                 var bed = Target(kit, root.transform, "Bed", "House", "Buildings", new Vector3(6, 0, -8), typeof(SavePoint)).GetComponent<SavePoint>();
                 bed.spawnPoint = kit.Obj("SpawnPoint", bed.transform).transform;
                 bed.spawnPoint.localPosition = new Vector3(0, 0, 2);

@@ -119,7 +119,8 @@ namespace Survival.Tests
             game.Run("tap LoadSlot1");
             Assert.Equal(7, Count("Stone"));
             Assert.Equal(0, Count("Wood"));
-            Assert.Equal(70, Balance.golds);
+            // Save and Exit shows an interstitial, which pays one gold.
+            Assert.Equal(71, Balance.golds);
             Assert.Equal(position, UserControlPerson.instance.position);
             Assert.NotEqual(GetSpawnPoint.GetPoint(), position);
 
@@ -129,7 +130,7 @@ namespace Survival.Tests
             game.Run("tap LoadSlot2");
             Assert.Equal(0, Count("Stone"));
             Assert.Equal(3, Count("Wood"));
-            Assert.Equal(5, Balance.golds);
+            Assert.Equal(6, Balance.golds);
         }
 
         [Fact]

@@ -140,17 +140,25 @@ namespace Survival.Tests
         public void AColourIsBoughtForGoldAndThePetCalledInIt()
         {
             TameDodo();
-            // A colour tile hands its colour to the tame panel.
-            Run("call PanelPetTame.SetColor RED");
+            // The tiles show when the tamed pet's preview is loaded again.
+            Reopen();
+            Assert.Equal("500", Text("Colors/Item_1/Cost"));
+            Assert.True(Shown("Colors/Item_0/Selected"));
+            Run("tap Colors/Item_1");
             Run("tap BtnBuyColor");
             Assert.False(Pets.isBuyColor("Dodo", NPCColorEnum.RED));
+            Assert.True(On("TabShop"));
             Assert.Equal(ShopItemType.GOLD, SceneOption.instance.panelShop.selectType);
 
             Balance.golds = 600;
+            Run("tap TabPet");
+            Run("tap Colors/Item_1");
             Run("tap BtnBuyColor");
             Assert.Equal(100, Balance.golds);
             Assert.True(Pets.isBuyColor("Dodo", NPCColorEnum.RED));
             Assert.False(Pets.isBuyColor("Dodo", NPCColorEnum.GREEN));
+            Assert.False(Shown("Colors/Item_1/Cost"));
+            Assert.True(Shown("Colors/Item_1/Selected"));
             Run("tap BtnSelectPet");
             Assert.Equal(NPCColorEnum.RED, MyPlayer.instance.pet.color);
             Assert.True(Shown("BtnUnSelectPet"));

@@ -46,8 +46,6 @@ namespace Survival.Tests
             var dir = TestData.NewDir();
             AnalyticsLog.events.Clear();
             var game = HostGame.Start(dir);
-            // Nothing in the game calls StartSession yet; the start-up would.
-            MyAnalytics.StartSession();
             Assert.Contains("devtodev LAUNCH_FIRST_TIME {}", AnalyticsLog.events);
             Assert.Contains("devtodev LAUNCH_SESSION_START {session: 0}", AnalyticsLog.events);
             Assert.Contains("appmetrica Retention {First_play: Begin}", AnalyticsLog.events);
@@ -61,7 +59,6 @@ namespace Survival.Tests
 
             AnalyticsLog.events.Clear();
             HostGame.Start(dir);
-            MyAnalytics.StartSession();
             Assert.Contains("devtodev LAUNCH_SESSION_START {session: 1}", AnalyticsLog.events);
             Assert.DoesNotContain("devtodev LAUNCH_FIRST_TIME {}", AnalyticsLog.events);
             Assert.DoesNotContain("appmetrica Retention {First_play: Begin}", AnalyticsLog.events);
@@ -74,8 +71,6 @@ namespace Survival.Tests
             var game = HostGame.Start(TestData.NewDir());
             foreach (var line in new[] { "tap BtnNewGame", "tap NewGameSlot1", "tap BtnTutorialNo", "call PanelOption.ShowGroup Bag", "tap TabSettings" })
                 game.Run(line);
-            // Nothing in the game calls Init yet; the start-up would, on a free build.
-            MyAppodeal.instance.Init();
             Assert.True(MyAppodeal.instance.isInit);
             Assert.Contains("inmobi", AppodealAds.Unity.Api.Appodeal.disabledNetworks);
             game.Tick(0.1f);

@@ -43,7 +43,7 @@ namespace Survival.Tests
         public void SensitivityAndViewDistanceReachTheCamera()
         {
             var dir = TestData.NewDir();
-            StartSettings(dir);
+            var game = StartSettings(dir);
             int sent = 0;
             Events.instance.AddListener<EventSetCameraSesitivity>(e => sent = e.value);
             Widget<Slider>("SliderSensitivity").value = 1f;
@@ -52,9 +52,15 @@ namespace Survival.Tests
             Assert.Equal(MyGameManager.MaxCameraSesitivity, sent);
             Assert.Equal(400, SceneIsland.instance.averageFPS.cameraClipLayer.cam.farClipPlane);
 
-            StartSettings(dir);
+            game = StartSettings(dir);
             Assert.Equal(1f, Widget<Slider>("SliderSensitivity").value);
             Assert.Equal(0.75f, Widget<Slider>("SliderAutoDistance").value);
+            // Opening the page sets the slider from the distance, which must not lose a step.
+            SceneIsland.instance.averageFPS.SetCameraDistance(311);
+            for (int i = 0; i < 2; i++)
+                foreach (var line in new[] { "call PanelOption.Close", "call PanelOption.ShowGroup Bag", "tap TabSettings" })
+                    game.Run(line);
+            Assert.Equal(311, MyGameManager.cameraDistance);
         }
 
         [Fact]

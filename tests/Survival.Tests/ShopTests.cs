@@ -15,16 +15,13 @@ namespace Survival.Tests
     public class ShopTests
     {
         // A new game (no tutorial) with the shop open on its first tab.
-        static HostGame Shop(float golds = 0, float sapphires = 0, Sale sale = null, bool ads = false)
+        static HostGame Shop(float golds = 0, float sapphires = 0, Sale sale = null)
         {
             var game = HostGame.Start(TestData.NewDir());
             game.Run("tap BtnNewGame");
             game.Run("tap NewGameSlot1");
             game.Run("tap BtnTutorialNo");
             game.Tick(1);
-            // The game's start-up would initialise the ad SDK; nothing in the game calls it yet.
-            if (ads)
-                MyAppodeal.instance.Init();
             Balance.golds = golds;
             Balance.crystalEgg = sapphires;
             SalesChecker.Instance.CurrentSale.ActiveSale = sale;
@@ -82,7 +79,7 @@ namespace Survival.Tests
             Tap(game, "TabSpecial");
             game.Tick(1);
             var pages = Show(game, "PanelShopGold");
-            Assert.Contains("#Offer_EggMap", pages);
+            Assert.Contains("Egg map", pages);
             Assert.Contains("PageMarker_1 [PageNormal]", pages);
             Assert.DoesNotContain("Item_3", pages);
             Tap(game, "TabItems");
@@ -160,7 +157,7 @@ namespace Survival.Tests
         [Fact]
         public void AFreeItemByAdLocksItsCardUntilTheCooldownEnds()
         {
-            var game = Shop(ads: true);
+            var game = Shop();
             Tap(game, "BtnNext", "BtnNext", "BtnNext");
             Assert.Contains("Cost \"Free\"", Show(game, "BtnBuy"));
             Tap(game, "BtnBuy");
@@ -179,7 +176,7 @@ namespace Survival.Tests
         [Fact]
         public void AnAdThatDoesNotShowGrantsNothingAndStartsNoCooldown()
         {
-            var game = Shop(ads: true);
+            var game = Shop();
             Tap(game, "BtnNext", "BtnNext", "BtnNext");
             // The one loaded video plays elsewhere; the next is not loaded yet.
             MyAppodeal.showRewardedVideo("Add_Food");
@@ -215,14 +212,14 @@ namespace Survival.Tests
             game.Tick(1);
             Swipe(game, -100);
             var page = Show(game, "PanelShopGold");
-            Assert.Contains("#Offer_GoldenTools", page);
-            Assert.Contains("#Offer_NoAdsBundle", page);
-            Assert.DoesNotContain("#Offer_EggMap", page);
+            Assert.Contains("Golden tools", page);
+            Assert.Contains("No ads bundle", page);
+            Assert.DoesNotContain("Egg map", page);
             Assert.Contains("PageMarker_1 [PageSelected]", page);
             Swipe(game, -100);
-            Assert.Contains("#Offer_NoAdsBundle", Show(game, "Pages"));
+            Assert.Contains("No ads bundle", Show(game, "Pages"));
             Swipe(game, 100);
-            Assert.Contains("#Offer_EggMap", Show(game, "Pages"));
+            Assert.Contains("Egg map", Show(game, "Pages"));
             Assert.Contains("PageMarker_0 [PageSelected]", Show(game, "PageMarkers"));
         }
 
@@ -233,10 +230,10 @@ namespace Survival.Tests
             Balance.eggMap = true;
             Tap(game, "TabSpecial");
             game.Tick(1);
-            Assert.Contains("#Offer_GoldenTools", Show(game, "Pages/Item_2"));
+            Assert.Contains("Golden tools", Show(game, "Pages/Item_2"));
             Swipe(game, -100);
-            Assert.Contains("#Offer_SurvivalKit", Show(game, "Pages/Item_0"));
-            Assert.Contains("#Offer_NoAdsBundle", Show(game, "Pages/Item_1"));
+            Assert.Contains("Survival kit", Show(game, "Pages/Item_0"));
+            Assert.Contains("No ads bundle", Show(game, "Pages/Item_1"));
         }
 
         [Fact]
@@ -258,7 +255,7 @@ namespace Survival.Tests
         [Fact]
         public void ClaimAFreeAdCardThatThenWaitsForItsTimer()
         {
-            var game = Shop(ads: true);
+            var game = Shop();
             Tap(game, "TabGold");
             game.Tick(1);
             Tap(game, "Pages/Item_0");
@@ -311,7 +308,7 @@ namespace Survival.Tests
             game.Run("call PanelInteraction.OnNoadsOfferButtonClick");
             game.Tick(1);
             Assert.True(HostGame.FindActive("TabSpecial").GetComponent<Toggle>().isOn);
-            Assert.Contains("#Offer_NoAdsBundle", Show(game, "Pages"));
+            Assert.Contains("No ads bundle", Show(game, "Pages"));
         }
 
         [Fact]
@@ -372,7 +369,7 @@ namespace Survival.Tests
         [Fact]
         public void InterstitialsShowOnlyWhenDueAndNeverForNoAdsPlayers()
         {
-            var game = Shop(ads: true);
+            var game = Shop();
             Assert.False(MyAppodeal.showInterstitial("RewardInterstitional"));
             game.Tick(301);
             Assert.True(MyAppodeal.showInterstitial("RewardInterstitional"));

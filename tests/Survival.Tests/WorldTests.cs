@@ -227,10 +227,11 @@ namespace Survival.Tests
         {
             NewGame();
             var loot = UnityEngine.Object.FindObjectOfType<PanelLoot>();
-            MyPlayer.instance.dropBox.boxs[1] = new DropBox();
+            MyPlayer.instance.dropBox.boxs[1] = new DropBox { position = Region("Chest").position + new Vector3(0, 0, 6) };
             MyPlayer.instance.dropBox.boxs[1].items.Add(new SavePlayerItems { itemName = "Wood", itemTemplateId = 23, itemCount = 4 });
-            var box = Region("DropBox");
-            StandBy(box);
+            MyPlayer.instance.dropBox.Load();
+            var box = GameObject.Find("DropBox").transform;
+            StandBy(box, 1.5f);
             Tap(box);
             Assert.Equal("action_dropbox", Sprite("PanelInteraction/BtnAction/Icon"));
             Run("tap PanelInteraction/BtnAction");
@@ -254,6 +255,26 @@ namespace Survival.Tests
             Run("tap PanelInteraction/BtnAction");
             Assert.True(SceneOption.instance.panelOption.gameObject.activeInHierarchy);
             Assert.Equal("Firecamp", SceneOption.instance.panelCraft.craft_place);
+        }
+
+        [Fact]
+        public void AFullBagsOverflowLiesInADropBoxToTakeBack()
+        {
+            NewGame();
+            var player = MyPlayer.instance;
+            player.bag.size = player.items.Items.Count;
+            player.AddItem(PlayerItemsColection.ItemFoSave("Wood", 3), "Test");
+            Assert.Equal(0, Count("Wood"));
+            var box = GameObject.Find("/DropBox").transform;
+            Assert.Equal(UserControlPerson.instance.position, box.position);
+            player.bag.size++;
+            StandBy(box, 1.5f);
+            Tap(box);
+            Run("tap PanelInteraction/BtnAction");
+            Run("tap BtnTakeAll");
+            Assert.Equal(3, Count("Wood"));
+            Assert.Empty(player.dropBox.boxs);
+            Assert.Null(GameObject.Find("/DropBox"));
         }
 
         [Fact]

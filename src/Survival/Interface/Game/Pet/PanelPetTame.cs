@@ -166,10 +166,22 @@ namespace Survival.Interface.Game.Pet
 
         private void UpdateColor()
         {
+            for (int i = 0; i < npc.tame.colors.Length; i++)
+            {
+                GetChild(i).UpdateColor(color);
+            }
         }
 
+        /// <summary>
+        /// A tile for each of the pet's colours, ticked on the selected one; spare tiles hide.
+        /// </summary>
         private void UpdateColorBtn()
         {
+            HideColorImage();
+            for (int i = 0; i < npc.tame.colors.Length; i++)
+            {
+                GetChild(i).Set(npc, i, color);
+            }
         }
 
         private void HideColorImage()
@@ -321,6 +333,7 @@ namespace Survival.Interface.Game.Pet
             var cost = npc.GetColorCost(color);
             if (cost > Balance.golds)
             {
+                SceneOption.instance.panelOption.ShowGroup(OptionTabs.Shop);
                 SceneOption.instance.panelShop.SetSelectType(ShopItemType.GOLD);
                 return;
             }

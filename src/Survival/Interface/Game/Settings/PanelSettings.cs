@@ -180,13 +180,13 @@ namespace Survival.Interface.Game.Settings
         }
 
         /// <summary>
-        /// Same 0..1 to min..max mapping as sensitivity, passed to the camera distance setter
-        /// instead of stored here.
+        /// The 0..1 slider onto min..max as for sensitivity, but rounded, so that setting the
+        /// slider on opening keeps the distance; passed to the camera distance setter, not stored.
         /// </summary>
         public void SliderAutoDistance()
         {
-            var p = (int) ((MyGameManager.MaxCameraDistance - MyGameManager.MinCameraDistance) *
-                           sliderAutoDistance.value);
+            var p = Mathf.RoundToInt((MyGameManager.MaxCameraDistance - MyGameManager.MinCameraDistance) *
+                                     sliderAutoDistance.value);
             p += MyGameManager.MinCameraDistance;
 
             SceneIsland.instance.averageFPS.SetCameraDistance(p);
