@@ -12,12 +12,12 @@ namespace UnityEngine.Networking
         static readonly HttpClient client = new HttpClient();
 
         readonly string url;
-        volatile bool done;
+        Task request;
 
         public DownloadHandler downloadHandler = new DownloadHandler();
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
-        public bool isDone { get { return done; } }
+        public bool isDone { get { return Finished(request); } }
 
         UnityWebRequest(string url)
         {
@@ -32,15 +32,23 @@ namespace UnityEngine.Networking
         /// <summary>Starts the request; a coroutine that yields the result waits until isDone.</summary>
         public UnityWebRequest Send()
         {
-            Task.Run(async () =>
+            request = Task.Run(async () =>
             {
                 var result = await Fetch(url);
                 downloadHandler.data = result.data;
                 error = result.error;
                 isNetworkError = result.networkError;
-                done = true;
             });
             return this;
+        }
+
+        /// <summary>
+        /// The engine's frames run faster than real time, so the frame that asks waits for the
+        /// answer (a few seconds at most), as if the request had taken those frames.
+        /// </summary>
+        internal static bool Finished(Task request)
+        {
+            return request != null && request.Wait(TimeSpan.FromSeconds(5));
         }
 
         /// <summary>

@@ -7,21 +7,20 @@ namespace UnityEngine
 {
     public class WWW
     {
-        volatile bool done;
+        readonly Task request;
         byte[] data = new byte[0];
 
         public string error { get; private set; }
-        public bool isDone { get { return done; } }
+        public bool isDone { get { return UnityWebRequest.Finished(request); } }
         public string text { get { return Encoding.UTF8.GetString(data); } }
 
         public WWW(string url)
         {
-            Task.Run(async () =>
+            request = Task.Run(async () =>
             {
                 var result = await UnityWebRequest.Fetch(url);
                 data = result.data;
                 error = result.error;
-                done = true;
             });
         }
 
