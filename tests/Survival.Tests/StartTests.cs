@@ -27,6 +27,7 @@ namespace Survival.Tests
                 process.StandardError.ReadToEnd();
                 Assert.True(process.WaitForExit(60000));
                 Assert.Equal(0, process.ExitCode);
+                Assert.Contains("BtnNewGame (button)", output);
                 Assert.Contains("time 1", output);
                 Assert.DoesNotContain("time 2", output);
             }
