@@ -54,9 +54,12 @@ public class AnimalsManager
         return despawned;
     }
 
+    // A loaded game's killed animals leave the freshly loaded world too.
     public void SetDespawed(List<ResourceDespawed> list)
     {
         despawned = new List<ResourceDespawed>(list ?? new List<ResourceDespawed>());
+        foreach (var animal in despawned)
+            Events.instance.Raise(new EventAnimalDespawn { objectUniqueId = animal.id });
     }
 }
 

@@ -13,15 +13,14 @@ public class BuildingManager
 
     public void BuildingSpawn(int buildingId, int clickObjectId, Vector3 pos, int heading)
     {
-        var building = new BuildingTemplate { itemId = buildingId, position = pos, heading = heading };
-        buildings[clickObjectId] = building;
-        Events.instance.Raise(new EventBuildingSpawn { id = clickObjectId, building = building });
+        buildings[clickObjectId] = new BuildingTemplate { itemId = buildingId, position = pos, heading = heading };
+        Events.instance.Raise(new EventBuildingSpawn());
     }
 
     public void BuildingDespawn(int buildingId)
     {
         buildings.Remove(buildingId);
-        Events.instance.Raise(new EventBuildingDespawn { id = buildingId });
+        Events.instance.Raise(new EventBuildingDespawn());
     }
 
     // The item the building was made from.
@@ -60,17 +59,14 @@ public class BuildingManager
     public void Load()
     {
         foreach (var pair in buildings)
-            Events.instance.Raise(new EventBuildingSpawn { id = pair.Key, building = pair.Value });
+            Events.instance.Raise(new EventBuildingSpawn());
     }
 }
 
 public class EventBuildingSpawn : GameEvent
 {
-    public int id;
-    public BuildingTemplate building;
 }
 
 public class EventBuildingDespawn : GameEvent
 {
-    public int id;
 }

@@ -16,7 +16,6 @@ public class ParseObjects
     ResourcesCollection _resources;
     ShopCollection _shop;
     DefaultCollection _defaultValue;
-    TestCollection _test;
     SceneCollection _scenes;
 
     public ItemCollection items { get { return _items ?? (_items = ItemCollection.LoadFromTextAsset("data/items")); } }
@@ -28,7 +27,6 @@ public class ParseObjects
     /// </summary>
     public ShopCollection shop { get { return _shop ?? (_shop = ShopCollection.LoadFromTextAsset("data/shop")); } }
     public DefaultCollection defaultValue { get { return _defaultValue ?? (_defaultValue = DefaultCollection.LoadFromTextAsset("data/default")); } }
-    public TestCollection test { get { return _test ?? (_test = TestCollection.LoadFromTextAsset("data/test")); } }
     public SceneCollection scenes { get { return _scenes ?? (_scenes = SceneCollection.LoadFromTextAsset("data/scenes")); } }
 
     public void ClearShop()

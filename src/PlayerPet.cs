@@ -46,7 +46,7 @@ public class PlayerPet
     {
         if (!IsInit)
             return;
-        Events.instance.Raise(new EventPetRemove { pet = this });
+        Events.instance.Raise(new EventPetRemove());
         isRiding = false;
         template = null;
     }
@@ -54,4 +54,4 @@ public class PlayerPet
 
 public class EventTamePetDie : GameEvent { public NPCTemplate Template; }
 public class EventPetCall : GameEvent { public PlayerPet pet; }
-public class EventPetRemove : GameEvent { public PlayerPet pet; }
+public class EventPetRemove : GameEvent { }

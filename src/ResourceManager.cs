@@ -60,9 +60,12 @@ public class ResourceManager
         return despawned;
     }
 
+    // A loaded game's gathered resources leave the freshly loaded world too.
     public void SetDespawed(List<ResourceDespawed> list)
     {
         despawned = new List<ResourceDespawed>(list ?? new List<ResourceDespawed>());
+        foreach (var resource in despawned)
+            Events.instance.Raise(new EventResourceDespawn { objectUniqueId = resource.id });
     }
 }
 

@@ -31,6 +31,7 @@ public class SaveManager : MonoBehaviour
     public void NewGame()
     {
         SaveController.ClearSlot();
+        SceneLoading.instance.SetRegion("Island_1");
         ParseObjects.instance.Temp = new SaveTemp();
         ParseObjects.instance.Pets = new PetsData();
         ParseObjects.instance.TimerResPetCollection.Timers = PetResurrectionTimersCollection.LoadFromPersistentData().Timers;
@@ -92,15 +93,17 @@ public class SaveManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Reads the current slot's files, then the player from them; a game saved in another region
-    /// brings that region in first.
+    /// Loads the saved region's world afresh, then reads the current slot's files and the player
+    /// from them.
     /// </summary>
     public void LoadGame()
     {
+        // A save still being written (Save and Exit just before) lands before the files are read.
+        SaveController.WaitForSaves();
         var data = ParseObjects.instance;
         data.Temp = SaveTemp.LoadFromPersistentData();
-        if (!string.IsNullOrEmpty(data.Temp.playerRegion) && data.Temp.playerRegion != SceneIsland.instance.Region)
-            SceneLoading.instance.SetRegion(data.Temp.playerRegion);
+        // The saved region's world is loaded afresh, as the game's scene would be.
+        SceneLoading.instance.SetRegion(string.IsNullOrEmpty(data.Temp.playerRegion) ? SceneIsland.instance.Region : data.Temp.playerRegion);
         data.PlayerStatistic = SavePlayerStatistic.LoadFromPersistentData();
         data.PlayerPosition = SavePlayerPosition.LoadFromPersistentData();
         data.ItemsSave = SaveItems.LoadFromPersistentData();

@@ -37,7 +37,6 @@ public class SceneLoading : MonoBehaviour
     /// </summary>
     public void LoadSceneNewGame()
     {
-        SetRegion("Island_1");
         SceneIsland.instance.saveManager.NewGame();
         SceneMenu.instance.panelMenu.StartGame();
     }

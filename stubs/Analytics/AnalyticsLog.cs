@@ -1,6 +1,5 @@
 // Stand-in helper shared by the analytics SDK stand-ins (DevToDev, AppMetrica, Firebase, the maker's analytics): the record of every event sent.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;

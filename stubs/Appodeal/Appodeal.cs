@@ -17,7 +17,6 @@ namespace AppodealAds.Unity.Api
         public const int INTERSTITIAL = 3;
         public const int REWARDED_VIDEO = 128;
 
-        public static bool testing;
         public static int initializedTypes;
         public static readonly List<string> disabledNetworks = new List<string>();
         public static readonly List<string> purchases = new List<string>();
@@ -39,7 +38,6 @@ namespace AppodealAds.Unity.Api
 
         public static void setTesting(bool test)
         {
-            testing = test;
             Print("setTesting " + test);
         }
 

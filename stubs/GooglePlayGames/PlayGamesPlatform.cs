@@ -11,7 +11,6 @@ namespace GooglePlayGames
         public static bool DebugLogEnabled;
 
         static PlayGamesPlatform instance;
-        static PlayGamesClientConfiguration configuration;
 
         /// <summary>Leaderboard id → the local player's score (held by this process; tests may seed it).</summary>
         public static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
@@ -31,7 +30,6 @@ namespace GooglePlayGames
 
         public static void InitializeInstance(PlayGamesClientConfiguration config)
         {
-            configuration = config;
             Console.WriteLine("[gpgs] InitializeInstance savedGames=" + config.EnableSavedGames);
         }
 

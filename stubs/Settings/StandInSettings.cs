@@ -27,10 +27,5 @@ namespace Stubs
                 return value;
             return Environment.GetEnvironmentVariable("SURVIVAL_" + key) ?? defaultValue;
         }
-
-        public static void Clear()
-        {
-            values.Clear();
-        }
     }
 }

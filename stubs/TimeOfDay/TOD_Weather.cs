@@ -4,20 +4,13 @@ using UnityEngine;
 public enum TOD_CloudType
 {
     Custom,
-    None,
-    Few,
-    Scattered,
-    Broken,
     Overcast
 }
 
 public enum TOD_WeatherType
 {
     Custom,
-    Clear,
-    Storm,
-    Dust,
-    Fog
+    Storm
 }
 
 public class TOD_Weather : MonoBehaviour

@@ -26,7 +26,7 @@ namespace UnityEngine
         public static event Action Frame;
 
         internal static double time, unscaledTime;
-        internal static float deltaTime, unscaledDeltaTime, timeScale = 1f;
+        internal static float deltaTime, unscaledDeltaTime;
         internal static int frameCount, quiet;
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<GameObject> roots = new List<GameObject>();
@@ -53,26 +53,12 @@ namespace UnityEngine
             destroys.Clear();
             time = unscaledTime = 0;
             deltaTime = unscaledDeltaTime = 0;
-            timeScale = 1f;
             frameCount = 0;
             Resources.cache.Clear();
             TriggerMessages.Clear();
             PlayerPrefs.Unload();
             OpenedUrls.Clear();
         }
-
-        // The host's stand-in for a prefab asset whose components the game reads (Resources.Load<GameObject>(path)).
-        public static GameObject Prefab(string path, params Type[] components)
-        {
-            var prefab = new GameObject(path.Substring(path.LastIndexOf('/') + 1), false, false);
-            foreach (var type in components)
-                prefab.AddComponent(type);
-            Resources.cache[typeof(GameObject).FullName + ":" + path] = prefab;
-            Resources.cache[typeof(Object).FullName + ":" + path] = prefab;
-            return prefab;
-        }
-
-        public static void Seed(int seed) { Random.rng = new System.Random(seed); }
 
         public static void Tick(float seconds)
         {
@@ -117,7 +103,7 @@ namespace UnityEngine
             frameCount++;
             unscaledDeltaTime = dt;
             unscaledTime += dt;
-            deltaTime = dt * timeScale;
+            deltaTime = dt;
             time += deltaTime;
             RunStarts();
             Broadcast("FixedUpdate");

@@ -91,14 +91,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in components)
-                if (type.IsInstanceOfType(c))
-                    return c;
-            return null;
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();

@@ -7,8 +7,7 @@ namespace UnityEngine
     {
         Began,
         Moved,
-        Stationary,
-        Ended
+        Stationary
     }
 
     public enum KeyCode

@@ -6,8 +6,7 @@ namespace UnityEngine
     public enum QueryTriggerInteraction
     {
         UseGlobal,
-        Ignore,
-        Collide
+        Ignore
     }
 
     public struct RaycastHit

@@ -42,7 +42,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get { return Engine.deltaTime; } }
         public static float unscaledTime { get { return (float)Engine.unscaledTime; } }
         public static float unscaledDeltaTime { get { return Engine.unscaledDeltaTime; } }
-        public static float timeScale { get { return Engine.timeScale; } set { Engine.timeScale = value; } }
         public static int frameCount { get { return Engine.frameCount; } }
     }
 

@@ -134,6 +134,22 @@ namespace Survival.Tests
         }
 
         [Fact]
+        public void ALoadedGameKeepsItsGatheredResourcesGoneAndANewGameBringsThemBack()
+        {
+            var game = HostGame.Start(TestData.NewDir());
+            NewGame(game, 1);
+            var bush = GameObject.Find("/Region/Bush").GetComponent<ResourceObject>();
+            MyPlayer.instance.resources.CheckDespawn(bush.uniqueId, new ResourcesTemplateAction { count = 0 }, null);
+            game.Run("call PanelSettings.SaveAndExit");
+            game.Run("tap BtnLoad");
+            game.Run("tap LoadSlot1");
+            Assert.Null(GameObject.Find("/Region/Bush"));
+            game.Run("call PanelSettings.SaveAndExit");
+            NewGame(game, 2);
+            Assert.NotNull(GameObject.Find("/Region/Bush"));
+        }
+
+        [Fact]
         public void ContinueReturnsToTheGameInTheCurrentSlot()
         {
             var game = HostGame.Start(TestData.NewDir());

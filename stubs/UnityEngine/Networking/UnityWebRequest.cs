@@ -15,7 +15,6 @@ namespace UnityEngine.Networking
         Task request;
 
         public DownloadHandler downloadHandler = new DownloadHandler();
-        public string error { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isDone { get { return Finished(request); } }
 
@@ -36,7 +35,6 @@ namespace UnityEngine.Networking
             {
                 var result = await Fetch(url);
                 downloadHandler.data = result.data;
-                error = result.error;
                 isNetworkError = result.networkError;
             });
             return this;

@@ -1,5 +1,4 @@
 // Stand-in for Unity's WWW: a real HTTP GET started by the constructor (URL rewritten by the UrlMap setting); texture sized from PNG/JPEG headers.
-using System.Text;
 using System.Threading.Tasks;
 using UnityEngine.Networking;
 
@@ -12,7 +11,6 @@ namespace UnityEngine
 
         public string error { get; private set; }
         public bool isDone { get { return UnityWebRequest.Finished(request); } }
-        public string text { get { return Encoding.UTF8.GetString(data); } }
 
         public WWW(string url)
         {
