@@ -22,6 +22,8 @@ namespace Host
 
         public static HostGame Start(string dataDir)
         {
+            // A game before this one in the process (tests) finishes its saves first.
+            Survival.LoadSaveHelper.WaitForSaves();
             Directory.CreateDirectory(dataDir);
             Engine.Reset();
             Engine.PersistentDataPath = Path.GetFullPath(dataDir);

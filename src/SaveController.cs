@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.IO.Compression;
-using System.Threading;
 using System.Xml.Serialization;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi.SavedGame;
@@ -84,14 +83,11 @@ public static class SaveController
     }
 
     /// <summary>
-    /// Saves are written on background threads through &lt;name&gt;Temp.xml files; this lets the
-    /// ones in flight land before data/ is moved or packed (the pause covers a thread that has not
-    /// made its temp file yet).
+    /// Lets the saves in flight land before data/ is moved, packed or read.
     /// </summary>
     public static void WaitForSaves()
     {
-        Thread.Sleep(100);
-        SpinWait.SpinUntil(() => !Directory.Exists(Pdp("data")) || Directory.GetFiles(Pdp("data"), "*Temp.xml").Length == 0, 5000);
+        LoadSaveHelper.WaitForSaves();
     }
 
     /// <summary>

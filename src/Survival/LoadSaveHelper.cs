@@ -42,14 +42,26 @@ namespace Survival
 				thSave += () =>
 				{
 					MoveTempSave(serializer, tempSavePath, path, pathOldData, encrypt);
+					Interlocked.Decrement(ref _savesInFlight);
 				};
 				// A background thread does not keep the process alive on quit.
 				var thr = new Thread(thSave) { IsBackground = true };
+				Interlocked.Increment(ref _savesInFlight);
 				thr.Start();
 			}
 			catch (Exception e)
 			{
 			}
+		}
+
+		static int _savesInFlight;
+
+		/// <summary>
+		/// Returns once the background saves started so far are on disk (or after timeoutMs).
+		/// </summary>
+		public static void WaitForSaves(int timeoutMs = 5000)
+		{
+			SpinWait.SpinUntil(() => Volatile.Read(ref _savesInFlight) == 0, timeoutMs);
 		}
 
 		/// <summary>
