@@ -30,13 +30,13 @@ public static class Balance
     public static float golds
     {
         get { return data.Golds; }
-        set { float delta = value - data.Golds; data.Golds = value; Changed(Currency.GOLD, delta); }
+        set { float delta = data.Golds - value; data.Golds = value; Changed(Currency.GOLD, delta); }
     }
 
     public static float crystalEgg
     {
         get { return data.CrystalEggs; }
-        set { float delta = value - data.CrystalEggs; data.CrystalEggs = value; Changed(Currency.SAPPHIRE, delta); }
+        set { float delta = data.CrystalEggs - value; data.CrystalEggs = value; Changed(Currency.SAPPHIRE, delta); }
     }
 
     public static bool noAds
@@ -63,7 +63,7 @@ public static class Balance
                 break;
             case Currency.ANCILLARY:
                 data.Ancillary += amount;
-                Changed(currency, amount);
+                Changed(currency, -amount);
                 break;
         }
     }
@@ -74,6 +74,7 @@ public static class Balance
         Add(Currency.GOLD, 1);
     }
 
+    // The delta is old minus new, as the balance pop-up reads it.
     static void Changed(Currency currency, float delta)
     {
         Save();

@@ -65,14 +65,16 @@ public class PlayerPetCollection
     }
 
     /// <summary>
-    /// Sends away the pet that is out and makes this one MyPlayer.pet, in the given colour.
+    /// Sends away the pet that is out and makes this one MyPlayer.pet, in the given colour if it
+    /// was bought, else in the pet's own.
     /// </summary>
     public void CallPet(string name, NPCColorEnum color)
     {
         SavePlayerPet pet = Get(name);
         if (pet == null || pet.hp <= 0)
             return;
-        pet.color = color;
+        if (isBuyColor(name, color))
+            pet.color = color;
         Save();
         MyPlayer.instance.pet.PetRemove();
         MyPlayer.instance.pet = pet.GetPet();

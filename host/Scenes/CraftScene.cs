@@ -262,6 +262,7 @@ namespace Host
             bag.btnAction = kit.Button(t, "BtnAction", bag.BtnAction, "");
             bag.textAction = bag.btnAction.transform.Find("Text").GetComponent<Text>();
             bag.btnDrop = kit.Button(t, "BtnDrop", bag.BtnDrop, L("#Drop"));
+            bag.textBagCost = kit.Text(kit.Button(t, "BtnBuyBag", bag.BtnBuyBag).transform, "Cost");
             var player = BuildPlayer(kit, bag.transform);
             tabEquipment.onValueChanged.AddListener(player.gameObject.SetActive);
             player.gameObject.SetActive(false);

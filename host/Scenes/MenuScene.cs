@@ -93,6 +93,8 @@ namespace Host
 
             var tutorial = kit.Ui("Tutorial", controller.transform).AddComponent<TutorialController>();
             controller.tutorialObject = tutorial;
+            controller.textSystemMsg = kit.Text(controller.transform, "SystemMsg");
+            controller.textSystemMsg.gameObject.SetActive(false);
             tutorial.bntbuild = kit.Button(controller.panelController.transform, "BtnBuild", null, "Build").gameObject;
             var steps = Enum.GetNames(typeof(TutorialController.TutorialSteps));
             tutorial.stepHints = new GameObject[steps.Length - 1];

@@ -274,6 +274,23 @@ namespace Survival.Tests
             Assert.False(Enabled("BtnDrop"));
         }
 
+        [Fact]
+        public void BagSlotsAreBoughtForGoldOrSendToGold()
+        {
+            Open("TabBag");
+            Balance.golds = 130;
+            Assert.Equal("50", Text("BtnBuyBag/Cost"));
+            Run("tap BtnBuyBag");
+            Run("tap BtnBuyBag");
+            Assert.Equal(30, Balance.golds);
+            Assert.True(Shown("Slot22"));
+            Assert.False(Shown("Slot23"));
+            Run("tap BtnBuyBag");
+            Assert.Equal(22, MyPlayer.instance.bag.size);
+            Assert.True(On("TabShop"));
+            Assert.Equal(ShopItemType.GOLD, SceneOption.instance.panelShop.selectType);
+        }
+
         static int PopUps()
         {
             return Object.FindObjectsOfType<PanelNewItemSlotTemplate>().Length;
@@ -291,7 +308,7 @@ namespace Survival.Tests
             Assert.Equal("5", popUp.textCount.text);
             Balance.golds = 30;
             Assert.Equal(2, PopUps());
-            Assert.Contains(Object.FindObjectsOfType<PanelNewItemSlotTemplate>(), p => p.imgIcon.sprite.name == "GOLD");
+            Assert.Contains(Object.FindObjectsOfType<PanelNewItemSlotTemplate>(), p => p.imgIcon.sprite.name == "GOLD" && p.textCount.text == "30");
             Give("Stone", 1);
             Give("Fiber", 1);
             Assert.Equal(3, PopUps());
@@ -299,6 +316,8 @@ namespace Survival.Tests
             Assert.Equal(0, PopUps());
             MyPlayer.instance.DeleteItem(MyPlayer.instance.items.GetItemWithName("Stone"));
             Assert.True(Object.FindObjectsOfType<PanelNewItemSlotTemplate>().Single().imgDelete.activeSelf);
+            Balance.golds = 10;
+            Assert.Contains(Object.FindObjectsOfType<PanelNewItemSlotTemplate>(), p => p.textCount.text == "-20");
         }
 
         [Fact]

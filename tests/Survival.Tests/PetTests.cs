@@ -150,18 +150,28 @@ namespace Survival.Tests
             Assert.True(On("TabShop"));
             Assert.Equal(ShopItemType.GOLD, SceneOption.instance.panelShop.selectType);
 
-            Balance.golds = 600;
+            Balance.golds = 1100;
             Run("tap TabPet");
             Run("tap Colors/Item_1");
             Run("tap BtnBuyColor");
-            Assert.Equal(100, Balance.golds);
+            Assert.Equal(600, Balance.golds);
             Assert.True(Pets.isBuyColor("Dodo", NPCColorEnum.RED));
             Assert.False(Pets.isBuyColor("Dodo", NPCColorEnum.GREEN));
             Assert.False(Shown("Colors/Item_1/Cost"));
             Assert.True(Shown("Colors/Item_1/Selected"));
+            Run("tap BtnBuyColor");
+            Assert.Equal(600, Balance.golds);
             Run("tap BtnSelectPet");
             Assert.Equal(NPCColorEnum.RED, MyPlayer.instance.pet.color);
             Assert.True(Shown("BtnUnSelectPet"));
+
+            // An unbought colour is ticked, but the pet comes out in its own.
+            Run("tap Colors/Item_2");
+            Assert.True(Shown("Colors/Item_2/Selected"));
+            Assert.False(Shown("Colors/Item_1/Selected"));
+            Assert.True(Shown("BtnSelectPet"));
+            Run("tap BtnSelectPet");
+            Assert.Equal(NPCColorEnum.RED, MyPlayer.instance.pet.color);
         }
 
         [Fact]

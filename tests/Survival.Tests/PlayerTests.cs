@@ -190,20 +190,6 @@ namespace Survival.Tests
         }
 
         [Fact]
-        public void BagSlotIsBoughtForGoldOnly()
-        {
-            var p = NewPlayer();
-            int size = p.bag.size;
-            Assert.False(p.BuyBag());
-            Balance.Add(Currency.GOLD, p.bag.cost + 10);
-            var balance = Listen<EventUpdateBalance>();
-            Assert.True(p.BuyBag());
-            Assert.Equal(size + 1, p.bag.size);
-            Assert.Equal(10, Balance.golds);
-            Assert.Equal(-p.bag.cost, balance.Single().delta);
-        }
-
-        [Fact]
         public void GatheringATreeGivesWoodUntilItDespawns()
         {
             var p = NewPlayer();

@@ -265,6 +265,9 @@ namespace Survival.Tests
             player.bag.size = player.items.Items.Count;
             player.AddItem(PlayerItemsColection.ItemFoSave("Wood", 3), "Test");
             Assert.Equal(0, Count("Wood"));
+            Assert.Equal("Inventory is full", GameObject.Find("SystemMsg").GetComponent<Text>().text);
+            game.Tick(3.1f);
+            Assert.Null(GameObject.Find("SystemMsg"));
             var box = GameObject.Find("/DropBox").transform;
             Assert.Equal(UserControlPerson.instance.position, box.position);
             player.bag.size++;

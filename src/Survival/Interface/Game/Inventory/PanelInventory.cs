@@ -7,7 +7,7 @@ namespace Survival.Interface.Game.Inventory
     /// <summary>
     /// The bag: one slot per bag cell (copies of template under content) showing
     /// MyPlayer.instance.items, and the selected item's name, text and its use/equip and drop
-    /// buttons.
+    /// buttons, and the button that buys one more cell.
     /// </summary>
     public class PanelInventory : MonoBehaviour
     {
@@ -18,6 +18,7 @@ namespace Survival.Interface.Game.Inventory
         public Button btnAction;
         public Text textAction;
         public Button btnDrop;
+        public Text textBagCost;
 
         List<PanelInventoySlotTemplate> childObject = new List<PanelInventoySlotTemplate>();
         PlayerItemsTemplate selectItem;
@@ -74,6 +75,7 @@ namespace Survival.Interface.Game.Inventory
             {
                 childObject[i].gameObject.SetActive(false);
             }
+            textBagCost.text = MyPlayer.instance.bag.cost.ToString();
             UpdateInfo();
         }
 
@@ -129,6 +131,20 @@ namespace Survival.Interface.Game.Inventory
             PlayerItemsTemplate item = selectItem;
             MyPlayer.instance.DropItem(item);
             MyPlayer.instance.DeleteItem(item);
+            UpdateSlots();
+        }
+
+        /// <summary>
+        /// One more bag cell for gold; short of gold, the shop opens on the gold tab.
+        /// </summary>
+        public void BtnBuyBag()
+        {
+            if (!MyPlayer.instance.BuyBag())
+            {
+                SceneOption.instance.panelOption.ShowGroup(OptionTabs.Shop);
+                SceneOption.instance.panelShop.SetSelectType(ShopItemType.GOLD);
+                return;
+            }
             UpdateSlots();
         }
 

@@ -197,9 +197,9 @@ namespace Survival.Interface.Game.Pet
         }
 
         /// <summary>
-        /// Keeps the colour for buying and calling. The preview model is swapped only when the
-        /// shown one belongs to a different npc. If no prefab is found, CurrentNpc becomes null and
-        /// no model stays visible.
+        /// Keeps the colour for buying and calling, ticks its tile and refreshes Call/Dismiss. The
+        /// preview model is swapped only when the shown one belongs to a different npc. If no
+        /// prefab is found, CurrentNpc becomes null and no model stays visible.
         /// </summary>
         public void SetColor(NPCColorEnum color)
         {
@@ -220,6 +220,8 @@ namespace Survival.Interface.Game.Pet
                 CurrentNpc = petPrefab;
                 UpdateColorBtn();
             }
+            UpdateColor();
+            UpdateSelectPet();
         }
 
         /// <summary>
@@ -325,11 +327,13 @@ namespace Survival.Interface.Game.Pet
         }
 
         /// <summary>
-        /// If gold is short, the shop opens on the gold tab and nothing is spent. Otherwise gold is
-        /// deducted here, before the colour is recorded.
+        /// A colour already bought is not sold again. If gold is short, the shop opens on the gold
+        /// tab and nothing is spent. Otherwise gold is deducted here, before the colour is recorded.
         /// </summary>
         public void BtnBuyColor()
         {
+            if (MyPlayer.instance.petCollection.isBuyColor(npc.name, color))
+                return;
             var cost = npc.GetColorCost(color);
             if (cost > Balance.golds)
             {
