@@ -573,6 +573,7 @@ public class MyPlayer
             return;
         WorldEvents.PlayerDropItem(items.GetListForSave());
         DeleteItems();
+        UpdateStats();
 
     }
 

@@ -28,6 +28,7 @@ public class PlayerPet
         PlayerPetCollection collection = MyPlayer.instance.petCollection;
         float hp = UnityEngine.Mathf.Clamp(collection.GetHP(template.name) + value, 0, template.stats.max_hp);
         collection.SetHP(template.name, hp);
+        WorldEvents.UpdateHP();
         if (hp <= 0)
         {
             Events.instance.Raise(new EventTamePetDie { Template = template });

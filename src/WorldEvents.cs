@@ -17,11 +17,11 @@ public static class WorldEvents
     public static void SystemMsg(string msg) { Raise(new EventSystemMsg { msg = msg }); }
     public static void ItemEqip(PlayerItemsTemplate item) { Raise(new EventItemEqip { item = item }); }
     public static void ItemEqipNoAnimation(PlayerItemsTemplate item) { Raise(new EventItemEqipNoAniamtion { item = item }); }
-    public static void UpdateHP() { }
-    public static void UpdateFood() { }
-    public static void UpdateOxygen() { }
+    public static void UpdateHP() { Raise(new EventUpdateVitals()); }
+    public static void UpdateFood() { Raise(new EventUpdateVitals()); }
+    public static void UpdateOxygen() { Raise(new EventUpdateVitals()); }
     public static void UpdateSpeedBtn() { }
-    public static void AttackUniqueObject(UniqueObject obj) { }
+    public static void AttackUniqueObject(UniqueObject obj) { Raise(new EventAttackUniqueObject { obj = obj }); }
     public static void AttackObjectPanel(string name, float hp, float maxHp) { }
     public static void PlayerAttacked(UniqueObject obj) { }
     public static void PetAttacked(UniqueObject obj) { }
@@ -47,3 +47,5 @@ public class EventActionBtnPressed : GameEvent { public bool isActionBtnPressed;
 public class EventLootOpenBox : GameEvent { public DropBox box; }
 public class EventSaveBedPosition : GameEvent { public Vector3 position; }
 public class EventSetCameraSesitivity : GameEvent { public int value; }
+public class EventUpdateVitals : GameEvent { }
+public class EventAttackUniqueObject : GameEvent { public UniqueObject obj; }

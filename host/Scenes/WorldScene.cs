@@ -21,6 +21,7 @@ namespace Host
             var tame = kit.Root("TameManager").AddComponent<TameManager>();
             tame.petTemplate = BuildPetTemplate(kit, tame.transform);
             BuildHud(kit, tpc, cameraController, tame);
+            BuildVitals(kit);
             var region = BuildRegion(kit, "Island_1");
 
             kit.Late(() =>
@@ -166,6 +167,33 @@ namespace Host
             controller.componentManager.ridePositions.localPosition = new Vector3(0, 1.5f, 0);
             pet.SetActive(false);
             return controller;
+        }
+
+        /// <summary>
+        /// The vitals bars among the controls, each but oxygen's with a "+" playing its rewarded
+        /// video, and the death panel over the HUD.
+        /// </summary>
+        static void BuildVitals(SceneKit kit)
+        {
+            var sliders = kit.Ui("Vitals", kit.Find<PanelController>().transform).AddComponent<SlidersController>();
+            sliders.sliderHP = Bar(kit, sliders.transform, "SliderHP", "Add_HP");
+            sliders.sliderFood = Bar(kit, sliders.transform, "SliderFood", "Add_Food");
+            sliders.sliderOxygen = Bar(kit, sliders.transform, "SliderOxygen", null);
+            sliders.sliderDinoHP = Bar(kit, sliders.transform, "SliderDinoHP", "Add_Dino_HP");
+
+            var death = kit.Ui("PanelDeath", kit.Find<SceneController>().transform).AddComponent<PanelDeath>();
+            death.panel = kit.Ui("DeathWindow", death.transform);
+            kit.Text(death.panel.transform, "Text", "You died");
+            kit.Button(death.panel.transform, "BtnResurrect", death.BtnResurrectClick, "Resurrect");
+            death.panel.SetActive(false);
+        }
+
+        static Slider Bar(SceneKit kit, Transform parent, string name, string video)
+        {
+            var slider = kit.Slider(parent, name);
+            if (video != null)
+                kit.Button(slider.transform, "Btn" + video, () => MyAppodeal.showRewardedVideo(video), "+");
+            return slider;
         }
 
         /// <summary>

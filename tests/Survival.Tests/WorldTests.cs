@@ -22,11 +22,13 @@ namespace Survival.Tests
         Animator Anim { get { return Character.m_Animator; } }
 
         // A new game without the tutorial, auto-target off, played for a few seconds.
-        HostGame NewGame(bool autoTarget = false)
+        HostGame NewGame(bool autoTarget = false, bool hard = false)
         {
             game = HostGame.Start(TestData.NewDir());
             MyGameManager.autoTarget = autoTarget;
             Run("tap BtnNewGame");
+            if (hard)
+                Run("tap ToggleHard");
             Run("tap NewGameSlot1");
             Run("tap BtnTutorialNo");
             game.Tick(3);
@@ -288,6 +290,105 @@ namespace Survival.Tests
             Run("tap PanelInteraction/BtnAction");
             Assert.Equal(bed.Find("SpawnPoint").position, MyPlayer.instance.bedPosition);
             Assert.Equal("Island_1", MyPlayer.instance.bedRegion);
+        }
+
+        static float Stat(StatEnum stat) { return MyPlayer.instance.stats.GetStatValue(stat); }
+
+        // Stands by the boar and hits it once.
+        Transform HitTheBoar()
+        {
+            var boar = Region("Boar");
+            StandBy(boar);
+            Tap(boar);
+            Run("call PanelInteraction.BtnAttackDown");
+            Swing("OnAttackStart", "OnAttackEvent", null);
+            Run("call PanelInteraction.BtnAttackUp");
+            return boar;
+        }
+
+        [Fact]
+        public void AHitAnimalStrikesBackWhileThePlayerIsInReach()
+        {
+            NewGame();
+            var delay = ParseObjects.instance.defaultValue.NPC_ATTACK_DELAY;
+            var boar = HitTheBoar();
+            game.Tick(delay - 0.2f);
+            Assert.Equal(100, Stat(StatEnum.HP));
+            game.Tick(0.2f);
+            Assert.Equal(100 - 8, Stat(StatEnum.HP));
+            Equip("Leather_Helmet");
+            game.Tick(delay);
+            Assert.Equal(92 - 8 * 0.97f, Stat(StatEnum.HP), 3);
+            StandBy(boar, -8f);
+            StandBy(boar);
+            game.Tick(delay * 2);
+            Assert.Equal(92 - 8 * 0.97f, Stat(StatEnum.HP), 3);
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void DeathDropsWhatIsCarriedAndResurrectIsAtTheBed(bool hard)
+        {
+            NewGame(hard: hard);
+            var player = MyPlayer.instance;
+            var bed = Region("Bed");
+            StandBy(bed);
+            Tap(bed);
+            Run("tap PanelInteraction/BtnAction");
+            Equip("Leather_Helmet");
+            int carried = player.items.Items.Count;
+            player.AddFood(-50);
+            HitTheBoar();
+            player.stats.SetStatValue(StatEnum.HP, 5);
+            game.Tick(ParseObjects.instance.defaultValue.NPC_ATTACK_DELAY);
+            var died = UserControlPerson.instance.position;
+            Assert.NotNull(HostGame.FindActive("PanelDeath/DeathWindow"));
+            Assert.Equal(died, player.diePosition);
+            var box = player.dropBox.boxs.Values.Single();
+            Assert.Equal(died, (Vector3)box.position);
+            Assert.Equal(hard ? carried : carried - 1, box.items.Count);
+            Assert.Equal(hard ? 0 : 1, player.items.Items.Count);
+            Assert.Equal(hard ? 0 : 3, Stat(StatEnum.DEFENSE));
+
+            Run("tap BtnResurrect");
+            Assert.False(GameObject.Find("PanelDeath").transform.Find("DeathWindow").gameObject.activeSelf);
+            Assert.Equal(bed.Find("SpawnPoint").position, UserControlPerson.instance.position);
+            foreach (var stat in new[] { StatEnum.HP, StatEnum.FOOD, StatEnum.OXYGEN })
+                Assert.Equal(100, Stat(stat));
+            var dropped = GameObject.Find("/DropBox").transform;
+            StandBy(dropped, 1.5f);
+            Tap(dropped);
+            Run("tap PanelInteraction/BtnAction");
+            Run("tap BtnTakeAll");
+            Assert.Equal(carried, player.items.Items.Count);
+        }
+
+        [Fact]
+        public void TheBarsFollowTheVitalsAndTheirPlusVideosFillThem()
+        {
+            NewGame();
+            var bars = SlidersController.Instance;
+            var player = MyPlayer.instance;
+            player.AddHP("Test", -40);
+            player.AddFood(-30);
+            player.AddOxygen(-20);
+            game.Tick(0.1f);
+            Assert.Equal(new[] { 60f, 70f, 80f }, new[] { bars.sliderHP.value, bars.sliderFood.value, bars.sliderOxygen.value });
+            Assert.False(bars.sliderDinoHP.gameObject.activeSelf);
+            Run("tap BtnAdd_HP");
+            game.Tick(1);
+            Assert.Equal(100, bars.sliderHP.value);
+
+            var dodo = ParseObjects.instance.npcs.GetTemplateByName("Dodo");
+            player.petCollection.BuyPet(dodo, NPCColorEnum.NORMAL);
+            player.petCollection.CallPet("Dodo", NPCColorEnum.NORMAL);
+            player.pet.AddHP(-30);
+            game.Tick(0.1f);
+            Assert.Equal(20, bars.sliderDinoHP.value);
+            Run("tap BtnAdd_Dino_HP");
+            game.Tick(1);
+            Assert.Equal(50, bars.sliderDinoHP.value);
         }
 
         [Fact]

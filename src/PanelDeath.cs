@@ -1,0 +1,47 @@
+using UnityEngine;
+
+/// <summary>
+/// Shown when the player dies. What the player carries is left in a drop box where they fell: on
+/// EASY the items not equipped, on HARD everything. Resurrect brings the player back at the bed.
+/// </summary>
+public class PanelDeath : MonoBehaviour
+{
+    public GameObject panel;
+
+    void Awake()
+    {
+        Events.instance.AddListener<EventPlayerDie>(OnPlayerDie);
+    }
+
+    void OnDestroy()
+    {
+        Events.instance.RemoveListener<EventPlayerDie>(OnPlayerDie);
+    }
+
+    // AddHP raises the death again at every change while HP is 0; the first one counts.
+    void OnPlayerDie(EventPlayerDie e)
+    {
+        if (panel.activeSelf)
+            return;
+        var player = MyPlayer.instance;
+        player.diePosition = UserControlPerson.instance.position;
+        player.dieRegion = SceneIsland.instance.Region;
+        if (player.difficult.difficult == Difficult.HARD)
+        {
+            player.DropAll();
+        }
+        else
+        {
+            player.DropNotEqip();
+            player.DeleteNotEqip();
+        }
+        panel.SetActive(true);
+    }
+
+    public void BtnResurrectClick()
+    {
+        panel.SetActive(false);
+        MyPlayer.instance.Resurrect();
+        SceneIsland.instance.saveManager.SetPlayerOnBedPosition();
+    }
+}
