@@ -7,12 +7,13 @@ using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityStandardAssets.CrossPlatformInput;
 
 namespace Host
 {
     /// <summary>
     /// The Unity player's part: boots the engine stand-in, builds the island scene and runs the
-    /// typed commands (show, tap, call, type, tick, quit).
+    /// typed commands (show, tap, call, type, axis, press, touch, set, tick, quit).
     /// </summary>
     public class HostGame
     {
@@ -26,6 +27,8 @@ namespace Host
             Survival.LoadSaveHelper.WaitForSaves();
             Directory.CreateDirectory(dataDir);
             Engine.Reset();
+            // Fingers left on the screen by a game before this one (tests) are lifted.
+            Input.SetTouches();
             Engine.PersistentDataPath = Path.GetFullPath(dataDir);
             RestoreGameStatics();
             var kit = new SceneKit();
@@ -97,6 +100,19 @@ namespace Host
                 case "type":
                     Type(rest);
                     break;
+                case "axis":
+                    var axis = rest.Split(' ');
+                    CrossPlatformInputManager.SetAxis(axis[0], float.Parse(axis[axis.Length - 1], CultureInfo.InvariantCulture));
+                    break;
+                case "press":
+                    Input.Press(rest);
+                    break;
+                case "touch":
+                    SetTouch(rest);
+                    break;
+                case "set":
+                    Set(rest);
+                    break;
                 case "tick":
                     Engine.Tick(float.Parse(rest, CultureInfo.InvariantCulture));
                     Console.WriteLine("time " + Time.time.ToString("0.##", CultureInfo.InvariantCulture));
@@ -105,7 +121,7 @@ namespace Host
                     Quit();
                     return;
                 default:
-                    Console.WriteLine("unknown command: " + command + " (show, tap, call, type, tick, quit)");
+                    Console.WriteLine("unknown command: " + command + " (show, tap, call, type, axis, press, touch, set, tick, quit)");
                     return;
             }
             Engine.Tick(Engine.FrameTime);
@@ -173,12 +189,12 @@ namespace Host
             }
         }
 
-        /// <summary>An active object whose hierarchy path ends with the given name or path.</summary>
-        public static GameObject FindActive(string path)
+        /// <summary>An active (or any) object whose hierarchy path ends with the given name or path.</summary>
+        public static GameObject FindActive(string path, bool inactiveToo = false)
         {
             var matches = new List<Transform>();
-            foreach (var root in Engine.Roots.Where(r => r != null && r.activeInHierarchy))
-                Collect(root.transform, "/" + path.Trim('/'), matches);
+            foreach (var root in Engine.Roots.Where(r => r != null && (inactiveToo || r.activeInHierarchy)))
+                Collect(root.transform, "/" + path.Trim('/'), matches, inactiveToo);
             if (matches.Count == 0)
             {
                 Console.WriteLine("not found: " + path);
@@ -189,13 +205,13 @@ namespace Host
             return matches[0].gameObject;
         }
 
-        static void Collect(Transform t, string suffix, List<Transform> matches)
+        static void Collect(Transform t, string suffix, List<Transform> matches, bool inactiveToo)
         {
             if (("/" + PathOf(t)).EndsWith(suffix, StringComparison.Ordinal))
                 matches.Add(t);
             for (var i = 0; i < t.childCount; i++)
-                if (t.GetChild(i).gameObject.activeSelf)
-                    Collect(t.GetChild(i), suffix, matches);
+                if (inactiveToo || t.GetChild(i).gameObject.activeSelf)
+                    Collect(t.GetChild(i), suffix, matches, inactiveToo);
         }
 
         static string PathOf(Transform t)
@@ -235,24 +251,12 @@ namespace Host
             var dot = parts[0].LastIndexOf('.');
             var target = parts[0].Substring(0, dot);
             var methodName = parts[0].Substring(dot + 1);
-            var index = 0;
-            var hash = target.IndexOf('#');
-            if (hash >= 0)
+            var component = FindComponent(target);
+            if (component == null)
             {
-                index = int.Parse(target.Substring(hash + 1));
-                target = target.Substring(0, hash);
-            }
-            var all = Engine.Roots.Where(r => r != null)
-                .SelectMany(r => r.GetComponentsInChildren<Component>(true))
-                .Where(c => c.GetType().Name == target)
-                .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1)
-                .ToList();
-            if (index >= all.Count)
-            {
-                Console.WriteLine("not found: " + target + "#" + index);
+                Console.WriteLine("not found: " + target);
                 return;
             }
-            var component = all[index];
             var args = parts.Skip(1).ToArray();
             var method = component.GetType()
                 .GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
@@ -273,6 +277,24 @@ namespace Host
                 Console.WriteLine("=> " + result);
         }
 
+        /// <summary>The n-th component (active ones first) of the type named "Type[#n]".</summary>
+        static Component FindComponent(string target)
+        {
+            var index = 0;
+            var hash = target.IndexOf('#');
+            if (hash >= 0)
+            {
+                index = int.Parse(target.Substring(hash + 1));
+                target = target.Substring(0, hash);
+            }
+            var all = Engine.Roots.Where(r => r != null)
+                .SelectMany(r => r.GetComponentsInChildren<Component>(true))
+                .Where(c => c.GetType().Name == target)
+                .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1)
+                .ToList();
+            return index < all.Count ? all[index] : null;
+        }
+
         static object Convert(string arg, System.Type type)
         {
             if (type == typeof(string))
@@ -281,34 +303,115 @@ namespace Host
                 return Enum.Parse(type, arg, true);
             if (type == typeof(bool))
                 return bool.Parse(arg);
-            if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(UnityEngine.EventSystems.PointerEventData))
+            if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Quaternion) || type == typeof(UnityEngine.EventSystems.PointerEventData))
             {
-                // A screen point or a position: "x,y" or "x,y,z".
+                // A screen point, a position or Euler angles: "x,y" or "x,y,z".
                 var xyz = arg.Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
                 var point = new Vector3(xyz[0], xyz[1], xyz.Length > 2 ? xyz[2] : 0f);
                 if (type == typeof(Vector3))
                     return point;
                 if (type == typeof(Vector2))
                     return (Vector2)point;
+                if (type == typeof(Quaternion))
+                    return Quaternion.Euler(point);
                 return new UnityEngine.EventSystems.PointerEventData { position = point };
             }
             return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
         }
 
+        /// <summary>type object text: into an InputField, or a number that moves a Slider.</summary>
         static void Type(string rest)
         {
             var space = rest.IndexOf(' ');
             var name = space < 0 ? rest : rest.Substring(0, space);
+            var text = space < 0 ? "" : rest.Substring(space + 1);
             var go = FindActive(name);
-            var input = go == null ? null : go.GetComponent<InputField>();
-            if (input == null)
+            if (go == null)
+                return;
+            var input = go.GetComponent<InputField>();
+            var slider = go.GetComponent<Slider>();
+            if (input != null)
             {
-                if (go != null)
-                    Console.WriteLine("not an input field: " + name);
+                input.text = text;
+                input.onEndEdit.Invoke(input.text);
+            }
+            else if (slider != null)
+                slider.value = float.Parse(text, CultureInfo.InvariantCulture);
+            else
+                Console.WriteLine("not an input field or slider: " + name);
+        }
+
+        /// <summary>touch finger Began|Moved|Stationary x,y puts a finger down or moves it (kept until changed); Ended lifts it.</summary>
+        static void SetTouch(string rest)
+        {
+            var parts = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            var touches = Input.touches.ToList();
+            var finger = int.Parse(parts[0]);
+            var index = touches.FindIndex(t => t.fingerId == finger);
+            if (index >= 0)
+                touches.RemoveAt(index);
+            if (!parts[1].Equals("Ended", StringComparison.OrdinalIgnoreCase))
+                touches.Insert(index < 0 ? touches.Count : index, new Touch
+                {
+                    fingerId = finger,
+                    phase = (TouchPhase)Convert(parts[1], typeof(TouchPhase)),
+                    position = (Vector2)Convert(parts[2], typeof(Vector2))
+                });
+            Input.SetTouches(touches.ToArray());
+        }
+
+        /// <summary>
+        /// set Component[#n].member[.member] [value], or set object.member (a member of the object, as its
+        /// active state, or of one of its components): a value the scene's Inspector would hold. Prints it.
+        /// </summary>
+        static void Set(string rest)
+        {
+            var space = rest.IndexOf(' ');
+            var path = (space < 0 ? rest : rest.Substring(0, space)).Split('.');
+            object owner = FindComponent(path[0]);
+            if (owner == null)
+            {
+                var go = FindActive(path[0], true);
+                if (go == null)
+                    return;
+                owner = new object[] { go }.Concat(go.GetComponentsInChildren<Component>(true).Where(c => c.gameObject == go))
+                    .FirstOrDefault(o => Member(o, path[1]) != null) ?? go;
+            }
+            for (var i = 1; i < path.Length - 1 && owner != null; i++)
+                owner = Get(owner, path[i]);
+            var name = path[path.Length - 1];
+            var member = owner == null ? null : Member(owner, name);
+            if (member == null)
+            {
+                Console.WriteLine("no field or property " + name + " on " + string.Join(".", path.Take(path.Length - 1)));
                 return;
             }
-            input.text = space < 0 ? "" : rest.Substring(space + 1);
-            input.onEndEdit.Invoke(input.text);
+            if (space >= 0)
+            {
+                var value = rest.Substring(space + 1).Trim();
+                if (owner is GameObject go && name == "active")
+                    go.SetActive(bool.Parse(value));
+                else if (member is FieldInfo field)
+                    field.SetValue(owner, Convert(value, field.FieldType));
+                else
+                    ((PropertyInfo)member).SetValue(owner, Convert(value, ((PropertyInfo)member).PropertyType));
+            }
+            var now = Get(owner, name);
+            Console.WriteLine(string.Join(".", path) + " = " + (now is Quaternion q ? q.eulerAngles : now));
+        }
+
+        static MemberInfo Member(object owner, string name)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            return (MemberInfo)owner.GetType().GetField(name, flags) ?? owner.GetType().GetProperty(name, flags);
+        }
+
+        static object Get(object owner, string name)
+        {
+            var member = Member(owner, name);
+            if (owner is GameObject go && name == "active")
+                return go.activeSelf;
+            return member is FieldInfo field ? field.GetValue(owner) : (member as PropertyInfo)?.GetValue(owner);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator: keeps its parameters and settings; with no controller it stays in a plain state.
+// Stand-in for Unity's Animator: keeps its parameters and settings; with no controller it stays in a plain state, whose walk/run clip moves the root by the "Forward" parameter.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,8 +10,11 @@ namespace UnityEngine
         public float speed = 1f;
         public bool applyRootMotion;
 
-        // No clip moves the root.
-        public Vector3 deltaPosition { get { return Vector3.zero; } }
+        // Metres a second that the root of a full-forward (run) clip covers; walking (Forward 0.5) covers half.
+        const float RunSpeed = 5f;
+
+        // This frame's root motion: along the character's forward, by the Forward parameter, the frame time and the speed.
+        public Vector3 deltaPosition { get { return transform.forward * (GetFloat("Forward") * speed * RunSpeed * Time.deltaTime); } }
 
         // FNV-1a over the name: the same hash for the same name in every run.
         public static int StringToHash(string name)

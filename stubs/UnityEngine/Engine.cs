@@ -107,6 +107,7 @@ namespace UnityEngine
             time += deltaTime;
             RunStarts();
             Broadcast("FixedUpdate");
+            Rigidbody.Step(deltaTime);
             TriggerMessages.Step();
             Broadcast("Update");
             foreach (var b in behaviours.ToArray())

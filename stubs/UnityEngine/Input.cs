@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input: the touches and pressed buttons/keys that the host feeds in for a frame.
+// Stand-in for Unity's Input: the touches (kept until changed) and the buttons/keys pressed for a frame that the host feeds in.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -28,8 +28,8 @@ namespace UnityEngine
         static Touch[] current = new Touch[0];
         static readonly HashSet<string> pressed = new HashSet<string>();
 
-        // The fed input lasts one frame: it is dropped once the frame's Update and coroutines have run.
-        static Input() { Engine.Frame += Clear; }
+        // A press lasts one frame: it is dropped once the frame's Update and coroutines have run.
+        static Input() { Engine.Frame += pressed.Clear; }
 
         public static Touch[] touches { get { return (Touch[])current.Clone(); } }
         public static int touchCount { get { return current.Length; } }
@@ -41,11 +41,5 @@ namespace UnityEngine
         // Host side: what the next frame sees; a button by its input name ("Jump"), a key by its KeyCode name.
         public static void SetTouches(params Touch[] touches) { current = touches; }
         public static void Press(string buttonOrKey) { pressed.Add(buttonOrKey); }
-
-        static void Clear()
-        {
-            current = new Touch[0];
-            pressed.Clear();
-        }
     }
 }

@@ -3,7 +3,6 @@ using System.Linq;
 using Host;
 using Survival.Interface.Game.Pet;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Survival.Tests
@@ -246,15 +245,13 @@ namespace Survival.Tests
             var pet = touch.CurrentPet;
             Assert.Equal("Dodo", pet.name);
             var start = pet.rotation;
-            Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(100, 100), phase = TouchPhase.Began });
-            touch.OnPointerDown(new PointerEventData());
-            Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(130, 100), phase = TouchPhase.Moved });
-            game.Tick(Engine.FrameTime);
+            Run("touch 0 Began 100,100");
+            Run("call PetPanelUITouch.OnPointerDown 100,100");
+            Run("touch 0 Moved 130,100");
             Assert.True(Quaternion.AngleAxis(30, -Vector3.up) == pet.rotation);
             Assert.False(start == pet.rotation);
-            touch.OnPointerUp(new PointerEventData());
-            Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(200, 100), phase = TouchPhase.Moved });
-            game.Tick(Engine.FrameTime);
+            Run("call PetPanelUITouch.OnPointerUp 130,100");
+            Run("touch 0 Moved 200,100");
             Assert.True(Quaternion.AngleAxis(30, -Vector3.up) == pet.rotation);
         }
     }

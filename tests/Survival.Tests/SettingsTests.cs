@@ -28,8 +28,8 @@ namespace Survival.Tests
         {
             var dir = TestData.NewDir();
             var game = StartSettings(dir);
-            Widget<Slider>("SliderMusic").value = 0.25f;
-            Widget<Slider>("SliderSound").value = 0.5f;
+            game.Run("type SliderMusic 0.25");
+            game.Run("type SliderSound 0.5");
             Assert.Equal(0.25f, MyMusic.volume);
             Assert.Equal(0.5f, MySound.volume);
             game.Quit();
@@ -150,9 +150,11 @@ namespace Survival.Tests
         public void MoveToBedPutsThePlayerOnTheBed()
         {
             var game = StartSettings(TestData.NewDir());
-            MyPlayer.instance.bedPosition = new Vector3(5, 1, 7);
+            // A bed on the island's ground, where the player stays standing.
+            var bed = GetSpawnPoint.GetPoint() + new Vector3(5, 0, 7);
+            MyPlayer.instance.bedPosition = bed;
             game.Run("tap BtnMoveToBed");
-            Assert.Equal(new Vector3(5, 1, 7), UserControlPerson.instance.position);
+            Assert.Equal(bed, UserControlPerson.instance.position);
         }
 
         [Fact]

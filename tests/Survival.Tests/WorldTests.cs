@@ -399,7 +399,7 @@ namespace Survival.Tests
         public void MovingRunningJumpingAndRollingSetTheCharacterState()
         {
             NewGame();
-            CrossPlatformInputManager.SetAxis("Vertical", 1);
+            Run("axis Vertical 1");
             game.Tick(0.5f);
             Assert.True(Character.isMovig);
             Assert.True(Anim.GetBool("IsRun"));
@@ -409,7 +409,7 @@ namespace Survival.Tests
             game.Tick(0.5f);
             Assert.InRange(Anim.GetFloat("Forward"), 0.9f, 1f);
             Assert.True(PlayerMoveSound.instance.run.isPlaying);
-            CrossPlatformInputManager.SetAxis("Vertical", 0);
+            Run("axis Vertical 0");
             game.Tick(0.2f);
             Assert.False(Character.isMovig);
 
@@ -417,8 +417,8 @@ namespace Survival.Tests
             Assert.True(Character.GetComponent<Rigidbody>().velocity.y > 10);
             Assert.True(PlayerMoveSound.instance.jump.isPlaying);
             Assert.False(Character.isGrounded);
-            // No physics step carries the body up, so the next ground check lands it.
-            game.Tick(0.1f);
+            // The game's own extra gravity brings the body down.
+            game.Tick(1);
             Run("tap BtnDiveRoll");
             Assert.True(Anim.GetBool("DiveRoll"));
             Run("call ShootControllerCharacter.OnDiveRollEnd");
@@ -525,9 +525,10 @@ namespace Survival.Tests
             NewGame();
             var boar = Region("Boar");
             var ball = GameObject.Find("/Region").transform.Find("Fireball").GetComponent<Fireboll>();
-            ball.power = 7;
-            ball.transform.position = boar.position + new Vector3(0, 1, -6);
-            ball.gameObject.SetActive(true);
+            Run("set Fireboll.power 7");
+            var at = boar.position + new Vector3(0, 1, -6);
+            Run(FormattableString.Invariant($"set Fireball.position {at.x},{at.y},{at.z}"));
+            Run("set Fireball.active true");
             game.Tick(1);
             var animal = boar.GetComponent<AnimalObject>();
             var hurt = MyPlayer.instance.animals.GetAnimal(animal.uniqueId, animal.typeId);
@@ -556,11 +557,10 @@ namespace Survival.Tests
             NewGame();
             var cam = SceneIsland.instance.cameraController;
             var yaw = cam.yaw;
-            Input.SetTouches(new Touch { fingerId = 3, position = new Vector2(100, 100), phase = TouchPhase.Began });
+            Run("touch 3 Began 100,100");
             Run("call ThirdPersonCameraController.TouchStart");
             Assert.True(UserControlPerson.instance.isRotate);
-            Input.SetTouches(new Touch { fingerId = 3, position = new Vector2(292, 100), phase = TouchPhase.Moved });
-            game.Tick(0.02f);
+            Run("touch 3 Moved 292,100");
             // 192 px of a 1920 px canvas at sensitivity 200 and camera sensitivity 5.
             Assert.InRange(cam.yaw - yaw, 99.9f, 100.1f);
             Run("call ThirdPersonCameraController.TouchEnd");
@@ -572,11 +572,8 @@ namespace Survival.Tests
         {
             NewGame();
             var sky = GameObject.Find("/Region").transform.Find("Sky");
-            var update = sky.GetComponent<WeatherUpdateer>();
-            update.use = true;
-            update.isRainNow = true;
-            update.Clouds = TOD_CloudType.Overcast;
-            update.Weather = TOD_WeatherType.Storm;
+            foreach (var line in new[] { "use true", "isRainNow true", "Clouds Overcast", "Weather Storm" })
+                Run("set WeatherUpdateer." + line);
             game.Tick(0.1f);
             var weather = sky.GetComponent<TOD_Weather>();
             Assert.True(weather.isRainNow);
@@ -643,8 +640,11 @@ namespace Survival.Tests
         public void TheGateBuildsTheNextRegion()
         {
             NewGame();
-            UserControlPerson.instance.position = Region("Gate").position;
-            game.Tick(0.5f);
+            // Running north from the spawn point, 90 m to the gate.
+            Run("axis Vertical 1");
+            Run("press LeftShift");
+            game.Tick(20);
+            Run("axis Vertical 0");
             Assert.Equal("Island_2", SceneIsland.instance.Region);
             Assert.Null(Region("Tree"));
             Assert.NotNull(Region("Gold_Vein"));
