@@ -164,6 +164,7 @@ namespace Survival.Tests
             MyPlayer.instance.statistic.daysCount = 42;
             var output = game.Run("tap BtnSaveAndExit");
             Assert.Contains("[analytics] devtodev SAVE_AND_EXIT", output);
+            SaveController.WaitForSaves();
             Assert.Equal(42, SavePlayerStatistic.LoadFromPersistentData().daysCount);
             Assert.Null(GameObject.Find("PanelOption"));
             Assert.Contains("BtnContinue (button)", game.Run("show PanelMenu"));
