@@ -14,13 +14,13 @@ public class BuildingManager
     public void BuildingSpawn(int buildingId, int clickObjectId, Vector3 pos, int heading)
     {
         buildings[clickObjectId] = new BuildingTemplate { itemId = buildingId, position = pos, heading = heading };
-        Events.instance.Raise(new EventBuildingSpawn());
+        Events.instance.Raise(new EventBuildingSpawn { id = clickObjectId, building = buildings[clickObjectId] });
     }
 
     public void BuildingDespawn(int buildingId)
     {
         buildings.Remove(buildingId);
-        Events.instance.Raise(new EventBuildingDespawn());
+        Events.instance.Raise(new EventBuildingDespawn { id = buildingId });
     }
 
     // The item the building was made from.
@@ -59,14 +59,17 @@ public class BuildingManager
     public void Load()
     {
         foreach (var pair in buildings)
-            Events.instance.Raise(new EventBuildingSpawn());
+            Events.instance.Raise(new EventBuildingSpawn { id = pair.Key, building = pair.Value });
     }
 }
 
 public class EventBuildingSpawn : GameEvent
 {
+    public int id;
+    public BuildingTemplate building;
 }
 
 public class EventBuildingDespawn : GameEvent
 {
+    public int id;
 }

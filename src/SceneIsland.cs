@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Root of the island scene: the region being played and the scene objects the game reaches
-/// through it. Dropped items and loaded drop boxes are put into the world here.
+/// through it. Dropped items, loaded drop boxes and buildings are put into the world here.
 /// </summary>
 public class SceneIsland : MonoBehaviour
 {
@@ -25,12 +25,14 @@ public class SceneIsland : MonoBehaviour
         CurrentScene = ParseObjects.instance.scenes.GetScene(Region);
         Events.instance.AddListener<EventPlayerDropItem>(PlayerDropItem);
         Events.instance.AddListener<EventDropBoxSpawn>(DropboxController.Spawn);
+        Events.instance.AddListener<EventBuildingSpawn>(BuildBlock.Spawn);
     }
 
     void OnDestroy()
     {
         Events.instance.RemoveListener<EventPlayerDropItem>(PlayerDropItem);
         Events.instance.RemoveListener<EventDropBoxSpawn>(DropboxController.Spawn);
+        Events.instance.RemoveListener<EventBuildingSpawn>(BuildBlock.Spawn);
     }
 
     // Dropped items lie in a new drop box at the player's feet.

@@ -22,6 +22,9 @@ namespace Host
             tame.petTemplate = BuildPetTemplate(kit, tame.transform);
             BuildHud(kit, tpc, cameraController, tame);
             var region = BuildRegion(kit, "Island_1");
+            // The game's prefabs of the buildings it places (BuildBlock.Spawn).
+            foreach (var item in ParseObjects.instance.items.Items.Where(i => i.type == WeaponType.Building))
+                Building(kit, Resources.Load<GameObject>("prefab/Buildings/" + item.itemName), Vector3.zero);
 
             kit.Late(() =>
             {
@@ -215,13 +218,9 @@ namespace Host
 
             if (island)
             {
-                var bed = Target(kit, root.transform, "Bed", "House", "Buildings", new Vector3(6, 0, -8), typeof(SavePoint)).GetComponent<SavePoint>();
-                bed.spawnPoint = kit.Obj("SpawnPoint", bed.transform).transform;
-                bed.spawnPoint.localPosition = new Vector3(0, 0, 2);
-                Target(kit, root.transform, "Firecamp", "House", "Buildings", new Vector3(0, 0, -8), typeof(CraftPlace))
-                    .GetComponent<CraftPlace>().type = "Firecamp";
-                Target(kit, root.transform, "Chest", "House", "Buildings", new Vector3(-6, 0, -12), typeof(PlayerChest))
-                    .GetComponent<PlayerChest>().buildingId = 1;
+                Building(kit, kit.Obj("Bed", root.transform), new Vector3(6, 0, -8));
+                Building(kit, kit.Obj("Firecamp", root.transform), new Vector3(0, 0, -8));
+                Building(kit, kit.Obj("Chest", root.transform), new Vector3(-6, 0, -12)).GetComponent<PlayerChest>().buildingId = 1;
                 var gate = Solid(kit, root.transform, "Gate", "Untagged", "Default", new Vector3(0, 0, 90), new Vector3(10, 4, 2), new Vector3(0, 2, 0));
                 gate.GetComponent<BoxCollider>().isTrigger = true;
                 gate.AddComponent<Gate>().NextScene = "Island_2";
@@ -245,21 +244,50 @@ namespace Host
 
         static GameObject Solid(SceneKit kit, Transform parent, string name, string tag, string layer, Vector3 position, Vector3 size, Vector3 center)
         {
-            var go = kit.Obj(name, parent, typeof(BoxCollider));
+            return Solid(kit.Obj(name, parent), tag, layer, position, size, center);
+        }
+
+        static GameObject Solid(GameObject go, string tag, string layer, Vector3 position, Vector3 size, Vector3 center)
+        {
+            var box = go.AddComponent<BoxCollider>();
             go.tag = tag;
             go.layer = Layer(layer);
             go.transform.localPosition = position;
-            go.GetComponent<BoxCollider>().size = size;
-            go.GetComponent<BoxCollider>().center = center;
+            box.size = size;
+            box.center = center;
             return go;
         }
 
         // An object standing on the ground with a 2x2x2 collider and the aim point the range check uses.
         static GameObject Target(SceneKit kit, Transform parent, string name, string tag, string layer, Vector3 position, Type component)
         {
-            var go = Solid(kit, parent, name, tag, layer, position, new Vector3(2, 2, 2), new Vector3(0, 1, 0));
+            var go = Target(kit, kit.Obj(name, parent), tag, layer, position);
             go.AddComponent(component);
+            return go;
+        }
+
+        static GameObject Target(SceneKit kit, GameObject go, string tag, string layer, Vector3 position)
+        {
+            Solid(go, tag, layer, position, new Vector3(2, 2, 2), new Vector3(0, 1, 0));
             kit.Obj("TargetObject", go.transform).transform.localPosition = new Vector3(0, 1, 0);
+            return go;
+        }
+
+        // A building of the kind its name says, as in the region and in its prefab: a bed is a save
+        // point, a firecamp a craft station, a chest a player chest.
+        static GameObject Building(SceneKit kit, GameObject go, Vector3 position)
+        {
+            Target(kit, go, "House", "Buildings", position);
+            if (go.name == "Bed")
+            {
+                var bed = go.AddComponent<SavePoint>();
+                bed.spawnPoint = kit.Obj("SpawnPoint", go.transform).transform;
+                bed.spawnPoint.localPosition = new Vector3(0, 0, 2);
+            }
+            else if (go.name == "Firecamp")
+                go.AddComponent<CraftPlace>().type = "Firecamp";
+            else if (go.name == "Chest")
+                go.AddComponent<PlayerChest>();
             return go;
         }
 
@@ -276,9 +304,19 @@ namespace Host
             var upc = tpc.GetComponent<UserControlPerson>();
 
             var joystick = controls.GetComponent<JoystickController>() ?? controls.gameObject.AddComponent<JoystickController>();
-            joystick.buildScript = kit.Add<BuildScript>(hud, "BuildMode");
-            joystick.buildScript.ghost = kit.Obj("BuildGhost", null).transform;
-            joystick.buildScript.gameObject.SetActive(false);
+            // The build panel: a row (icon, count) a building item in the bag, the ghost, Place, Remove
+            // and Done.
+            var build = joystick.buildScript = kit.Add<BuildScript>(hud, "BuildMode");
+            build.ghost = kit.Obj("BuildGhost", build.transform).transform;
+            build.content = kit.Ui("BuildItems", build.transform).transform;
+            build.template = kit.Button(build.transform, "BuildItem").gameObject;
+            kit.Image(build.template.transform, "Icon");
+            kit.Text(build.template.transform, "Count");
+            build.template.SetActive(false);
+            build.btnPlace = kit.Button(build.transform, "BtnPlace", build.Place, "Place");
+            build.btnRemove = kit.Button(build.transform, "BtnRemove", build.Remove, "Remove");
+            kit.Button(build.transform, "BtnBuildDone", joystick.SetBuildOff, "Done");
+            build.gameObject.SetActive(false);
 
             var rotateArea = (RectTransform)kit.Ui("RotateArea", hud).transform;
             rotateArea.sizeDelta = new Vector2(Screen.width, Screen.height);

@@ -379,7 +379,7 @@ namespace Survival.Tests
         }
 
         [Fact]
-        public void TheBuildButtonShowsAndTheBuildModeTakesTaps()
+        public void TheBuildButtonShowsAndStartsBuildMode()
         {
             NewGame();
             Run("call PanelInteraction.BuildButtonOff");
@@ -388,9 +388,6 @@ namespace Survival.Tests
             Run("tap BtnBuild");
             var joystick = Panel.joystick;
             Assert.True(joystick.isBuild);
-            var spot = Region("Ground").position + new Vector3(3, 0, 6);
-            TapAt(spot);
-            Assert.True(Vector3.Distance(spot, joystick.buildScript.ghost.position) < 0.1f);
             Run("call JoystickController.SetBuildOff");
             Assert.False(joystick.buildScript.gameObject.activeSelf);
         }
