@@ -9,23 +9,16 @@ using UnityEngine;
 
 /// <summary>
 /// Save slots 0..2. The save files carry no slot in their paths, so data/ holds the files of one
-/// slot (named in slots/current) and every other slot's files wait in slots/&lt;n&gt;/; choosing a
-/// slot swaps its files into data/. A slot may also be tied to a cloud saved game (slots/cloud&lt;n&gt;).
+/// slot (named in slots/current) and every other slot's files wait in slots/&lt;n&gt;/; a game
+/// starting or loading in the chosen slot swaps its files into data/. A slot may also be tied to
+/// a cloud saved game (slots/cloud&lt;n&gt;).
 /// </summary>
 public static class SaveController
 {
-    static int currentSlot = -1;
-
-    public static int CurrentSlot
-    {
-        get { return currentSlot; }
-        set
-        {
-            currentSlot = value;
-            if (value >= 0 && value != DataSlot())
-                SwapIn(value);
-        }
-    }
+    /// <summary>
+    /// The chosen slot; its files come into data/ only with UseCurrentSlot.
+    /// </summary>
+    public static int CurrentSlot = -1;
 
     static string Pdp(string path)
     {
@@ -35,7 +28,7 @@ public static class SaveController
     /// <summary>
     /// The slot whose files are in data/, or -1.
     /// </summary>
-    static int DataSlot()
+    public static int DataSlot()
     {
         return File.Exists(Pdp("slots/current")) ? int.Parse(File.ReadAllText(Pdp("slots/current"))) : -1;
     }
@@ -68,13 +61,20 @@ public static class SaveController
     }
 
     /// <summary>
+    /// Puts the chosen slot's files into data/, and data/'s files back into their slot.
+    /// </summary>
+    public static void UseCurrentSlot()
+    {
+        if (CurrentSlot != DataSlot())
+            SwapIn(CurrentSlot);
+    }
+
+    /// <summary>
     /// Empties the current slot for a new game.
     /// </summary>
     public static void ClearSlot()
     {
-        // With no slot chosen, data/ may still hold another slot's files: those are put away first.
-        if (currentSlot != DataSlot())
-            SwapIn(currentSlot);
+        UseCurrentSlot();
         WaitForSaves();
         if (Directory.Exists(Pdp("data")))
             Directory.Delete(Pdp("data"), true);
@@ -133,15 +133,16 @@ public static class SaveController
     }
 
     /// <summary>
-    /// Writes the current slot's files, packed, to the slot's cloud saved game if it has one.
+    /// Writes data/'s files, packed, to their slot's cloud saved game if it has one.
     /// </summary>
     public static void SaveToCloud()
     {
         var client = PlayGamesPlatform.Instance.SavedGame;
-        if (currentSlot < 0 || GetCloudFileName(currentSlot) == string.Empty)
+        int slot = DataSlot();
+        if (slot < 0 || GetCloudFileName(slot) == string.Empty)
             return;
         WaitForSaves();
-        client.OpenWithAutomaticConflictResolution(GetCloudFileName(currentSlot), DataSource.ReadCacheOrNetwork,
+        client.OpenWithAutomaticConflictResolution(GetCloudFileName(slot), DataSource.ReadCacheOrNetwork,
             ConflictResolutionStrategy.UseLongestPlaytime, (status, game) =>
             {
                 if (status == SavedGameRequestStatus.Success)

@@ -14,10 +14,36 @@ public class SaveManager : MonoBehaviour
     /// </summary>
     float playTime;
 
+    /// <summary>
+    /// Seconds played since the last save and since the last save of the trash data.
+    /// </summary>
+    float saveTime, trashTime;
+
+    /// <summary>
+    /// The slot last played is the current one after a restart, with its game loaded behind the
+    /// menu.
+    /// </summary>
+    void Start()
+    {
+        SaveLoad last;
+        SaveController.LoadFromDisk(SaveController.DataSlot(), out last);
+        if (last == null || SaveController.DataSlot() < 0)
+            return;
+        SaveController.CurrentSlot = SaveController.DataSlot();
+        LoadGame();
+    }
+
     void Update()
     {
-        if (!MyPlayer.instance.inMenu)
-            playTime += Time.deltaTime;
+        if (MyPlayer.instance.inMenu)
+            return;
+        playTime += Time.deltaTime;
+        saveTime += Time.deltaTime;
+        trashTime += Time.deltaTime;
+        if (saveTime >= ParseObjects.instance.defaultValue.SAVE_INTERVAL)
+            SaveData();
+        else if (trashTime >= ParseObjects.instance.defaultValue.SAVE_TRASH_INTERVAL)
+            SaveTrashData();
     }
 
     void OnApplicationQuit()
@@ -54,11 +80,9 @@ public class SaveManager : MonoBehaviour
         var data = ParseObjects.instance;
         player.statistic.time += (long)playTime;
         playTime -= (long)playTime;
+        saveTime = 0;
         player.SaveMainData();
-        player.SaveTrashData();
         SavePlayerStatistic.SaveCurrentStatistic(data.PlayerStatistic);
-        SaveTemp.SaveCurrentTemp(data.Temp);
-        SavePlayerPosition.SaveCurrentPosition(data.PlayerPosition);
         SaveItems.SaveCurrentItems(data.ItemsSave);
         SaveStats.SaveCurrentStats(data.Stats);
         SaveChest.SaveCurrentChest(data.Chests);
@@ -69,10 +93,22 @@ public class SaveManager : MonoBehaviour
             TutorialQuest = TutorialController.instance.IsActive,
             TutorialStep = (int)TutorialController.instance.TutorialStep
         });
-        SaveSceneData();
+        SaveTrashData();
         SaveController.SaveToCloud();
         if (callback != null)
             callback();
+    }
+
+    /// <summary>
+    /// The player's trash data (die and bed places, region, pet, weather, position) and the scene's.
+    /// </summary>
+    void SaveTrashData()
+    {
+        trashTime = 0;
+        MyPlayer.instance.SaveTrashData();
+        SaveTemp.SaveCurrentTemp(ParseObjects.instance.Temp);
+        SavePlayerPosition.SaveCurrentPosition(ParseObjects.instance.PlayerPosition);
+        SaveSceneData();
     }
 
     /// <summary>
@@ -98,6 +134,7 @@ public class SaveManager : MonoBehaviour
     /// </summary>
     public void LoadGame()
     {
+        SaveController.UseCurrentSlot();
         // A save still being written (Save and Exit just before) lands before the files are read.
         SaveController.WaitForSaves();
         var data = ParseObjects.instance;

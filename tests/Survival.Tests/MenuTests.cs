@@ -166,6 +166,79 @@ namespace Survival.Tests
         }
 
         [Fact]
+        public void ACancelledOverwriteLeavesTheSlotAndTheGameInPlay()
+        {
+            var game = HostGame.Start(TestData.NewDir());
+            NewGame(game, 1);
+            game.Run("tap BtnGift");
+            game.Run("call PanelSettings.SaveAndExit");
+            NewGame(game, 2);
+            Balance.golds = 5;
+            game.Run("call PanelSettings.SaveAndExit");
+            game.Run("tap BtnNewGame");
+            game.Run("tap NewGameSlot1");
+            game.Run("tap BtnAcceptNo");
+            game.Run("tap PanelNewGame/BtnBack");
+            game.Run("tap BtnContinue");
+            game.Run("tick 5");
+            Assert.Equal(6, Balance.golds);
+            game.Run("call PanelSettings.SaveAndExit");
+            game.Run("tap BtnLoad");
+            game.Run("tap LoadSlot1");
+            Assert.Equal(100, Count("DodoEgg"));
+        }
+
+        [Fact]
+        public void AfterARestartTheLastSlotIsCurrentWithItsGameBehindTheMenu()
+        {
+            var dir = TestData.NewDir();
+            StandInSettings.Set("Market", "IOS");
+            try
+            {
+                var game = HostGame.Start(dir);
+                NewGame(game, 2);
+                MyPlayer.instance.AddItem("Stone", 4, "Test");
+                game.Run("call PanelSettings.SaveAndExit");
+                game.Quit();
+
+                game = HostGame.Start(dir);
+                Assert.Contains("BtnLoad (button)", game.Run("show PanelMenu"));
+                game.Run("tap BtnContinue");
+                game.Run("tick 3");
+                Assert.False(MyPlayer.instance.inMenu);
+                Assert.Equal(1, SaveController.CurrentSlot);
+                Assert.Equal(4, Count("Stone"));
+            }
+            finally
+            {
+                StandInSettings.Set("Market", null);
+            }
+        }
+
+        [Fact]
+        public void PlayIsSavedEveryMinuteAndTheTrashDataEveryTenSeconds()
+        {
+            var dir = TestData.NewDir();
+            var game = HostGame.Start(dir);
+            NewGame(game, 1);
+            MyPlayer.instance.AddItem("Stone", 4, "Test");
+            var bush = GameObject.Find("/Region/Bush").GetComponent<ResourceObject>();
+            MyPlayer.instance.resources.CheckDespawn(bush.uniqueId, new ResourcesTemplateAction { count = 0 }, null);
+            game.Run("tick 11");
+            SaveController.WaitForSaves();
+            Assert.Contains(SaveDespawnedResources.LoadFromPersistentData().despawnResource, r => r.id == bush.uniqueId);
+            Assert.DoesNotContain(SaveItems.LoadFromPersistentData().Items, i => i.itemInfo.itemName == "Stone");
+            game.Run("tick 50");
+            game.Quit();
+
+            game = HostGame.Start(dir);
+            game.Run("tap BtnLoad");
+            game.Run("tap LoadSlot1");
+            Assert.Equal(4, Count("Stone"));
+            Assert.Null(GameObject.Find("/Region/Bush"));
+        }
+
+        [Fact]
         public void TheGateSavesTheRegionAndLoadsTheNextOne()
         {
             var dir = TestData.NewDir();
