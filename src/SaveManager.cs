@@ -76,6 +76,9 @@ public class SaveManager : MonoBehaviour
 
     public void SaveData(Action callback = null)
     {
+        // The game in play is the one whose files are in data/, also after a slot was picked and
+        // its overwrite cancelled (the pets' timers are kept per current slot).
+        SaveController.CurrentSlot = SaveController.DataSlot();
         var player = MyPlayer.instance;
         var data = ParseObjects.instance;
         player.statistic.time += (long)playTime;

@@ -182,6 +182,7 @@ namespace Survival.Tests
             game.Run("tap BtnContinue");
             game.Run("tick 5");
             Assert.Equal(6, Balance.golds);
+            Assert.Equal(1, SaveController.CurrentSlot);
             game.Run("call PanelSettings.SaveAndExit");
             game.Run("tap BtnLoad");
             game.Run("tap LoadSlot1");
