@@ -24,6 +24,20 @@ public class BuildScript : MonoBehaviour
         selectBuilding = null;
         ghost.gameObject.SetActive(false);
         Refresh();
+        Events.instance.AddListener<EventItemUpdateCount>(OnBagChange);
+        Events.instance.AddListener<EventItemDelete>(OnBagChange);
+    }
+
+    void OnDisable()
+    {
+        Events.instance.RemoveListener<EventItemUpdateCount>(OnBagChange);
+        Events.instance.RemoveListener<EventItemDelete>(OnBagChange);
+    }
+
+    // The rows and Place follow the bag, also when it changes in the bag panel over build mode.
+    void OnBagChange(GameEvent e)
+    {
+        Refresh();
     }
 
     public void OnPointerDown(PointerEventData eventData)

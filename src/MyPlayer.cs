@@ -579,7 +579,7 @@ public class MyPlayer
 
     public void DropNotEqip()
     {
-        if (items.Items.Count <= 0)
+        if (items.GetItemsUneqip().Count <= 0)
             return;
 
         List<SavePlayerItems> notEqiptItems = PlayerItemsColection.ItemFoSave(items.GetItemsUneqip());

@@ -18,6 +18,15 @@ public class PanelDeath : MonoBehaviour
         Events.instance.RemoveListener<EventPlayerDie>(OnPlayerDie);
     }
 
+    /// <summary>
+    /// A game saved while dead loads on this panel; what fell stays where it fell.
+    /// </summary>
+    public void Show()
+    {
+        UserControlPerson.instance.m_Character.SetDeathAnim(1f);
+        panel.SetActive(true);
+    }
+
     // AddHP raises the death again at every change while HP is 0; the first one counts.
     void OnPlayerDie(EventPlayerDie e)
     {

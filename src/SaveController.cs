@@ -95,7 +95,7 @@ public static class SaveController
     /// </summary>
     public static void LoadFromDisk(int id, out SaveLoad data)
     {
-        var serializer = new XmlSerializer(typeof(SavePlayerStatistic), new XmlRootAttribute("statistics"));
+        var serializer = LoadSaveHelper.Serializer(typeof(SavePlayerStatistic), "statistics");
         string path;
         data = null;
         if (LoadSaveHelper.CheckCurrentAndOld(SlotPath(id) + "/statistics", out path, serializer))

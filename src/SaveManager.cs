@@ -160,6 +160,8 @@ public class SaveManager : MonoBehaviour
         MyPlayer.instance.Load();
         playTime = 0;
         UserControlPerson.instance.SetPosition(MyPlayer.instance.savePosition, MyPlayer.instance.saveRotation);
+        if (MyPlayer.instance.stats.GetStatValue(StatEnum.HP) <= 0)
+            FindObjectOfType<PanelDeath>().Show();
     }
 
     public void SetThirdPerson()

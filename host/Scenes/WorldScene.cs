@@ -216,7 +216,9 @@ namespace Host
             // pivot is its surface.
             Solid(kit, root.transform, "Ground", "Map", "Terrain", new Vector3(0, -0.05f, 0), new Vector3(120, 1, 200), new Vector3(0, -0.5f, 0));
             Solid(kit, root.transform, "Seabed", "Map", "Terrain", new Vector3(100, -20, 0), new Vector3(80, 1, 200), new Vector3(0, -0.5f, 0));
-            Solid(kit, root.transform, "Water", "Untagged", "Water", new Vector3(100, 0, 0), new Vector3(80, 0.02f, 200), Vector3.zero);
+            // The water is a trigger volume: the game's ground check ignores it, its water checks hit it.
+            Solid(kit, root.transform, "Water", "Untagged", "Water", new Vector3(100, 0, 0), new Vector3(80, 0.02f, 200), Vector3.zero)
+                .GetComponent<BoxCollider>().isTrigger = true;
             var fish = kit.Obj("Fish", root.transform, typeof(FishForce));
             fish.transform.localPosition = new Vector3(100, -5, 0);
             fish.GetComponent<FishForce>().Head = kit.Obj("Head", fish.transform).transform;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Security.Policy;
 using System.Threading;
@@ -27,7 +28,7 @@ namespace Survival
 			{
 				// The root name given here must match the one the loader's serializer uses, or the
 				// check rejects the file.
-				var serializer = new XmlSerializer(dataObj.GetType(), new XmlRootAttribute(xmlRoot));
+				var serializer = Serializer(dataObj.GetType(), xmlRoot);
 				// Example: path "data/items" gives ".../data/itemsTemp.xml",
 				// ".../data/itemsOld.xml" and ".../data/items.xml".
 				var tempSavePath = string.Format("{0}/{1}Temp.xml", Application.persistentDataPath, path);
@@ -55,6 +56,17 @@ namespace Survival
 		}
 
 		static int _savesInFlight;
+
+		static readonly ConcurrentDictionary<string, XmlSerializer> _serializers = new ConcurrentDictionary<string, XmlSerializer>();
+
+		/// <summary>
+		/// One serializer per type and root name, made once: .NET generates an assembly for each
+		/// serializer built with a root attribute and never frees it.
+		/// </summary>
+		public static XmlSerializer Serializer(Type type, string root)
+		{
+			return _serializers.GetOrAdd(type.FullName + "/" + root, k => new XmlSerializer(type, new XmlRootAttribute(root)));
+		}
 
 		/// <summary>
 		/// Returns once the background saves started so far are on disk (or after timeoutMs).
@@ -259,7 +271,7 @@ namespace Survival
 			try
 			{
 			
-				var serializer = new XmlSerializer(typeof(T), new XmlRootAttribute(root));
+				var serializer = Serializer(typeof(T), root);
 				using (var ms = new MemoryStream())
 				{
 					serializer.Serialize(ms, value);

@@ -57,6 +57,23 @@ namespace Survival.Tests
         }
 
         [Fact]
+        public void PlaceFollowsTheBagWhenTheItemIsDroppedFromIt()
+        {
+            NewGame("Firecamp");
+            Run("tap BtnBuild");
+            Run("tap BuildItems/Firecamp");
+            Run("call PanelInteraction.OnPointerDown " + Ground);
+            Assert.True(Enabled("BtnPlace"));
+            Run("tap BtnInventory");
+            Run("tap Slot4");
+            Run("tap BtnDrop");
+            Run("call PanelOption.Close");
+            Assert.False(Enabled("BtnPlace"));
+            game.Run("tap BtnPlace");
+            Assert.Empty(Object.FindObjectsOfType<BuildBlock>());
+        }
+
+        [Fact]
         public void APlacedChestIsRemovedBackIntoTheBagUnlessItHoldsThings()
         {
             NewGame("Chest");

@@ -86,6 +86,7 @@ namespace Survival.Tests
             Assert.False(Shown("PanelBuy"));
             Assert.Equal("pet_alive", Sprite("PetDodo/Status"));
             Assert.True(Shown("BtnSelectPet"));
+            Assert.Equal("500", Text("Colors/Item_1/Cost"));
         }
 
         [Fact]
@@ -131,6 +132,7 @@ namespace Survival.Tests
             Assert.Equal(50f, Pets.GetHP("Dodo"));
             Assert.Equal(0, Count("DodoEgg"));
             Assert.Equal("pet_alive", Sprite("PetDodo/Status"));
+            Assert.True(Shown("Colors/Item_0/Selected"));
             Assert.False(Shown("ResTimer"));
             Assert.Empty(Checker.Timers.Timers[SaveController.CurrentSlot]);
         }
@@ -139,8 +141,6 @@ namespace Survival.Tests
         public void AColourIsBoughtForGoldAndThePetCalledInIt()
         {
             TameDodo();
-            // The tiles show when the tamed pet's preview is loaded again.
-            Reopen();
             Assert.Equal("500", Text("Colors/Item_1/Cost"));
             Assert.True(Shown("Colors/Item_0/Selected"));
             Run("tap Colors/Item_1");

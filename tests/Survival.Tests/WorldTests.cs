@@ -16,6 +16,7 @@ namespace Survival.Tests
     public class WorldTests
     {
         HostGame game;
+        string dir;
 
         PanelInteraction Panel { get { return SceneController.instance.panelInteraction; } }
         ThirdPersonCharacter Character { get { return UserControlPerson.instance.m_Character; } }
@@ -24,7 +25,7 @@ namespace Survival.Tests
         // A new game without the tutorial, auto-target off, played for a few seconds.
         HostGame NewGame(bool autoTarget = false, bool hard = false)
         {
-            game = HostGame.Start(TestData.NewDir());
+            game = HostGame.Start(dir = TestData.NewDir());
             MyGameManager.autoTarget = autoTarget;
             Run("tap BtnNewGame");
             if (hard)
@@ -368,6 +369,33 @@ namespace Survival.Tests
         }
 
         [Fact]
+        public void AGameSavedWhileDeadLoadsOnTheDeathPanelAndADeathWithNothingToDropLeavesNoBox()
+        {
+            NewGame();
+            Equip("Leather_Helmet");
+            HitTheBoar();
+            MyPlayer.instance.stats.SetStatValue(StatEnum.HP, 5);
+            game.Tick(ParseObjects.instance.defaultValue.NPC_ATTACK_DELAY);
+            Run("call PanelSettings.SaveAndExit");
+            game.Quit();
+
+            game = HostGame.Start(dir);
+            Run("tap BtnLoad");
+            Run("tap LoadSlot1");
+            Assert.NotNull(HostGame.FindActive("PanelDeath/DeathWindow"));
+            Run("tap BtnResurrect");
+            Assert.Equal(100, Stat(StatEnum.HP));
+            Assert.Single(MyPlayer.instance.dropBox.boxs);
+
+            // Only the helmet is left, and it is equipped.
+            HitTheBoar();
+            MyPlayer.instance.stats.SetStatValue(StatEnum.HP, 5);
+            game.Tick(ParseObjects.instance.defaultValue.NPC_ATTACK_DELAY);
+            Assert.NotNull(HostGame.FindActive("PanelDeath/DeathWindow"));
+            Assert.Single(MyPlayer.instance.dropBox.boxs);
+        }
+
+        [Fact]
         public void TheBarsFollowTheVitalsAndTheirPlusVideosFillThem()
         {
             NewGame();
@@ -454,9 +482,12 @@ namespace Survival.Tests
         {
             NewGame();
             MyGameManager.qualityLevel = 2;
-            var water = Region("Water");
-            UserControlPerson.instance.SetPosition(water.position + new Vector3(0, -1.1f, 0), Quaternion.identity);
-            game.Tick(0.2f);
+            // From the shore, walked east into the sea.
+            UserControlPerson.instance.SetPosition(Region("Water").position + new Vector3(-43, 0, 0), Quaternion.identity);
+            Run("axis Horizontal 1");
+            game.Tick(2);
+            Run("axis Horizontal 0");
+            game.Tick(0.5f);
             Assert.True(Character.onWater);
             Assert.NotNull(GameObject.Find("PanelInteraction/BtnSwimUp"));
             Assert.Null(GameObject.Find("PanelInteraction/BtnJump"));
