@@ -32,7 +32,7 @@ public class PetResurrectionTimersCollection
     /// </summary>
     public static PetResurrectionTimersCollection LoadFromPersistentData()
     {
-        var serializer = new XmlSerializer(typeof(PetResurrectionTimersCollection), new XmlRootAttribute("pet_timers"));
+        var serializer = LoadSaveHelper.Serializer(typeof(PetResurrectionTimersCollection), "pet_timers");
         string path;
         var timers = LoadSaveHelper.CheckCurrentAndOld("data/pet_timers", out path, serializer)
             ? LoadSaveHelper.Load<PetResurrectionTimersCollection>(path)

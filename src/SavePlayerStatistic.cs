@@ -101,7 +101,7 @@ public class SavePlayerStatistic
 	/// <returns></returns>
 	public static SavePlayerStatistic LoadFromPersistentData()
 	{
-		var serializer = new XmlSerializer(typeof(SavePlayerStatistic), new XmlRootAttribute("statistics"));
+		var serializer = Survival.LoadSaveHelper.Serializer(typeof(SavePlayerStatistic), "statistics");
 
 		var dir = new DirectoryInfo(Application.persistentDataPath + "/data/");
 		if (!dir.Exists)

@@ -62,7 +62,7 @@ namespace Survival.Save
         /// <returns></returns>
         public static BalanceDataCollection LoadFromPersistentData(string path)
         {
-            var serializer = new XmlSerializer(typeof(BalanceDataCollection), new XmlRootAttribute("balance"));
+            var serializer = LoadSaveHelper.Serializer(typeof(BalanceDataCollection), "balance");
 
             // path is the directory here. CheckCurrentAndOld then overwrites it with the chosen
             // file path.

@@ -36,7 +36,7 @@ namespace Survival.Save
 		/// <returns></returns>
 		public static PetsData LoadFromPersistentData()
 		{
-			var serializer = new XmlSerializer(typeof(PetsData), new XmlRootAttribute("pets_data"));
+			var serializer = LoadSaveHelper.Serializer(typeof(PetsData), "pets_data");
 
 			var dir = new DirectoryInfo(Application.persistentDataPath + "/data/");
 			if (!dir.Exists)

@@ -34,7 +34,7 @@ namespace Survival.Save
 		/// <returns></returns>
 		public static SaveBuildings LoadFromPersistentData()
 		{
-			var serializer = new XmlSerializer(typeof(SaveBuildings), new XmlRootAttribute("objects_ground"));
+			var serializer = LoadSaveHelper.Serializer(typeof(SaveBuildings), "objects_ground");
 			var path2 = Application.persistentDataPath + "/data/";
 			var dir = new DirectoryInfo(path2);
 			if (!dir.Exists)

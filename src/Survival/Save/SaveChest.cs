@@ -35,7 +35,7 @@ namespace Survival.Save
 		/// <returns></returns>
 		public static SaveChest LoadFromPersistentData()
 		{
-			var serializer = new XmlSerializer(typeof(SaveChest), new XmlRootAttribute("chests"));
+			var serializer = LoadSaveHelper.Serializer(typeof(SaveChest), "chests");
 
 			var dir = new DirectoryInfo(Application.persistentDataPath + "/data/");
 			if (!dir.Exists)

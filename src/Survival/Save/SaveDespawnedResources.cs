@@ -35,7 +35,7 @@ namespace Survival.Save
 		/// <returns></returns>
 		public static SaveDespawnedResources LoadFromPersistentData()
 		{
-			var serializer = new XmlSerializer(typeof(SaveDespawnedResources), new XmlRootAttribute("despawned_resources"));
+			var serializer = LoadSaveHelper.Serializer(typeof(SaveDespawnedResources), "despawned_resources");
 			var path = Application.persistentDataPath + "/data/";
 			var dir = new DirectoryInfo(path);
 			if (!dir.Exists)

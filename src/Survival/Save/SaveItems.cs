@@ -39,7 +39,7 @@ namespace Survival.Save
 		/// <returns></returns>
 		public static SaveItems LoadFromPersistentData()
 		{
-			var serializer = new XmlSerializer(typeof(SaveItems), new XmlRootAttribute("items"));
+			var serializer = LoadSaveHelper.Serializer(typeof(SaveItems), "items");
 
 			var dir = new DirectoryInfo(Application.persistentDataPath + "/data/");
 			if (!dir.Exists)

@@ -25,7 +25,7 @@ namespace Survival.Save
 		public static void NewTestCollections(string path)
 		{
 			var playerPosition = new SavePlayerPosition();
-			XmlSerializer serializer = new XmlSerializer(typeof(SavePlayerPosition), new XmlRootAttribute("player_position"));
+			XmlSerializer serializer = LoadSaveHelper.Serializer(typeof(SavePlayerPosition), "player_position");
 			LoadSaveHelper.Save<SavePlayerPosition>(path, playerPosition, "player_position");
 		}
 
@@ -36,7 +36,7 @@ namespace Survival.Save
 		/// <returns></returns>
 		public static SavePlayerPosition LoadFromPersistentData()
 		{
-			var serializer = new XmlSerializer(typeof(SavePlayerPosition), new XmlRootAttribute("player_position"));
+			var serializer = LoadSaveHelper.Serializer(typeof(SavePlayerPosition), "player_position");
 			var path = Application.persistentDataPath + "/data/";
 			var dir = new DirectoryInfo(path);
 			if (!dir.Exists)

@@ -34,7 +34,7 @@ namespace Survival.Save
 		/// <returns></returns>
 		public static SaveStats LoadFromPersistentData()
 		{
-			var serializer = new XmlSerializer(typeof(SaveStats), new XmlRootAttribute("stats"));
+			var serializer = LoadSaveHelper.Serializer(typeof(SaveStats), "stats");
 
 			var dir = new DirectoryInfo(Application.persistentDataPath + "/data/");
 			if (!dir.Exists)

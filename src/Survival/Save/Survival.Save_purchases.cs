@@ -45,7 +45,7 @@ namespace Survival.Save
         /// </summary>
         public static SavePurchases LoadFromPersistentData()
         {
-            XmlSerializer serializer = new XmlSerializer(typeof(SavePurchases), new XmlRootAttribute("purchases"));
+            XmlSerializer serializer = LoadSaveHelper.Serializer(typeof(SavePurchases), "purchases");
             DirectoryInfo info = new DirectoryInfo(Application.persistentDataPath + "/data/");
             if (!info.Exists)
             {

@@ -93,7 +93,7 @@ namespace Survival.Save
         public static void NewTestCollections(string path)
         {
             SaveTemp newSaveTemp = new SaveTemp();
-            XmlSerializer serializer = new XmlSerializer(typeof(SaveTemp), new XmlRootAttribute("temp"));
+            XmlSerializer serializer = LoadSaveHelper.Serializer(typeof(SaveTemp), "temp");
             LoadSaveHelper.Save(path, newSaveTemp, "temp");
         }
 
@@ -103,7 +103,7 @@ namespace Survival.Save
         /// </summary>
         public static SaveTemp LoadFromPersistentData()
         {
-            XmlSerializer serializer = new XmlSerializer(typeof(SaveTemp), new XmlRootAttribute("temp"));
+            XmlSerializer serializer = LoadSaveHelper.Serializer(typeof(SaveTemp), "temp");
             DirectoryInfo info = new DirectoryInfo(Application.persistentDataPath + "/data/");
             if (!info.Exists)
             {

@@ -39,7 +39,7 @@ namespace Survival.Save
         /// </summary>
         public static SaveTutorial LoadFromPersistentData()
 		{
-            XmlSerializer serializer = new XmlSerializer(typeof(SaveTutorial), new XmlRootAttribute("tutorial"));
+            XmlSerializer serializer = LoadSaveHelper.Serializer(typeof(SaveTutorial), "tutorial");
             DirectoryInfo info = new DirectoryInfo(Application.persistentDataPath + "/data/");
             if (!info.Exists)
             {

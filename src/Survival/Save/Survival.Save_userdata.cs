@@ -49,7 +49,7 @@ namespace Survival.Save
 
         public static SaveUserData LoadFromPersistentData()
         {
-            XmlSerializer serializer = new XmlSerializer(typeof(SaveUserData), new XmlRootAttribute("user_data"));
+            XmlSerializer serializer = LoadSaveHelper.Serializer(typeof(SaveUserData), "user_data");
             DirectoryInfo info = new DirectoryInfo(Application.persistentDataPath + "/user_data/");
             if (!info.Exists)
             {

@@ -18,7 +18,7 @@ namespace Survival.Interface.Game.Sales
         /// </summary>
         public static UserSale LoadFromPersistentData()
         {
-            var serializer = new XmlSerializer(typeof(UserSale), new XmlRootAttribute("sales"));
+            var serializer = LoadSaveHelper.Serializer(typeof(UserSale), "sales");
             Directory.CreateDirectory(Application.persistentDataPath + "/data/");
             string path;
             if (!LoadSaveHelper.CheckCurrentAndOld("data/sales", out path, serializer))
