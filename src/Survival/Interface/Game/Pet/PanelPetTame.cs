@@ -101,8 +101,9 @@ namespace Survival.Interface.Game.Pet
         }
 
         /// <summary>
-        /// There are three states. Tamed and alive hides the buy panel and shows the colour tiles. Tamed with HP of 0 or less
-        /// shows the revive timer as well as the buy panel. Untamed shows the buy panel only.
+        /// There are three states. Tamed and alive hides the buy panel and shows the colour tiles.
+        /// Tamed with HP of 0 or less shows the revive timer as well as the buy panel. Untamed shows
+        /// the buy panel only.
         /// </summary>
         private void UpdateBtn()
         {
