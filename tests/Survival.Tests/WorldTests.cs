@@ -310,6 +310,14 @@ namespace Survival.Tests
             return boar;
         }
 
+        // Hits the boar with 5 HP left, and takes its blow.
+        void DieByTheBoar()
+        {
+            HitTheBoar();
+            MyPlayer.instance.stats.SetStatValue(StatEnum.HP, 5);
+            game.Tick(ParseObjects.instance.defaultValue.NPC_ATTACK_DELAY);
+        }
+
         [Fact]
         public void AHitAnimalStrikesBackWhileThePlayerIsInReach()
         {
@@ -343,9 +351,7 @@ namespace Survival.Tests
             Equip("Leather_Helmet");
             int carried = player.items.Items.Count;
             player.AddFood(-50);
-            HitTheBoar();
-            player.stats.SetStatValue(StatEnum.HP, 5);
-            game.Tick(ParseObjects.instance.defaultValue.NPC_ATTACK_DELAY);
+            DieByTheBoar();
             var died = UserControlPerson.instance.position;
             Assert.NotNull(HostGame.FindActive("PanelDeath/DeathWindow"));
             Assert.Equal(died, player.diePosition);
@@ -373,9 +379,7 @@ namespace Survival.Tests
         {
             NewGame();
             Equip("Leather_Helmet");
-            HitTheBoar();
-            MyPlayer.instance.stats.SetStatValue(StatEnum.HP, 5);
-            game.Tick(ParseObjects.instance.defaultValue.NPC_ATTACK_DELAY);
+            DieByTheBoar();
             Run("call PanelSettings.SaveAndExit");
             game.Quit();
 
@@ -388,9 +392,7 @@ namespace Survival.Tests
             Assert.Single(MyPlayer.instance.dropBox.boxs);
 
             // Only the helmet is left, and it is equipped.
-            HitTheBoar();
-            MyPlayer.instance.stats.SetStatValue(StatEnum.HP, 5);
-            game.Tick(ParseObjects.instance.defaultValue.NPC_ATTACK_DELAY);
+            DieByTheBoar();
             Assert.NotNull(HostGame.FindActive("PanelDeath/DeathWindow"));
             Assert.Single(MyPlayer.instance.dropBox.boxs);
         }
