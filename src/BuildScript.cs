@@ -80,7 +80,10 @@ public class BuildScript : MonoBehaviour
     {
         var bag = MyPlayer.instance.items;
         if (selectItem != null && bag.GetItemCountByTemplateId(selectItem.itemId) == 0)
+        {
             selectItem = null;
+            ghost.gameObject.SetActive(false);
+        }
         foreach (Transform row in content)
             Destroy(row.gameObject);
         foreach (var item in bag.Items.Select(i => i.itemInfo).Where(i => i.type == WeaponType.Building).Distinct())

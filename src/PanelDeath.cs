@@ -19,12 +19,13 @@ public class PanelDeath : MonoBehaviour
     }
 
     /// <summary>
-    /// A game saved while dead loads on this panel; what fell stays where it fell.
+    /// A game saved while dead loads on this panel; what fell stays where it fell. A new game and an
+    /// alive game's load close it, and the player stands.
     /// </summary>
-    public void Show()
+    public void Show(bool dead)
     {
-        UserControlPerson.instance.m_Character.SetDeathAnim(1f);
-        panel.SetActive(true);
+        UserControlPerson.instance.m_Character.SetDeathAnim(dead ? 1f : 0f);
+        panel.SetActive(dead);
     }
 
     // AddHP raises the death again at every change while HP is 0; the first one counts.

@@ -67,6 +67,7 @@ public class SaveManager : MonoBehaviour
         MyPlayer.instance.AddStartItemsTutorial();
         playTime = 0;
         UserControlPerson.instance.SetPosition(GetSpawnPoint.GetPoint(), Quaternion.Euler(GetSpawnPoint.GetRotation()));
+        FindObjectOfType<PanelDeath>().Show(false);
     }
 
     public void SaveGame()
@@ -160,8 +161,7 @@ public class SaveManager : MonoBehaviour
         MyPlayer.instance.Load();
         playTime = 0;
         UserControlPerson.instance.SetPosition(MyPlayer.instance.savePosition, MyPlayer.instance.saveRotation);
-        if (MyPlayer.instance.stats.GetStatValue(StatEnum.HP) <= 0)
-            FindObjectOfType<PanelDeath>().Show();
+        FindObjectOfType<PanelDeath>().Show(MyPlayer.instance.stats.GetStatValue(StatEnum.HP) <= 0);
     }
 
     public void SetThirdPerson()

@@ -213,8 +213,11 @@ namespace Host
             root.transform.position = GetSpawnPoint.GetPoint();
             var island = region == "Island_1";
             // Ground top just under the spawn point, the sea to the east with its bed below; the water's
-            // pivot is its surface.
-            Solid(kit, root.transform, "Ground", "Map", "Terrain", new Vector3(0, -0.05f, 0), new Vector3(120, 1, 200), new Vector3(0, -0.5f, 0));
+            // pivot is its surface. The shore steps down to a beach under the water's edge, low enough
+            // for a swimmer to walk out onto.
+            Solid(kit, root.transform, "Ground", "Map", "Terrain", new Vector3(-4, -0.05f, 0), new Vector3(112, 1, 200), new Vector3(0, -0.5f, 0));
+            Solid(kit, root.transform, "Shore", "Map", "Terrain", new Vector3(54, -0.3f, 0), new Vector3(4, 1, 200), new Vector3(0, -0.5f, 0));
+            Solid(kit, root.transform, "Beach", "Map", "Terrain", new Vector3(60, -0.65f, 0), new Vector3(8, 1, 200), new Vector3(0, -0.5f, 0));
             Solid(kit, root.transform, "Seabed", "Map", "Terrain", new Vector3(100, -20, 0), new Vector3(80, 1, 200), new Vector3(0, -0.5f, 0));
             // The water is a trigger volume: the game's ground check ignores it, its water checks hit it.
             Solid(kit, root.transform, "Water", "Untagged", "Water", new Vector3(100, 0, 0), new Vector3(80, 0.02f, 200), Vector3.zero)

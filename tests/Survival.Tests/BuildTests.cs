@@ -64,11 +64,13 @@ namespace Survival.Tests
             Run("tap BuildItems/Firecamp");
             Run("call PanelInteraction.OnPointerDown " + Ground);
             Assert.True(Enabled("BtnPlace"));
+            Assert.True(Shown("BuildGhost"));
             Run("tap BtnInventory");
             Run("tap Slot4");
             Run("tap BtnDrop");
             Run("call PanelOption.Close");
             Assert.False(Enabled("BtnPlace"));
+            Assert.False(Shown("BuildGhost"));
             game.Run("tap BtnPlace");
             Assert.Empty(Object.FindObjectsOfType<BuildBlock>());
         }

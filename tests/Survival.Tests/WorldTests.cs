@@ -395,6 +395,23 @@ namespace Survival.Tests
             DieByTheBoar();
             Assert.NotNull(HostGame.FindActive("PanelDeath/DeathWindow"));
             Assert.Single(MyPlayer.instance.dropBox.boxs);
+
+            // The next game, new or loaded alive, stands with no death panel.
+            Run("call PanelSettings.SaveAndExit");
+            Run("tap BtnNewGame");
+            Run("tap NewGameSlot2");
+            Run("tap BtnTutorialNo");
+            Assert.Null(HostGame.FindActive("PanelDeath/DeathWindow"));
+            Assert.Equal(0f, Anim.GetFloat("Death"));
+            Run("call PanelSettings.SaveAndExit");
+            Run("tap BtnLoad");
+            Run("tap LoadSlot1");
+            Assert.NotNull(HostGame.FindActive("PanelDeath/DeathWindow"));
+            Run("call PanelSettings.SaveAndExit");
+            Run("tap BtnLoad");
+            Run("tap LoadSlot2");
+            Assert.Null(HostGame.FindActive("PanelDeath/DeathWindow"));
+            Assert.Equal(0f, Anim.GetFloat("Death"));
         }
 
         [Fact]
@@ -480,12 +497,12 @@ namespace Survival.Tests
         }
 
         [Fact]
-        public void SwimmingDivesUnderAndSurfacesWithTheHudAndFogPutBack()
+        public void SwimmingDivesUnderAndSurfacesWithTheHudAndFogPutBackThenWalksOutOntoTheBeach()
         {
             NewGame();
             MyGameManager.qualityLevel = 2;
-            // From the shore, walked east into the sea.
-            UserControlPerson.instance.SetPosition(Region("Water").position + new Vector3(-43, 0, 0), Quaternion.identity);
+            // From the beach, walked east into the sea.
+            UserControlPerson.instance.SetPosition(Region("Beach").position + new Vector3(3, 0, 0), Quaternion.identity);
             Run("axis Horizontal 1");
             game.Tick(2);
             Run("axis Horizontal 0");
@@ -513,6 +530,14 @@ namespace Survival.Tests
             Assert.False(GameObject.Find("UnderwaterPanel").transform.Find("UnderwaterEffect").gameObject.activeSelf);
             Assert.False(RenderSettings.fog);
             Assert.Equal(MyGameManager.cameraDistance, Camera.main.farClipPlane);
+
+            // Back west, the swimmer walks out onto the beach with Jump back.
+            Run("axis Horizontal -1");
+            game.Tick(4);
+            Run("axis Horizontal 0");
+            Assert.False(Character.onWater);
+            Assert.NotNull(GameObject.Find("PanelInteraction/BtnJump"));
+            Assert.InRange(Vector3.Distance(UserControlPerson.instance.position, Region("Beach").position), 0f, 4f);
         }
 
         [Fact]
