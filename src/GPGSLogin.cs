@@ -281,35 +281,35 @@ public class GPGSLogin : MonoBehaviour
     static void LoadDeads()
     {
         // Each load asks for one player-centred all-time score and writes it back through the
-        // setter, overwriting the local value with the server one.
-        GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("YOUR_LEADERBOARD_DEADS_ID", LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, data => Deads = (int)data.PlayerScore.value);
+        // setter when the server has one above the local value, which is never lowered.
+        GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("YOUR_LEADERBOARD_DEADS_ID", LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, data => { if (data.PlayerScore != null && data.PlayerScore.value > Deads) Deads = (int)data.PlayerScore.value; });
     }
 
     static void LoadKills()
     {
-        GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("YOUR_LEADERBOARD_KILLS_ID", LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, data => Kills = (int)data.PlayerScore.value);
+        GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("YOUR_LEADERBOARD_KILLS_ID", LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, data => { if (data.PlayerScore != null && data.PlayerScore.value > Kills) Kills = (int)data.PlayerScore.value; });
     }
 
     static void LoadBuilds()
     {
-        GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("YOUR_LEADERBOARD_BUILDS_ID", LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, data => Builds = (int)data.PlayerScore.value);
+        GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("YOUR_LEADERBOARD_BUILDS_ID", LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, data => { if (data.PlayerScore != null && data.PlayerScore.value > Builds) Builds = (int)data.PlayerScore.value; });
     }
 
     static void LoadCraftItem()
     {
-        GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("YOUR_LEADERBOARD_CRAFT_ITEM_ID", LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, data => CraftItem = (int)data.PlayerScore.value);
+        GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("YOUR_LEADERBOARD_CRAFT_ITEM_ID", LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, data => { if (data.PlayerScore != null && data.PlayerScore.value > CraftItem) CraftItem = (int)data.PlayerScore.value; });
     }
 
     static void LoadTimeM()
     {
         // The score is cast to int before it is stored as a long, so values above int range are
         // cut.
-        GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("YOUR_LEADERBOARD_PLAYING_TIME_ID", LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, data => TimeM = (int)data.PlayerScore.value);
+        GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("YOUR_LEADERBOARD_PLAYING_TIME_ID", LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, data => { if (data.PlayerScore != null && data.PlayerScore.value > TimeM) TimeM = (int)data.PlayerScore.value; });
     }
 
     static void LoadDay()
     {
-        GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("YOUR_LEADERBOARD_DAYS_ID", LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, data => Day = (int)data.PlayerScore.value);
+        GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("YOUR_LEADERBOARD_DAYS_ID", LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, data => { if (data.PlayerScore != null && data.PlayerScore.value > Day) Day = (int)data.PlayerScore.value; });
     }
     #endregion
 

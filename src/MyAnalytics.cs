@@ -76,8 +76,7 @@ public class MyAnalytics
         {
             string eventType = "CURRENCY";
 
-            // Only gold and sapphire are reported. The first entry in any other currency ends the
-            // loop, so entries after it are not reported either.
+            // Only gold and sapphire are reported; entries in any other currency are skipped.
             if (money.currency == Currency.GOLD)
             {
                 eventType += "_SOFT_GAINED";
@@ -87,7 +86,7 @@ public class MyAnalytics
                 eventType += "_HARD_GAINED";
             }
             else
-                break;
+                continue;
 
             DevToDevAnalytics.CustomEvent(eventType,
                 new DevToDevParam("count", money.amount),
@@ -96,7 +95,7 @@ public class MyAnalytics
     }
 
     /// <summary>
-    /// Array overload with the same rules as the list version, including the break on an unknown
+    /// Array overload with the same rules as the list version, including the skip of an unknown
     /// currency.
     /// </summary>
     public static void AddCurrency(ShopTemplateActionsMoney[] moneys, string eventPlace)
@@ -117,7 +116,7 @@ public class MyAnalytics
                 eventType += "_HARD_GAINED";
             }
             else
-                break;
+                continue;
 
             DevToDevAnalytics.CustomEvent(eventType,
                 new DevToDevParam("count", money.amount),

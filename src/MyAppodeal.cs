@@ -236,12 +236,17 @@ public class MyAppodeal : IInterstitialAdListener, IRewardedVideoAdListener
 
     public void onRewardedVideoShown()
     {
-        GameResume();
+        GamePause();
         MyDebug.Log("Rewarded Video opened");
     }
 
+    /// <summary>
+    /// A video closed before its end brings no finish callback, so the game resumes here.
+    /// </summary>
     public void onRewardedVideoClosed(bool IsClosed)
     {
+        if (!IsClosed)
+            GameResume();
         MyDebug.Log("CLOSE REWARD");
     }
 

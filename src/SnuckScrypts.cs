@@ -118,7 +118,7 @@ public class SnuckScrypts
         {
             Debug.Log(www.downloadHandler.text);
             MySnuckData = JsonUtility.FromJson<SnuckData>(www.downloadHandler.text);
-            callback(MySnuckData.balance);
+            callback(string.IsNullOrEmpty(MySnuckData.error) ? MySnuckData.balance : -1);
         }
 
     }
@@ -150,8 +150,15 @@ public class SnuckScrypts
                 www = UnityWebRequest.Get(wwwrequest);
                 yield return www.Send();
                 float consume = 0;
-                float.TryParse(www.downloadHandler.text, out consume);
+                if (!float.TryParse(www.downloadHandler.text, out consume))
+                {
+                    consume = -1;
+                }
                 callback(consume);
+            }
+            else
+            {
+                callback(-1);
             }
         }
     }

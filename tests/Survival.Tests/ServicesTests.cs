@@ -33,10 +33,15 @@ namespace Survival.Tests
             Assert.Contains("[gpgs] leaderboards UI: YOUR_LEADERBOARD_KILLS_ID=7, YOUR_LEADERBOARD_DAYS_ID=3", output);
             Assert.Contains("[gpgs] achievements UI", game.Run("tap BtnAchievements"));
 
+            // Local progress above the server's score, or with no server score, is kept.
+            GPGSLogin.Kills = 9;
+            GPGSLogin.Deads = 2;
             bool raised = false;
             Events.instance.AddListener<EventGPGSLogin>(e => raised = true);
             GPGSLogin.Login();
             Assert.True(raised);
+            Assert.Equal(9, GPGSLogin.Kills);
+            Assert.Equal(2, GPGSLogin.Deads);
             PlayGamesPlatform.scores.Clear();
         }
 
@@ -87,6 +92,9 @@ namespace Survival.Tests
 
             game.Tick(0.1f);
             Assert.True(MyAppodeal.showRewardedVideo("Add_HP"));
+            game.Tick(0.05f);
+            Assert.True(MApplication.pause);
+            Assert.True(MyMusic.stopped);
             game.Tick(0.2f);
             Assert.False(MApplication.pause);
             Assert.Contains("devtodev ADS_REWARDED {type: Add_HP}", AnalyticsLog.events);
@@ -152,6 +160,11 @@ namespace Survival.Tests
                     game.Run("type SnuckTestAmount 10");
                     game.Run("tap BtnSnuckConsume");
                     Wait(game, () => Text("SnuckTestText") == "Consume available: 10");
+                    // A wallet reply with neither an error nor a key (here the balance one) fails the consume.
+                    var map = StandInSettings.Get("UrlMap");
+                    StandInSettings.Set("UrlMap", "http://localhost:4526/api/consume=" + map.Split(',')[0].Split('=')[1] + "/api/balance," + map);
+                    game.Run("tap BtnSnuckConsume");
+                    Wait(game, () => Text("SnuckTestText") == "Consume available: -1");
                     game.Run("tap SnuckTestMinimized");
                     game.Run("tap BtnSnuckLaunch");
                     Assert.Contains("requestCode=61002", AndroidJavaObject.intents.Last());
