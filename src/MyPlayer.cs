@@ -1171,9 +1171,8 @@ public class MyPlayer
             statistic.AddDamage(-count);
         currentValue = Mathf.Clamp(currentValue, 0, max);
 
-        // Reaching zero triggers death each time HP is set, including calls with count 0 while
-        // already at zero.
-        if (currentValue <= 0)
+        // Reaching zero triggers death once; a player already at zero is not killed again.
+        if (currentValue <= 0 && stats.GetStatValue(StatEnum.HP) > 0)
         {
             statistic.AddDeads();
             PlayerSound.PlayerDeath();

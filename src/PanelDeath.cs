@@ -28,7 +28,7 @@ public class PanelDeath : MonoBehaviour
         panel.SetActive(dead);
     }
 
-    // AddHP raises the death again at every change while HP is 0; the first one counts.
+    // A death while the panel is already up is not taken again.
     void OnPlayerDie(EventPlayerDie e)
     {
         if (panel.activeSelf)

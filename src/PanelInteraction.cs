@@ -428,6 +428,8 @@ public class PanelInteraction : MonoBehaviour
             return;
         }
         
+        // The previous selection is dropped first, so its outline and fields do not stay behind.
+        ClearSelectObject();
         selectObject = hit.transform;
         CheckAll();
     }
@@ -1100,6 +1102,7 @@ public class PanelInteraction : MonoBehaviour
 
             if (selectAuto != null)
             {
+                ClearSelectObject();
                 selectObject = selectAuto;
                 CheckAll();
             }

@@ -90,6 +90,7 @@ public class ThirdPersonCharacter : MonoBehaviour
     
     bool _weaponDisabled;
 
+    private bool _defaultFogSaved;
     private bool _defaultFog;
     private Color _defaultFogColor;
     private float _defaultFogDensity;
@@ -194,10 +195,10 @@ public class ThirdPersonCharacter : MonoBehaviour
             m_Rigidbody.isKinematic = false;
             
             Vector3 move = GetDesiredMove(InputAxis);
-            // The move is turned into local space before projecting onto the ground normal, so
-            // m_ForwardAmount and the turn amount are relative to the character's facing.
+            // The move is turned into local space before projecting onto the ground normal (turned
+            // too), so m_ForwardAmount and the turn amount are relative to the character's facing.
             move = transform.InverseTransformDirection(move).normalized;
-            move = Vector3.ProjectOnPlane(move, _groundNormal);
+            move = Vector3.ProjectOnPlane(move, transform.InverseTransformDirection(_groundNormal));
             move.Normalize();
             // Walking, or any movement while in battle, uses half the input length. This gives a
             // Forward value of at most 0.5 against 1 for running.
@@ -397,9 +398,10 @@ public class ThirdPersonCharacter : MonoBehaviour
         {
             SceneController.instance.UnderwaterPanel.SetUnderwaterEffect(true);
             // Fog settings are saved and changed only on high quality levels, and
-            // RemoveUnderwaterEffect restores them only there.
+            // RemoveUnderwaterEffect restores them only when saved, whatever the level is by then.
             if (MyGameManager.qualityLevel > 1)
             {
+                _defaultFogSaved = true;
                 _defaultFog = RenderSettings.fog;
                 _defaultFogColor = RenderSettings.fogColor;
                 _defaultFogDensity = RenderSettings.fogDensity;
@@ -433,8 +435,9 @@ public class ThirdPersonCharacter : MonoBehaviour
 
             SceneIsland.instance.averageFPS.cameraClipLayer.DefaultClipLayer();
 
-            if (MyGameManager.qualityLevel > 1)
+            if (_defaultFogSaved)
             {
+                _defaultFogSaved = false;
                 RenderSettings.fog = _defaultFog;
                 RenderSettings.fogColor = _defaultFogColor;
                 RenderSettings.fogDensity = _defaultFogDensity;
@@ -751,9 +754,8 @@ public class ThirdPersonCharacter : MonoBehaviour
 
     public void ApplyFirstRotation(float rot)
     {
-        // The x and z passed here are raw quaternion components, not Euler angles. Only the yaw
-        // value given by rot is meaningful.
-        transform.rotation = Quaternion.Euler(transform.rotation.x, rot, transform.rotation.z);
+        // The body's pitch and roll are kept; only the yaw is set to rot.
+        transform.rotation = Quaternion.Euler(transform.rotation.eulerAngles.x, rot, transform.rotation.eulerAngles.z);
     }
 
     public void UpdateAnimator(float moveMagnitude)

@@ -261,6 +261,22 @@ namespace Survival.Tests
         }
 
         [Fact]
+        public void AResourceTappedAfterADropBoxIsGathered()
+        {
+            NewGame();
+            var bush = Region("Bush");
+            MyPlayer.instance.dropBox.boxs[1] = new DropBox { position = bush.position + new Vector3(4.1f, 0, 0) };
+            MyPlayer.instance.dropBox.boxs[1].items.Add(new SavePlayerItems { itemName = "Wood", itemTemplateId = 23, itemCount = 4 });
+            MyPlayer.instance.dropBox.Load();
+            StandBy(bush);
+            Tap(GameObject.Find("DropBox").transform);
+            Assert.Equal("action_dropbox", Sprite("PanelInteraction/BtnAction/Icon"));
+            Tap(bush);
+            Run("call PanelInteraction.BtnActionDown");
+            Assert.Equal(EnumInteractionAction.RESOURCE_TAKE, MyPlayer.instance.actionType);
+        }
+
+        [Fact]
         public void AFullBagsOverflowLiesInADropBoxToTakeBack()
         {
             NewGame();
@@ -538,6 +554,36 @@ namespace Survival.Tests
             Assert.False(Character.onWater);
             Assert.NotNull(GameObject.Find("PanelInteraction/BtnJump"));
             Assert.InRange(Vector3.Distance(UserControlPerson.instance.position, Region("Beach").position), 0f, 4f);
+        }
+
+        [Fact]
+        public void ADiveOnLowQualityLeavesTheFogAsItWasWhenShadowsGoOnUnderWater()
+        {
+            NewGame();
+            MyGameManager.qualityLevel = 1;
+            var mode = RenderSettings.fogMode;
+            var density = RenderSettings.fogDensity;
+            UserControlPerson.instance.SetPosition(Region("Beach").position + new Vector3(3, 0, 0), Quaternion.identity);
+            Run("axis Horizontal 1");
+            game.Tick(2);
+            Run("axis Horizontal 0");
+            game.Tick(0.5f);
+            Run("tap BtnSwimDown");
+            game.Tick(1.5f);
+            Assert.True(Character.inWater);
+            Run("tap BtnInventory");
+            Run("tap TabSettings");
+            Run("tap ToggleShadows");
+            Run("tap BtnCloseOption");
+            Assert.Equal(2, MyGameManager.qualityLevel);
+
+            Run("tap BtnSwimUp");
+            game.Tick(3);
+            Run("call PanelInteraction.BtnMovePointerUp");
+            game.Tick(1.5f);
+            Assert.True(Character.onWater);
+            Assert.Equal(mode, RenderSettings.fogMode);
+            Assert.Equal(density, RenderSettings.fogDensity);
         }
 
         [Fact]
