@@ -80,7 +80,7 @@ public class ShopCollection
     }
 
     /// <summary>
-    /// minCount is never read, so this gives the same result as GetTemplateWithItem.
+    /// Returns the first ITEM template that grants at least minCount of the item, in file order.
     /// </summary>
     public ShopTemplate GetTemplateWithItemCount(string item_name, int minCount)
     {
@@ -89,7 +89,7 @@ public class ShopCollection
         {
             for (int j = 0, _cnt = templates[i].items.Length; j < _cnt; j++)
             {
-                if (templates[i].items[j].name.CompareTo(item_name) == 0) return templates[i];
+                if (templates[i].items[j].name.CompareTo(item_name) == 0 && templates[i].items[j].amount >= minCount) return templates[i];
             }
         }
         return null;

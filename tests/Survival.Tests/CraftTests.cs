@@ -227,6 +227,14 @@ namespace Survival.Tests
             Assert.Equal(50, Count("Wood"));
             Assert.False(Shown("BuyItem"));
             Assert.Equal("50/3", Text("Item_0/CountBack/Count"));
+            Assert.Equal("wood_50", ParseObjects.instance.shop.GetTemplateWithItemCount("Wood", 50).name);
+            Assert.Null(ParseObjects.instance.shop.GetTemplateWithItemCount("Wood", 51));
+
+            // The bed is not sold: its buy button does nothing (it had thrown).
+            Run("tap TabBuildings");
+            Run("tap Recipe2");
+            Run("tap RecipeInfo/BtnBuy");
+            Assert.False(Shown("BuyItem"));
         }
 
         [Fact]

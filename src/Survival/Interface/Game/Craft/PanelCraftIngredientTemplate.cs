@@ -48,6 +48,11 @@ namespace Survival.Interface.Game.Craft
                 textName.text = itemTemplate.GetNameLocalization();
                 imgIcon.sprite = itemTemplate.GetIcon();
             }
+            else
+            {
+                textName.text = string.Empty;
+                imgIcon.sprite = null;
+            }
             // The buy button sprite also stores whether the item is for sale; ClickBuyItem checks
             // it.
             var has_key = ParseObjects.instance.shop.HasItem(ingredient.item_name);

@@ -100,10 +100,11 @@ namespace Survival.Interface.Game.Craft
 
         public void ClickBuyItem()
         {
-            // The result is used without a null check, so the item must be in the shop.
+            // The result is null when the item is not in the shop, and the button then shows
+            // addDisable.
             ShopTemplate shopTemplate = ParseObjects.instance.shop.GetTemplateWithItemCount(selectItem.itemName, 1);
             //if true - show special offer UI
-            if (shopTemplate.currency == Currency.ADS)
+            if (shopTemplate != null && shopTemplate.currency == Currency.ADS)
             {
                 // Only these two items open the matching special shop offer; any other ad-currency
                 // item does nothing here.

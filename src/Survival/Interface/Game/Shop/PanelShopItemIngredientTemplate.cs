@@ -18,12 +18,17 @@ namespace Survival.Interface.Game.Shop
 
             var template = ParseObjects.instance.items.GetTemplate(ingredient.name);
 
-            // If the item name is unknown, only the count is updated, and the row keeps its
-            // previous icon and name.
+            // If the item name is unknown, the row shows no icon and name, rather than those of
+            // the ingredient it showed before.
             if (template != null)
             {
                 textName.text = template.GetNameLocalization();
                 imgIcon.sprite = template.GetIcon();
+            }
+            else
+            {
+                textName.text = string.Empty;
+                imgIcon.sprite = null;
             }
             textCount.text = ingredient.amount.ToString();
         }

@@ -57,7 +57,7 @@ namespace Survival.Interface.Game.Shop
         private Vector3 _position = Vector3.zero;
         /// <summary>
         /// Holds the one-second countdown subscription. It is cleared before a new countdown starts
-        /// so only one interval ever updates TimerText.
+        /// and when the card takes a new template, so only its own interval updates TimerText.
         /// </summary>
         private CompositeDisposable _timerDispose = new CompositeDisposable();
         /// <summary>
@@ -98,6 +98,8 @@ namespace Survival.Interface.Game.Shop
         public void SetTemplate(ShopTemplate newTemplate)
         {
             this.template = newTemplate;
+            // A countdown left from the previous template must not run on for this one.
+            _timerDispose.Clear();
             gameObject.SetActive(true);
             BonusRibbon.SetActive(false);
             SetView(newTemplate);
@@ -222,7 +224,9 @@ namespace Survival.Interface.Game.Shop
 
         private void Start()
         {
-            _layoutElement = gameObject.AddComponent<LayoutElement>();
+            // StartPosition may have added the element already, on the frame the card was shown.
+            if (_layoutElement == null)
+                _layoutElement = gameObject.AddComponent<LayoutElement>();
         }
 
         private LayoutElement _layoutElement;
@@ -233,7 +237,8 @@ namespace Survival.Interface.Game.Shop
         /// </summary>
         public void StartPosition()
         {
-            _layoutElement = gameObject.AddComponent<LayoutElement>();
+            if (_layoutElement == null)
+                _layoutElement = gameObject.AddComponent<LayoutElement>();
             _layoutElement.CalculateLayoutInputHorizontal();
             _position = transform.position;
             _layoutElement.ignoreLayout = true;
