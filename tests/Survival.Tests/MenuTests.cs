@@ -14,13 +14,13 @@ namespace Survival.Tests
     public class MenuTests
     {
         // A new game in slot n (1..3), played until the camera turn hands over.
-        static void NewGame(HostGame game, int slot, bool overwrite = false)
+        static void NewGame(HostGame game, int slot, bool overwrite = false, bool tutorial = false)
         {
             game.Run("tap BtnNewGame");
             game.Run("tap NewGameSlot" + slot);
             if (overwrite)
                 game.Run("tap BtnAcceptYes");
-            game.Run("tap BtnTutorialNo");
+            game.Run(tutorial ? "tap BtnTutorialYes" : "tap BtnTutorialNo");
             game.Run("tick 3");
         }
 
@@ -93,6 +93,14 @@ namespace Survival.Tests
             panel = game.Run("show PanelNewGame");
             Assert.DoesNotContain("PanelAccept", panel);
             Assert.Contains("TutorialWindow", panel);
+
+            // No to the tutorial, here and in the menu's own tutorial window, starts no tutorial.
+            game.Run("tap BtnTutorialNo");
+            game.Run("tick 3");
+            Assert.False(TutorialController.instance.IsActive);
+            game.Run("call PanelMenu.NoTutorial");
+            game.Run("tick 3");
+            Assert.False(TutorialController.instance.IsActive);
         }
 
         [Fact]
@@ -169,7 +177,8 @@ namespace Survival.Tests
         public void ACancelledOverwriteLeavesTheSlotAndTheGameInPlay()
         {
             var game = HostGame.Start(TestData.NewDir());
-            NewGame(game, 1);
+            // With the tutorial, whose gift is 100 Dodo eggs.
+            NewGame(game, 1, tutorial: true);
             game.Run("tap BtnGift");
             game.Run("call PanelSettings.SaveAndExit");
             NewGame(game, 2);

@@ -228,6 +228,27 @@ namespace Survival.Tests
         }
 
         [Fact]
+        public void ACheckerGoneWithItsSceneNeitherRevivesNorTimesPets()
+        {
+            TameDodo();
+            KillDodo();
+            var timers = Checker.Timers.Timers[SaveController.CurrentSlot];
+            // As a scene unload destroys it.
+            UnityEngine.Object.Destroy(Checker.gameObject);
+            game.Tick(601);
+            Assert.True(Pets.isDie("Dodo"));
+
+            Give("PterodactylEgg", 100);
+            Run("tap PetPterodactyl");
+            Run("tap BtnTame");
+            Run("tap BtnSelectPet");
+            Run("call PanelOption.Close");
+            MyPlayer.instance.pet.AddHP(-1000);
+            Assert.True(Pets.isDie("Pterodactyl"));
+            Assert.DoesNotContain(timers, t => t.DinoName == "Pterodactyl");
+        }
+
+        [Fact]
         public void ReviveTimersAreSavedAndLoadedWithTheGame()
         {
             TameDodo();

@@ -4,7 +4,7 @@ using UnityEngine.Networking;
 
 namespace UnityEngine
 {
-    public class WWW
+    public class WWW : System.IDisposable
     {
         readonly Task request;
         byte[] data = new byte[0];
@@ -51,5 +51,8 @@ namespace UnityEngine
                 return new Texture2D(width, height);
             }
         }
+
+        /// <summary>Nothing native to release here; the request's task ends by itself.</summary>
+        public void Dispose() { }
     }
 }

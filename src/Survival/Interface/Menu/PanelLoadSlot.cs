@@ -84,7 +84,7 @@ namespace Survival.Interface.Menu
         /// </summary>
         IEnumerator LoadIcon(string url)
         {
-            WWW www = new WWW(url);
+            using WWW www = new WWW(url);
 
             while (!www.isDone)
                 yield return www;
@@ -92,8 +92,9 @@ namespace Survival.Interface.Menu
             if (!string.IsNullOrEmpty(www.error))
                 yield break;
 
-            Sprite icon = Sprite.Create(www.texture,
-                new Rect(0.0f, 0.0f, www.texture.width, www.texture.height),
+            Texture2D texture = www.texture;
+            Sprite icon = Sprite.Create(texture,
+                new Rect(0.0f, 0.0f, texture.width, texture.height),
                 new Vector2(0.5f, 0.5f));
 
             yield return null;

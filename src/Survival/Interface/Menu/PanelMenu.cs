@@ -19,7 +19,7 @@ namespace Survival.Interface.Menu
         private TimerChecker _timerChecker;
         private MenuQuestContainer _menuQuestContainer;
 
-        private bool IsNewGame;
+        internal bool IsNewGame;
 
         private void Start()
         {
@@ -166,7 +166,7 @@ namespace Survival.Interface.Menu
             SaveController.CurrentSlot = id;
 
             if (isNew)
-                CreateNewGame();
+                NoTutorial();
             else
                 PanelAcceptShow();
         }
@@ -194,8 +194,8 @@ namespace Survival.Interface.Menu
         }
 
         /// <summary>
-        /// Both tutorial answers run the same steps here; the tutorial choice is made later by
-        /// StartGameComplete from IsNewGame.
+        /// Both tutorial answers start the new game; No clears IsNewGame again, so
+        /// StartGameComplete does not start the tutorial.
         /// </summary>
         public void YesTutorial()
         {
@@ -207,6 +207,7 @@ namespace Survival.Interface.Menu
         public void NoTutorial()
         {
             NewGame();
+            IsNewGame = false;
             TutorialHide();
             SceneIsland.instance.saveManager.SaveGame();
         }

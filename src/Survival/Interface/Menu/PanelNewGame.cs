@@ -143,6 +143,7 @@ namespace Survival.Interface.Menu
         public void NoTutorial()
         {
             panelMenu.NewGame();
+            panelMenu.IsNewGame = false;
             MyPlayer.instance.difficult.difficult = difficult;
             TutorialHide();
             SceneIsland.instance.saveManager.SaveGame();

@@ -227,13 +227,13 @@ namespace Survival.Interface.Game.Pet
         }
 
         /// <summary>
-        /// Cached models are matched by a substring of their name, and new copies are renamed to
+        /// Cached models are matched by their whole name, and new copies are renamed to
         /// npc_name so they are found next time. The rotation is reset to 135° so every preview
         /// starts at the same angle.
         /// </summary>
         private GameObject GetNpcPrefab(string npc_name)
         {
-            GameObject npcPrefab = NpcPrefabs.Find(x => x.name.Contains(npc_name));
+            GameObject npcPrefab = NpcPrefabs.Find(x => x.name == npc_name);
 
             if (npcPrefab != null)
             {

@@ -12,6 +12,7 @@ namespace Survival.Interface.Game.Pet
     public class PetTimerChecker : MonoBehaviour
     {
         public PetResurrectionTimersCollection Timers;
+        private IDisposable _interval;
 
         /// <summary>
         /// When nothing was saved, creates one list per save slot. Three slots are assumed, indexed
@@ -126,7 +127,7 @@ namespace Survival.Interface.Game.Pet
         public void Awake()
         {
             LoarTimers();
-            Observable.Interval(TimeSpan.FromSeconds(1), Scheduler.MainThreadIgnoreTimeScale)
+            _interval = Observable.Interval(TimeSpan.FromSeconds(1), Scheduler.MainThreadIgnoreTimeScale)
                 .Subscribe(_ => CheckTimers());
         }
 
@@ -140,6 +141,12 @@ namespace Survival.Interface.Game.Pet
 
         private void OnDisable()
         {
+            Events.instance.RemoveListener<EventTamePetDie>(AddTimer);
+        }
+
+        private void OnDestroy()
+        {
+            _interval.Dispose();
         }
 
         /// <summary>
