@@ -74,24 +74,23 @@ public class SavePlayerStatistic
 		Difficult = difficult;
 	}
     /// <summary>
-    /// Creates a new PlayerStatistic with all variables of the current player statistic
+    /// Creates a new PlayerStatistic with all variables of this saved statistic
     /// </summary>
     public PlayerStatistic GetStatistic()
 	{
-		// Copies from ParseObjects.instance.PlayerStatistic, not from this object's fields.
-		// Dictionaries are shared by reference.
+		// Copies this object's fields. Dictionaries are shared by reference.
 		var stat = new PlayerStatistic();
-		stat.time = ParseObjects.instance.PlayerStatistic.time;
-		stat.daysCount = ParseObjects.instance.PlayerStatistic.daysCount;
-		stat.Deads = ParseObjects.instance.PlayerStatistic.Deads;
-		stat.Kills = ParseObjects.instance.PlayerStatistic.Kills;
-		stat.Builds = ParseObjects.instance.PlayerStatistic.Builds;
-		stat.CraftItem = ParseObjects.instance.PlayerStatistic.CraftItem;
-		stat.GetDamage = ParseObjects.instance.PlayerStatistic.GetDamage;
-		stat.ShootCount = ParseObjects.instance.PlayerStatistic.ShootCount;
-		stat.KillsDict = ParseObjects.instance.PlayerStatistic.KillsDict;
-		stat.CreateDict = ParseObjects.instance.PlayerStatistic.CreateDict;
-		stat.ResourcesDict = ParseObjects.instance.PlayerStatistic.ResourcesDict;
+		stat.time = time;
+		stat.daysCount = daysCount;
+		stat.Deads = Deads;
+		stat.Kills = Kills;
+		stat.Builds = Builds;
+		stat.CraftItem = CraftItem;
+		stat.GetDamage = GetDamage;
+		stat.ShootCount = ShootCount;
+		stat.KillsDict = KillsDict;
+		stat.CreateDict = CreateDict;
+		stat.ResourcesDict = ResourcesDict;
 		return stat;
 	}
 

@@ -18,9 +18,10 @@ namespace Survival
 	public class LoadSaveHelper
 	{
 		/// <summary>
-		/// Starts a background write and returns before anything is on disk. The object goes to
-		/// "&lt;path&gt;Temp.xml" first. Only if that file parses does the current
-		/// "&lt;path&gt;.xml" become "&lt;path&gt;Old.xml" and the temp file take its place.
+		/// Starts a background write and returns before anything is on disk. The object goes to a
+		/// temp file of its own, "&lt;path&gt;Temp&lt;guid&gt;.xml", first. Only if that file
+		/// parses does the current "&lt;path&gt;.xml" become "&lt;path&gt;Old.xml" and the temp
+		/// file take its place.
 		/// </summary>
 		public static void SaveWithBackup<T> (string xmlRoot, T dataObj, string path, bool encrypt = true) where T : class, new()
 		{
@@ -29,9 +30,10 @@ namespace Survival
 				// The root name given here must match the one the loader's serializer uses, or the
 				// check rejects the file.
 				var serializer = Serializer(dataObj.GetType(), xmlRoot);
-				// Example: path "data/items" gives ".../data/itemsTemp.xml",
-				// ".../data/itemsOld.xml" and ".../data/items.xml".
-				var tempSavePath = string.Format("{0}/{1}Temp.xml", Application.persistentDataPath, path);
+				// Example: path "data/items" gives ".../data/itemsTemp<guid>.xml",
+				// ".../data/itemsOld.xml" and ".../data/items.xml". Each save writes its own temp
+				// file, so two saves of the same data never write or move the other's.
+				var tempSavePath = string.Format("{0}/{1}Temp{2}.xml", Application.persistentDataPath, path, Guid.NewGuid().ToString("N"));
 				var pathOldData = string.Format("{0}/{1}Old.xml", Application.persistentDataPath, path);
 				path = string.Format("{0}/{1}.xml", Application.persistentDataPath, path);
 				ThreadStart thSave = () =>
@@ -105,7 +107,7 @@ namespace Survival
 						// Rewind so the reader starts at the first serialized byte.
 						ms.Position = 0;
 						var toEncrypt = new StreamReader(ms).ReadToEnd();
-						// FileMode.Create truncates a temp file left by an earlier save.
+						// FileMode.Create truncates a file already at path.
 						var fs = new FileStream(path, FileMode.Create);
 						var writer = new StreamWriter(fs);
 						writer.WriteLine(EncryptData(toEncrypt));

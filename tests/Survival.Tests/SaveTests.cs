@@ -55,6 +55,18 @@ namespace Survival.Tests
             Assert.Null(LoadSaveHelper.Load<SaveItems>(main));
             Assert.Null(LoadSaveHelper.Load<SaveItems>(dir + "/data/none.xml"));
             Assert.Equal(5, SaveItems.LoadFromPersistentData().bagSize);
+
+            // Saves of the same bag started at once: each lands whole.
+            var bag = new SaveItems();
+            for (var i = 0; i < 20000; i++)
+                bag.Items.Add(new PlayerItemsTemplate { itemObjectId = i, itemCount = 1 });
+            for (bag.bagSize = 10; bag.bagSize < 20; bag.bagSize++)
+            {
+                SaveItems.SaveCurrentItems(bag);
+                SaveItems.SaveCurrentItems(bag);
+                LoadSaveHelper.WaitForSaves();
+                Assert.Equal(Xml(bag), Xml(SaveItems.LoadFromPersistentData()));
+            }
         }
 
         [Fact]
@@ -78,6 +90,7 @@ namespace Survival.Tests
             DefaultsThenRoundTrip<SaveDespawnedResources>(SaveDespawnedResources.LoadFromPersistentData, SaveDespawnedResources.SaveCurrentDespawnedResources, s => s.despawnAnimals.Add(new ResourceDespawed { id = 9 }));
             DefaultsThenRoundTrip<PetsData>(PetsData.LoadFromPersistentData, PetsData.SaveCurrentPets, s => s.PetCollection = null, new PetsData { PetCollection = new SavePlayerPetCollection() });
             DefaultsThenRoundTrip<SavePlayerStatistic>(SavePlayerStatistic.LoadFromPersistentData, SavePlayerStatistic.SaveCurrentStatistic, s => { s.Kills = 3; s.CreateDict["Wood"] = 12; });
+            Assert.Equal(3, SavePlayerStatistic.LoadFromPersistentData().GetStatistic().Kills);
             DefaultsThenRoundTrip<BalanceDataCollection>(() => BalanceDataCollection.LoadFromPersistentData(dir + "/data"), BalanceDataCollection.SaveCurrentBalance, s => s.Golds = 250);
             Assert.NotEqual(ABTestVersion.IOS, SaveUserData.LoadFromPersistentData().AbTest);
             SavesAndLoadsBack(SaveUserData.LoadFromPersistentData, SaveUserData.SaveCurrentUserData, new SaveUserData { AbTest = ABTestVersion.IOS });
