@@ -52,7 +52,8 @@ public class SaveManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A fresh player with the tutorial's start items and fresh save data, at the start point.
+    /// A fresh player with the tutorial's start items and fresh save data, at the start point, with
+    /// no tutorial running until the new game starts one.
     /// </summary>
     public void NewGame()
     {
@@ -65,6 +66,7 @@ public class SaveManager : MonoBehaviour
         MyPlayer.instance.Clear();
         MyPlayer.instance.NewGame();
         MyPlayer.instance.AddStartItemsTutorial();
+        TutorialController.instance.SetStep(TutorialController.TutorialSteps.Close);
         playTime = 0;
         UserControlPerson.instance.SetPosition(GetSpawnPoint.GetPoint(), Quaternion.Euler(GetSpawnPoint.GetRotation()));
         FindObjectOfType<PanelDeath>().Show(false);

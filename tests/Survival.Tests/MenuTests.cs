@@ -81,7 +81,7 @@ namespace Survival.Tests
         public void NewGameInAnOccupiedSlotAsksToOverwriteFirst()
         {
             var game = HostGame.Start(TestData.NewDir());
-            NewGame(game, 1);
+            NewGame(game, 1, tutorial: true);
             game.Run("call PanelSettings.SaveAndExit");
             game.Run("tap BtnNewGame");
             Assert.Contains("SaveTime", game.Run("show NewGameSlot1"));
@@ -94,10 +94,12 @@ namespace Survival.Tests
             Assert.DoesNotContain("PanelAccept", panel);
             Assert.Contains("TutorialWindow", panel);
 
-            // No to the tutorial, here and in the menu's own tutorial window, starts no tutorial.
+            // No to the tutorial, here and in the menu's own tutorial window, starts no tutorial and
+            // keeps none of the game before.
             game.Run("tap BtnTutorialNo");
             game.Run("tick 3");
             Assert.False(TutorialController.instance.IsActive);
+            TutorialController.instance.StartTutorial();
             game.Run("call PanelMenu.NoTutorial");
             game.Run("tick 3");
             Assert.False(TutorialController.instance.IsActive);
