@@ -6,7 +6,7 @@ using Stubs;
 namespace Host
 {
     /// <summary>
-    /// THE START: `dotnet run --project host [-- --data DIR] [--set KEY=VALUE ...] [--snuck-server PORT[:CLIENT=BALANCE]]`. Boots the game,
+    /// `dotnet run --project host [-- --data DIR] [--set KEY=VALUE ...] [--snuck-server PORT[:CLIENT=BALANCE]]`. Boots the game,
     /// prints the scene, then reads one command a line from stdin until quit or end of input.
     /// </summary>
     public static class Program

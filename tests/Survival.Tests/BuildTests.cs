@@ -7,7 +7,7 @@ using Xunit;
 namespace Survival.Tests
 {
     /// <summary>
-    /// Build mode (issue 14): buildings placed from the bag, removed, and standing again after a load.
+    /// Build mode: buildings placed from the bag, removed, and standing again after a load.
     /// </summary>
     public class BuildTests : Play
     {

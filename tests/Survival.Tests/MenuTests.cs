@@ -8,7 +8,7 @@ using Xunit;
 namespace Survival.Tests
 {
     /// <summary>
-    /// The main menu, the save slots and the gate (issue 4), tried through the host as a new user
+    /// The main menu, the save slots and the gate, tried through the host as a new user
     /// would.
     /// </summary>
     public class MenuTests

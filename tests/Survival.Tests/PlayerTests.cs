@@ -7,7 +7,7 @@ using Xunit;
 namespace Survival.Tests
 {
     /// <summary>
-    /// The player model's jobs, called on MyPlayer as the game calls them, in a freshly built game.
+    /// The player model, called on MyPlayer as the game calls it, in a freshly built game.
     /// </summary>
     public class PlayerTests
     {

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Survival.Tests
 {
-    /// <summary>Google Play Games, analytics, ads and the SNUCK wallet (issue 9).</summary>
+    /// <summary>Google Play Games, analytics, ads and the SNUCK wallet.</summary>
     public class ServicesTests
     {
         const string Guid = "YOUR_SNUCK_CLIENT_GUID";

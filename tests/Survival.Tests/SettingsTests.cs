@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Survival.Tests
 {
-    /// <summary>The settings page, the news window and the share window (issue 9).</summary>
+    /// <summary>The settings page, the news window and the share window.</summary>
     public class SettingsTests
     {
         // A new game in slot 1, then the option screen's settings tab.

@@ -10,7 +10,7 @@ using Xunit;
 namespace Survival.Tests
 {
     /// <summary>
-    /// The world (issue 8): the interaction panel, the character, combat and the bow, water and the
+    /// The world: the interaction panel, the character, combat and the bow, water and the
     /// small world components, played through the host as a player would.
     /// </summary>
     public class WorldTests
