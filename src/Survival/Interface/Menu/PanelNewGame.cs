@@ -93,7 +93,7 @@ namespace Survival.Interface.Menu
         {
             if (use)
             {
-                SaveController.SelectSlotToSave(СallbackFileName);
+                SaveController.SelectSlotToSave(CallbackFileName);
             }
             else
             {
@@ -104,7 +104,7 @@ namespace Survival.Interface.Menu
         /// <summary>
         /// A cancelled or empty pick also stores an empty name, so an earlier name is never kept.
         /// </summary>
-        void СallbackFileName(string fileName)
+        void CallbackFileName(string fileName)
         {
             if (fileName != null && fileName.Length > 0)
             {
