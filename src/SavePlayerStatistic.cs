@@ -111,8 +111,7 @@ public class SavePlayerStatistic
 		if (!Survival.LoadSaveHelper.CheckCurrentAndOld("data/statistics", out _path, serializer))
 			Survival.LoadSaveHelper.Save(_path, new SavePlayerStatistic(), "statistics");
 
-		var stat = Survival.LoadSaveHelper.Load<SavePlayerStatistic>(_path);
-		return stat;
+		return Survival.LoadSaveHelper.Load<SavePlayerStatistic>(_path);
 	}
 	/// <summary>
 	/// Actual function for saving new data

@@ -49,8 +49,7 @@ public class DefaultCollection
     public static DefaultCollection LoadFromText(string text)
     {
         XmlSerializer serializer = new XmlSerializer(typeof(DefaultCollection), new XmlRootAttribute("default"));
-        DefaultCollection parse = serializer.Deserialize(new StringReader(text)) as DefaultCollection;
-        return parse;
+        return serializer.Deserialize(new StringReader(text)) as DefaultCollection;
     }
 
     #endregion static

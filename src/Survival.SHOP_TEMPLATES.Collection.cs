@@ -17,8 +17,7 @@ public class ShopCollection
     {
         TextAsset asset = Resources.Load<TextAsset>(path);
         XmlSerializer serializer = new XmlSerializer(typeof(ShopCollection), new XmlRootAttribute("shop_templates"));
-        var parse = serializer.Deserialize(new StringReader(asset.text)) as ShopCollection;
-        return parse;
+        return serializer.Deserialize(new StringReader(asset.text)) as ShopCollection;
     }
 
     #endregion static
@@ -46,9 +45,8 @@ public class ShopCollection
 
     public List<ShopTemplate> GetTemplatesType(ShopItemType type, ShopCategory category)
     {
-        var tmp = GetTemplatesType(type);
         // Runs after the type filter, so the ignore rule also applies here.
-        return tmp.FindAll(r => r.Category.CompareTo(category) == 0);
+        return GetTemplatesType(type).FindAll(r => r.Category.CompareTo(category) == 0);
     }
 
     public ShopTemplate[] GetTemplatesFrom(Currency currency)

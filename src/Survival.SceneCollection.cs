@@ -20,8 +20,7 @@ public class SceneCollection
     {
         TextAsset asset = Resources.Load<TextAsset>(path);
         XmlSerializer serializer = new XmlSerializer(typeof(SceneCollection), new XmlRootAttribute("scene_templates"));
-        SceneCollection parse = serializer.Deserialize(new StringReader(asset.text)) as SceneCollection;
-        return parse;
+        return serializer.Deserialize(new StringReader(asset.text)) as SceneCollection;
     }
 
     #endregion static

@@ -28,8 +28,7 @@ public class TestCollection
 
     public override string ToString()
     {
-        string result = "TestCollection: ";
-        return result;
+        return "TestCollection: ";
     }
 
 }

@@ -174,12 +174,12 @@ namespace Survival
 			{
 				if (encrypt)
 				{
-					string xmlPath;
+					string xmlText;
 					using (StreamReader reader = new StreamReader(path))
 					{
-						xmlPath = DecryptData(reader.ReadToEnd());
+						xmlText = DecryptData(reader.ReadToEnd());
 					}
-					using (TextReader reader = new StringReader(xmlPath))
+					using (TextReader reader = new StringReader(xmlText))
 					{
 						serializer.Deserialize(reader);
 						isDataOk = true;
@@ -236,17 +236,17 @@ namespace Survival
 					return null;
 				}
 
-				string xmlPath;
+				string xmlText;
 				using (StreamReader reader = new StreamReader(path))
 				{
-					xmlPath = DecryptData(reader.ReadToEnd());
+					xmlText = DecryptData(reader.ReadToEnd());
 				}
 
 				// The decrypted text is written back into a stream for the serializer to read.
 				using (var stream = new MemoryStream())
 				using (var writer = new StreamWriter(stream) { AutoFlush = true })
 				{
-					writer.WriteLine(xmlPath);
+					writer.WriteLine(xmlText);
 					stream.Position = 0;
 					var ser = new XmlSerializer(typeof(T));
 					
@@ -315,12 +315,12 @@ namespace Survival
 		/// </summary>
 		public static string DecryptData(string toDecrypt)
 		{
-			var toEncryptArray = Convert.FromBase64String(toDecrypt);
+			var toDecryptArray = Convert.FromBase64String(toDecrypt);
 
 			var rDel = CreateRijndaelManaged();
 
 			var cTransform = rDel.CreateDecryptor();
-			var resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+			var resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
 			return Encoding.UTF8.GetString(resultArray);
 		}
 

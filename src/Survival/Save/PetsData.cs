@@ -49,8 +49,7 @@ namespace Survival.Save
 				NewTestCollections(_path);
 			}
 
-			var stat = LoadSaveHelper.Load<PetsData>(_path);
-			return stat;
+			return LoadSaveHelper.Load<PetsData>(_path);
 		}
 		/// <summary>
 		/// Actual function for saving new data

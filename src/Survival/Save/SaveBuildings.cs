@@ -35,21 +35,20 @@ namespace Survival.Save
 		public static SaveBuildings LoadFromPersistentData()
 		{
 			var serializer = LoadSaveHelper.Serializer(typeof(SaveBuildings), "objects_ground");
-			var path2 = Application.persistentDataPath + "/data/";
-			var dir = new DirectoryInfo(path2);
+			var path = Application.persistentDataPath + "/data/";
+			var dir = new DirectoryInfo(path);
 			if (!dir.Exists)
 			{
 				dir.Create();
 			}
 			// One file per region. For example, Region 2 reads "data/objects_ground2.xml" or its
 			// Old copy.
-			if (!LoadSaveHelper.CheckCurrentAndOld("data/objects_ground" + SceneIsland.instance.Region, out path2, serializer))
+			if (!LoadSaveHelper.CheckCurrentAndOld("data/objects_ground" + SceneIsland.instance.Region, out path, serializer))
 			{
-				NewTestCollections(path2);
+				NewTestCollections(path);
 			}
 
-			var stat = LoadSaveHelper.Load<SaveBuildings>(path2);
-			return stat;
+			return LoadSaveHelper.Load<SaveBuildings>(path);
 		}
 		/// <summary>
 		/// Actual function for saving new data

@@ -49,21 +49,20 @@ namespace Survival.Save
 				NewTestCollections(_path);
 			}
 
-			var chest = LoadSaveHelper.Load<SaveChest>(_path);
-			return chest;
+			return LoadSaveHelper.Load<SaveChest>(_path);
 		}
 		/// <summary>
 		/// Actual function for saving new data
 		/// </summary>
-		/// <param name="buildings"></param>
-		public static void SaveCurrentChest(SaveChest buildings)
+		/// <param name="chest"></param>
+		public static void SaveCurrentChest(SaveChest chest)
 		{
-			LoadSaveHelper.SaveWithBackup("chests", buildings, "data/chests");
+			LoadSaveHelper.SaveWithBackup("chests", chest, "data/chests");
 		}
 		/// <summary>
 		/// Delete saved daata from device
 		/// </summary>
-		public static void DeletePetsData()
+		public static void DeleteChestData()
 		{
 			// Clears chests.xml and chestsOld.xml, so the next load creates an empty chest file.
 			var fileInfo = new FileInfo(Application.persistentDataPath + "/data/chests.xml");

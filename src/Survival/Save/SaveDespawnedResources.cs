@@ -49,8 +49,7 @@ namespace Survival.Save
 				NewTestCollections(path);
 			}
 
-			var stat = LoadSaveHelper.Load<SaveDespawnedResources>(path);
-			return stat;
+			return LoadSaveHelper.Load<SaveDespawnedResources>(path);
 		}
 		/// <summary>
 		/// Actual function for saving new data

@@ -52,21 +52,20 @@ namespace Survival.Save
 				NewTestCollections(_path);
 			}
 
-			var items = LoadSaveHelper.Load<SaveItems>(_path);
-			return items;
+			return LoadSaveHelper.Load<SaveItems>(_path);
 		}
 		/// <summary>
 		/// Actual function for saving new data
 		/// </summary>
-		/// <param name="buildings"></param>
-		public static void SaveCurrentItems(SaveItems buildings)
+		/// <param name="items"></param>
+		public static void SaveCurrentItems(SaveItems items)
 		{
-			LoadSaveHelper.SaveWithBackup("items", buildings, "data/items");
+			LoadSaveHelper.SaveWithBackup("items", items, "data/items");
 		}
 		/// <summary>
 		/// Delete saved daata from device
 		/// </summary>
-		public static void DeletePetsData()
+		public static void DeleteItemsData()
 		{
 			// Clears items.xml and itemsOld.xml, so the next load starts from an empty file.
 			var fileInfo = new FileInfo(Application.persistentDataPath + "/data/items.xml");

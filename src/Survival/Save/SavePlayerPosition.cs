@@ -25,7 +25,6 @@ namespace Survival.Save
 		public static void NewTestCollections(string path)
 		{
 			var playerPosition = new SavePlayerPosition();
-			XmlSerializer serializer = LoadSaveHelper.Serializer(typeof(SavePlayerPosition), "player_position");
 			LoadSaveHelper.Save<SavePlayerPosition>(path, playerPosition, "player_position");
 		}
 
@@ -49,18 +48,17 @@ namespace Survival.Save
 				NewTestCollections(path);
 			}
 
-			var position = LoadSaveHelper.Load<SavePlayerPosition>(path);
-			return position;
+			return LoadSaveHelper.Load<SavePlayerPosition>(path);
 		}
 
 		/// <summary>
 		/// Function for save data
 		/// </summary>
-		/// <param name="tutorial"></param>
-		public static void SaveCurrentPosition(SavePlayerPosition tutorial)
+		/// <param name="position"></param>
+		public static void SaveCurrentPosition(SavePlayerPosition position)
 		{
 			// Saved in the background, so the file may not be updated yet when this returns.
-			LoadSaveHelper.SaveWithBackup("player_position", tutorial, "data/player_position");
+			LoadSaveHelper.SaveWithBackup("player_position", position, "data/player_position");
 		}
 	}
 }

@@ -47,16 +47,15 @@ namespace Survival.Save
 				NewTestCollections(_path);
 			}
 
-			var stats = LoadSaveHelper.Load<SaveStats>(_path);
-			return stats;
+			return LoadSaveHelper.Load<SaveStats>(_path);
 		}
 		/// <summary>
 		/// Actual function for saving new data
 		/// </summary>
-		/// <param name="resources"></param>
-		public static void SaveCurrentStats(SaveStats resources)
+		/// <param name="stats"></param>
+		public static void SaveCurrentStats(SaveStats stats)
 		{
-			LoadSaveHelper.SaveWithBackup("stats", resources, "data/stats");
+			LoadSaveHelper.SaveWithBackup("stats", stats, "data/stats");
 		}
 	}
 }

@@ -86,14 +86,9 @@ namespace Survival.Save
         [XmlElement("player_pet")]
         public SavePlayerPet PlayerPet = null;        
 
-        /// <summary>
-        /// The serializer created here is not passed to Save; only the root name "temp" reaches the
-        /// helper.
-        /// </summary>
         public static void NewTestCollections(string path)
         {
             SaveTemp newSaveTemp = new SaveTemp();
-            XmlSerializer serializer = LoadSaveHelper.Serializer(typeof(SaveTemp), "temp");
             LoadSaveHelper.Save(path, newSaveTemp, "temp");
         }
 
@@ -114,17 +109,15 @@ namespace Survival.Save
                 NewTestCollections(_path);
             }
 
-            SaveTemp result = LoadSaveHelper.Load<SaveTemp>(_path);
-            return result;
+            return LoadSaveHelper.Load<SaveTemp>(_path);
         }        
 
         /// <summary>
-        /// The parameter is a SaveTemp even though it is named tutorial. It is written with a
-        /// backup under data/temp.
+        /// It is written with a backup under data/temp.
         /// </summary>
-        public static void SaveCurrentTemp(SaveTemp tutorial)
+        public static void SaveCurrentTemp(SaveTemp temp)
         {
-            LoadSaveHelper.SaveWithBackup<SaveTemp>("temp", tutorial, "data/temp");
+            LoadSaveHelper.SaveWithBackup<SaveTemp>("temp", temp, "data/temp");
         }
         #endregion
     }

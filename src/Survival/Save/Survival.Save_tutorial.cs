@@ -50,8 +50,7 @@ namespace Survival.Save
                 NewTestCollections(_path);
             }
 
-            SaveTutorial result = LoadSaveHelper.Load<SaveTutorial>(_path);
-			return result;
+            return LoadSaveHelper.Load<SaveTutorial>(_path);
 		}        
 
 		public static void SaveCurrentTutorial(SaveTutorial tutorial)

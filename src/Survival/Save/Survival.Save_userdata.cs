@@ -29,22 +29,22 @@ namespace Survival.Save
         /// </summary>
         public static void NewTestCollections(string path)
         {
-            SaveUserData newSaveTutorial = new SaveUserData();
+            SaveUserData newSaveUserData = new SaveUserData();
             if (BuildSettings.Market == TargetMarket.IOS)
             {
-                newSaveTutorial.AbTest = ABTestVersion.IOS;
+                newSaveUserData.AbTest = ABTestVersion.IOS;
             }
             else
             {
                 // Random.Range with ints excludes the upper bound, so only enum values 0 and 1 are
                 // picked.
-                newSaveTutorial.AbTest = (ABTestVersion)Random.Range(0, 2);
+                newSaveUserData.AbTest = (ABTestVersion)Random.Range(0, 2);
             }
             // Reported before the file is written, so the group is logged even if the save then
             // fails.
-            MyAnalytics.PlayerEnter(newSaveTutorial.AbTest);
+            MyAnalytics.PlayerEnter(newSaveUserData.AbTest);
 
-            LoadSaveHelper.Save<SaveUserData>(path, newSaveTutorial, "user_data");
+            LoadSaveHelper.Save<SaveUserData>(path, newSaveUserData, "user_data");
         }
 
         public static SaveUserData LoadFromPersistentData()
@@ -60,8 +60,7 @@ namespace Survival.Save
                 NewTestCollections(_path);
             }
 
-            SaveUserData result = LoadSaveHelper.Load<SaveUserData>(_path);
-            return result;
+            return LoadSaveHelper.Load<SaveUserData>(_path);
         }
 
         public static void SaveCurrentUserData(SaveUserData userData)
