@@ -54,14 +54,13 @@ public class EquipmentManager : MonoBehaviour
 	/// </summary>
 	public void HideWeaponEvent ()
 	{
-		string name = string.Empty;
 		if (unequipedItem == null)
 		{
 			return;
 		}
 		else
 		{
-			SwitchWeaponEqipItem (name, unequipedItem.itemInfo.slot);
+			SwitchWeaponEqipItem (string.Empty, unequipedItem.itemInfo.slot);
 
 			if (unequipedItem.isEquipped)
 			{
@@ -419,9 +418,9 @@ public class EquipmentManager : MonoBehaviour
 		}
 
 		// A Head2 item covers the head, so the Head model is only changed when Head2 is empty.
-		PlayerItemsTemplate item2 = MyPlayer.instance.items.GetItemInSlot (EquipedSlot.Head2);
+		PlayerItemsTemplate head2Item = MyPlayer.instance.items.GetItemInSlot (EquipedSlot.Head2);
 
-		if (item2 == null)
+		if (head2Item == null)
 		{
 			string itemName = item.isEquipped ? item.itemInfo.itemName : string.Empty;
 			controller.SetHead (itemName);
@@ -447,9 +446,9 @@ public class EquipmentManager : MonoBehaviour
 		else
 		{
 			// Taking off Head2 shows whatever Head item is still worn, or nothing.
-			PlayerItemsTemplate item2 = MyPlayer.instance.items.GetItemInSlot (EquipedSlot.Head);
+			PlayerItemsTemplate headItem = MyPlayer.instance.items.GetItemInSlot (EquipedSlot.Head);
 
-			string itemName = item2 == null ? string.Empty : item2.itemInfo.itemName;
+			string itemName = headItem == null ? string.Empty : headItem.itemInfo.itemName;
 			controller.SetHead (itemName);
 		}
 

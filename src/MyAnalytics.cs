@@ -21,7 +21,7 @@ public class MyAnalytics
     /// Running total of spins across both currencies for the whole process lifetime; it is not
     /// persisted, so it restarts at zero on each launch.
     /// </summary>
-    static int RouletteGoldTry;
+    static int RouletteTry;
 
     public static void StartSession()
     {
@@ -139,7 +139,6 @@ public class MyAnalytics
         else
             return;
 
-        DevToDev.CustomEventParams param = new CustomEventParams();
         if (item != string.Empty)
         {
             DevToDevAnalytics.CustomEvent(eventType,
@@ -247,9 +246,7 @@ public class MyAnalytics
     /// </summary>
     public static void PlayerMove(Vector3 playerPosition)
     {
-        int worldID = -1;
-
-        worldID = WorldRooms.instance.PositionCellId(playerPosition);
+        int worldID = WorldRooms.instance.PositionCellId(playerPosition);
 
         // The first call after launch sets the baseline without reporting, since there is no
         // origin cell yet.
@@ -378,11 +375,11 @@ public class MyAnalytics
     {
         string eventName = currency == Currency.GOLD ? "ROULETTE_GOLD_SPIN" : "ROULETTE_CRYSTAL_SPIN";
 
-        RouletteGoldTry += count;
+        RouletteTry += count;
 
         DevToDevAnalytics.CustomEvent(eventName, 
             new DevToDevParam("cost", cost),
-            new DevToDevParam("try", RouletteGoldTry));
+            new DevToDevParam("try", RouletteTry));
 
         LogEvent("Roulette", eventName, "Spin", count.ToString());
     }
@@ -391,11 +388,11 @@ public class MyAnalytics
     /// Sends one event per dropped item and one per currency amount, with the id built as
     /// name_amount, for example "Wood_5".
     /// </summary>
-    public static void RouletteAwards(Currency currency, RouletteAwards crash)
+    public static void RouletteAwards(Currency currency, RouletteAwards awards)
     {
         string eventName = currency == Currency.GOLD ? "ROULETTE_GOLD_DROP" : "ROULETTE_CRYSTAL_DROP";
 
-        foreach (var item in crash.items)
+        foreach (var item in awards.items)
         {
             LogEvent("Roulette Drop", eventName,
                      item.name,
@@ -404,7 +401,7 @@ public class MyAnalytics
             DevToDevAnalytics.CustomEvent(eventName, new DevToDevParam("id", item.name + "_" + item.amount));
         }
 
-        foreach (var item in crash.moneys)
+        foreach (var item in awards.moneys)
         {
             LogEvent("Roulette Drop", eventName,
                      item.currency.ToString(),

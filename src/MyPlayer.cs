@@ -513,9 +513,9 @@ public class MyPlayer
     /// </summary>
     public void CraftItem(RecipeTemplate recipe, int mul)
     {
-        foreach (var VARIABLE in recipe.ingredient)
+        foreach (var ingredient in recipe.ingredient)
         {
-            DeleteItem(VARIABLE.item_name, VARIABLE.item_count * mul);
+            DeleteItem(ingredient.item_name, ingredient.item_count * mul);
         }
 
         int itemCount = recipe.product_item_count * mul;
@@ -1150,10 +1150,9 @@ public class MyPlayer
             return;
         }
 
-        int res = buildings.GetTemplate(buildingId);
+        int itemId = buildings.GetTemplate(buildingId);
         buildings.BuildingDespawn(buildingId);
-        List<SavePlayerItems> Items = PlayerItemsColection.ItemFoSave(res, 1);
-        AddItem(Items, "Building_Despawn", true);
+        AddItem(PlayerItemsColection.ItemFoSave(itemId, 1), "Building_Despawn", true);
     }
 
     #endregion
@@ -1427,9 +1426,9 @@ public class MyPlayer
     public void SaveTrashData()
     {
         SaveTemp temp = new SaveTemp();
-        temp.diePosition = (SerializableVector3)diePosition;
+        temp.diePosition = diePosition;
         temp.dieRegion = dieRegion;
-        temp.bedPosition = (SerializableVector3)bedPosition;
+        temp.bedPosition = bedPosition;
         temp.bedRegion = bedRegion;
         temp.playerRegion = SceneIsland.instance.Region;
         temp.NasatoceratopsEggCollectionCount = CollectingController.instance.NasatoceratopsEgg.currentCount;
@@ -1483,8 +1482,8 @@ public class MyPlayer
 
         SavePlayerPosition savePosition = new SavePlayerPosition();
         Debug.Log(savePosition + " " + UserControlPerson.instance + " " + UserControlPerson.instance.position);
-        savePosition.playerPosition = (SerializableVector3)UserControlPerson.instance.position;
-        savePosition.playerRotation = (SerializableQuaternion)UserControlPerson.instance.rotation;
+        savePosition.playerPosition = UserControlPerson.instance.position;
+        savePosition.playerRotation = UserControlPerson.instance.rotation;
         ParseObjects.instance.PlayerPosition = savePosition;
 
         SalesChecker.Instance.SaveAllSales();

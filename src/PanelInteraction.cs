@@ -238,20 +238,20 @@ public class PanelInteraction : MonoBehaviour
         }
         if (span.Minutes > 0 || hours > 0)
         {
-            string array = span.Minutes.ToString();
+            string minutes = span.Minutes.ToString();
             if (span.Minutes < 10)
             {
-                array = "0" + span.Minutes;
+                minutes = "0" + span.Minutes;
             }
-            timestring.Append(array);
+            timestring.Append(minutes);
             timestring.Append(':');
         }
-        string arraysec = span.Seconds.ToString();
+        string seconds = span.Seconds.ToString();
         if (span.Seconds < 10)
         {
-            arraysec = "0" + span.Seconds;
+            seconds = "0" + span.Seconds;
         }
-        timestring.Append(arraysec);
+        timestring.Append(seconds);
         return timestring.ToString();
     }
     
@@ -1002,8 +1002,7 @@ public class PanelInteraction : MonoBehaviour
             "Buildings", "Resources", "ResourcesBig", "StaticBig", 
             "StaticSmall", "Default");
         Ray ray = new Ray(start, finish);
-        RaycastHit[] hits = Physics.RaycastAll(ray, maxDistance, maskId);
-        return hits;
+        return Physics.RaycastAll(ray, maxDistance, maskId);
     }
     bool InRange(Transform selectTransform)
     {

@@ -79,10 +79,10 @@ public class PanelNews : MonoBehaviour
     {
         if (!_isShown)
         {
-            var personWithTheHighestBonus = _childObject.FirstOrDefault();
-            if (personWithTheHighestBonus != null)
+            var firstRow = _childObject.FirstOrDefault();
+            if (firstRow != null)
             {
-                personWithTheHighestBonus.Select();
+                firstRow.Select();
             }
             _isShown = true;
         }

@@ -75,7 +75,7 @@ public class PlayerItemsColection
             itemObjectId = objectId,
             itemInfo = info,
             itemCount = count,
-            itemDurability = (int)info.durability
+            itemDurability = info.durability
         };
         Items.Add(item);
         return item;
@@ -207,7 +207,7 @@ public class PlayerItemsColection
             itemTemplateId = info.itemId,
             itemName = itemName,
             itemCount = count,
-            itemDurability = (int)info.durability
+            itemDurability = info.durability
         };
     }
 

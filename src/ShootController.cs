@@ -63,8 +63,7 @@ public class ShootController : MonoBehaviour
             return false;
         }
 
-        int count = MyPlayer.instance.items.GetItemCountByTemplateId(template.itemInfo.itemId);
-        return count > 0;
+        return MyPlayer.instance.items.GetItemCountByTemplateId(template.itemInfo.itemId) > 0;
     }
 
     public void ShootStart()

@@ -142,7 +142,6 @@ public class ShootControllerCharacter : MonoBehaviour {
 
 	public float GetAnimationTime(string eventName)
     {
-        EnumAnimationLayer action = GetAnimationAction();
         AnimatorClipInfo[] myAnimatorClip = thirdPersonCharacter.m_Animator.GetNextAnimatorClipInfo(0);
         float time = 0;
         if (myAnimatorClip.Length > 0)
@@ -169,8 +168,6 @@ public class ShootControllerCharacter : MonoBehaviour {
     public void CorrectionAnimationSpeed()
     {
         EnumAnimationLayer action = GetAnimationAction();
-
-        AnimatorClipInfo[] myAnimatorClip = thirdPersonCharacter.m_Animator.GetNextAnimatorClipInfo(0);
 
         float speedDef;
         if (action == EnumAnimationLayer.TAKE_RESOURCE)

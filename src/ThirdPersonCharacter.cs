@@ -148,10 +148,10 @@ public class ThirdPersonCharacter : MonoBehaviour
         CheckWaterStatus();
         CheckGroundStatus();
 
-        Vector3 camTransform = m_Cam.position;
+        Vector3 camPosition = m_Cam.position;
         // The camera is treated as submerged when it is less than 0.1 above the stored water line,
         // so the fog switches on just before the lens crosses the surface.
-        if (camTransform.y < _waterLine + 0.1f)
+        if (camPosition.y < _waterLine + 0.1f)
         {
             AddUnderwaterEffect();
         }
@@ -314,9 +314,9 @@ public class ThirdPersonCharacter : MonoBehaviour
                 else
                 {
                     WaterSplash.gameObject.SetActive(false);
-                    var em2 = WaterTrail.emission;
+                    var em = WaterTrail.emission;
 
-                    em2.rate = 5;
+                    em.rate = 5;
                     
                     if (_weaponDisabled)
                     {
@@ -343,9 +343,9 @@ public class ThirdPersonCharacter : MonoBehaviour
             }
 
             WaterSplash.gameObject.SetActive(false);
-            var em1 = WaterTrail.emission;
+            var em = WaterTrail.emission;
 
-            em1.rate = 0;
+            em.rate = 0;
 
 
             if (move.magnitude > 0.1f)
@@ -476,8 +476,7 @@ public class ThirdPersonCharacter : MonoBehaviour
         float swimAngleLocalDelta = 0;
         if (UserControlPerson.instance.isFirst)
         {
-            var euler = new Vector3(0, SceneIsland.instance.cameraController.m_cam.rotation.eulerAngles.y, 0);
-            rot.y = euler.y;
+            rot.y = SceneIsland.instance.cameraController.m_cam.rotation.eulerAngles.y;
         }
         else
         {
@@ -603,7 +602,6 @@ public class ThirdPersonCharacter : MonoBehaviour
             bool isCastHitedUnderWater = Physics.Raycast(rayAtUnderwater, out hitInfoUnderwater, m_waterCheckDistance, _waterlayer);
             
             //CHECK IF 100 PERCENT INTO WATER
-            Ray ray = new Ray(transform.position + Vector3.up, Vector3.up);
             // An upward sphere cast with radius 1, starting just below the feet, detects any water
             // above the body. A hit here but no head hit means the character is swimming on the
             // surface.
@@ -687,8 +685,8 @@ public class ThirdPersonCharacter : MonoBehaviour
                             BoxCollider.gameObject.SetActive(false);
                             SwimCollider.SetActive(false);
 
-                            var em1 = WaterTrail.emission;
-                            em1.rate = 0;
+                            var em = WaterTrail.emission;
+                            em.rate = 0;
                             WaterSplash.gameObject.SetActive(false);
                         }
                     }
@@ -978,8 +976,7 @@ public class ThirdPersonCharacter : MonoBehaviour
         var item = MyPlayer.instance.items.GetItemInSlot(EquipedSlot.RightArm);
         if (item == null)
         {
-            var item1 = MyPlayer.instance.items.GetItemInSlot(EquipedSlot.BothArm);
-            return item1;
+            return MyPlayer.instance.items.GetItemInSlot(EquipedSlot.BothArm);
         }
         else
         {
@@ -1166,12 +1163,12 @@ public class ThirdPersonCharacter : MonoBehaviour
     {
         if (item == null)
         {
-            return (float) 0;
+            return 0;
         }
         else
         {
             // Take status: 0 no item, 1 equipped, 2 held but not equipped.
-            return (float) (item.isEquipped ? 1 : 2);
+            return item.isEquipped ? 1 : 2;
         }
     }
 

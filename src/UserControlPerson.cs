@@ -79,8 +79,7 @@ public class UserControlPerson : MonoBehaviour
     private float minGroundY = -100;
     protected virtual void FixedUpdate()
     {
-        Vector3 pos = transform.position;
-        if (pos.y < minGroundY)
+        if (transform.position.y < minGroundY)
         {  //If the player falls and rests on the ground under the map, they end up in the bed.
             SceneIsland.instance.saveManager.BtnMoveToBedClick();
         }

@@ -166,8 +166,8 @@ namespace Survival.Tests
             Assert.Equal(EnumInteractionAction.ANIMAL_ATTACK, MyPlayer.instance.actionType);
             Assert.True(Anim.GetBool("Attack"));
             Swing("OnAttackStart", "OnAttackEvent", null);
-            var hp = MyPlayer.instance.animals.GetAnimal(animal.uniqueId, animal.typeId);
-            Assert.Equal(hp.template.stats.max_hp - 5, hp.hp);
+            var hurt = MyPlayer.instance.animals.GetAnimal(animal.uniqueId, animal.typeId);
+            Assert.Equal(hurt.template.stats.max_hp - 5, hurt.hp);
             Run("call PanelInteraction.BtnAttackUp");
             Assert.False(Anim.GetBool("Attack"));
 
@@ -176,7 +176,7 @@ namespace Survival.Tests
             Run("tap PanelInteraction/BtnAttack");
             Assert.Equal(EnumInteractionAction.ATTACK_FREE, MyPlayer.instance.actionType);
             Swing("OnAttackStart", "OnAttackEvent", null);
-            Assert.Equal(hp.template.stats.max_hp - 5, hp.hp);
+            Assert.Equal(hurt.template.stats.max_hp - 5, hurt.hp);
             Assert.Equal(EnumInteractionAction.NONE, MyPlayer.instance.actionType);
         }
 
