@@ -11,7 +11,7 @@ using Survival;
 [XmlType("pet_timers")]
 public class PetResurrectionTimersCollection
 {
-    const int SLOTS = 3;
+    public const int SLOTS = 3;
 
     [XmlIgnore]
     public List<PetRessurectionTimer>[] Timers { get; set; }

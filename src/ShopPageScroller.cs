@@ -170,7 +170,7 @@ public class ShopPageScroller : MonoBehaviour, IBeginDragHandler, IDragHandler
         }
 
         // For example, 7 shown offers at 3 per page gives 3 pages.
-        _maxPage = Mathf.CeilToInt((float) length / (float) ItemsToPage);
+        _maxPage = Mathf.CeilToInt((float) length / ItemsToPage);
         _isLastPage = _maxPage <= (_currentPage + 1);
         MyAnalytics.ViewPage(_itemType.ToString(), page.ToString());
         UpdatePageMarkers();

@@ -310,11 +310,11 @@ namespace Host
             player.emptySlot.panelPlayer = player;
             kit.Text(player.emptySlot.transform, "Label", L("#Empty"));
             player.emptySlot._thisToogle.onValueChanged.AddListener(on => player.emptySlot.BtnClick());
-            var row0 = Slot<PanelPlayerSlotTemplate>(kit, player.panelList.transform, "ItemRow", group);
-            row0.panelPlayer = player;
-            Wire(row0, row0, "BtnClick");
-            row0.gameObject.SetActive(false);
-            player.template = row0.gameObject;
+            var itemRow = Slot<PanelPlayerSlotTemplate>(kit, player.panelList.transform, "ItemRow", group);
+            itemRow.panelPlayer = player;
+            Wire(itemRow, itemRow, "BtnClick");
+            itemRow.gameObject.SetActive(false);
+            player.template = itemRow.gameObject;
             player.panelList.SetActive(false);
             return player;
         }

@@ -165,8 +165,8 @@ namespace Survival.Interface.Game.Craft
             {
                 if (craft_place != recipe.craft_place)
                 {
-                    ItemTemplate find_recipe = ParseObjects.instance.items.GetTemplate(recipe.recipe_name);
-                    craftRecipeInfo.Show(find_recipe);
+                    ItemTemplate recipeItem = ParseObjects.instance.items.GetTemplate(recipe.recipe_name);
+                    craftRecipeInfo.Show(recipeItem);
                     craftRecipeInfo.ShowNeedType();
                     craftIngredients.SetTemplate(null);
 

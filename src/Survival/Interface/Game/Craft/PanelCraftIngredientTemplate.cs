@@ -55,8 +55,7 @@ namespace Survival.Interface.Game.Craft
             }
             // The buy button sprite also stores whether the item is for sale; ClickBuyItem checks
             // it.
-            var has_key = ParseObjects.instance.shop.HasItem(ingredient.item_name);
-            if (has_key)
+            if (ParseObjects.instance.shop.HasItem(ingredient.item_name))
             {
                 BtnBuyImg.sprite = addEnable;
             }

@@ -97,14 +97,14 @@ namespace Survival.Interface.Game.Craft
         {
             bool can_craft = MyPlayer.instance.items.CheckCraft(selectRecipe, multiply);
             // Add and Max are enabled only if one more craft would also be affordable.
-            bool maxOnMax = MyPlayer.instance.items.CheckCraft(selectRecipe, multiply + 1);
+            bool can_craft_more = MyPlayer.instance.items.CheckCraft(selectRecipe, multiply + 1);
             // Shows the total number of items produced; for example a product count of 2 with
             // multiply 3 shows 6.
             textMultiplyCount.text = selectRecipe == null ? "0" : (selectRecipe.product_item_count * multiply).ToString();
             btnCraft.interactable = can_craft;
             btnMultiplyDec.interactable = multiply > 1;
-            btnMultiplyAdd.interactable = maxOnMax;
-            btnMultiplyMax.interactable = maxOnMax;
+            btnMultiplyAdd.interactable = can_craft_more;
+            btnMultiplyMax.interactable = can_craft_more;
         }
 
         PanelCraftIngredientTemplate GetChild(byte i)

@@ -45,8 +45,7 @@ namespace Survival.Interface.Game.Craft
                 return;
             }
 
-            var has_key = ParseObjects.instance.shop.HasItem(item.itemName);
-            if (has_key)
+            if (ParseObjects.instance.shop.HasItem(item.itemName))
             {
                 BtnBuyImg.sprite = addEnable;
             }

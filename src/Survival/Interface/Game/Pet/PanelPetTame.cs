@@ -372,13 +372,13 @@ namespace Survival.Interface.Game.Pet
         {
             while (i >= childObject.Count)
             {
-                GameObject gameObject = Instantiate(panelTemplateRectTransform.gameObject);
-                RectTransform component = gameObject.GetComponent<RectTransform>();
-                gameObject.SetActive(value: true);
-                gameObject.name = "Item_" + i;
+                GameObject newChild = Instantiate(panelTemplateRectTransform.gameObject);
+                RectTransform component = newChild.GetComponent<RectTransform>();
+                newChild.SetActive(value: true);
+                newChild.name = "Item_" + i;
                 component.SetParent(panelContentRectTransform);
-                gameObject.transform.localScale = Vector3.one;
-                PanelPetTameColor pictemplate = gameObject.GetComponent<PanelPetTameColor>();
+                newChild.transform.localScale = Vector3.one;
+                PanelPetTameColor pictemplate = newChild.GetComponent<PanelPetTameColor>();
                 childObject.Add(pictemplate);
             }
 

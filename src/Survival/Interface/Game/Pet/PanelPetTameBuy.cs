@@ -18,9 +18,9 @@ namespace Survival.Interface.Game.Pet
         {
             bool tame = MyPlayer.instance.petCollection.isTame(npc.name);
             string item = npc.tame.item;
-            var iab = ParseObjects.instance.items.GetTemplate(item);
+            var itemTemplate = ParseObjects.instance.items.GetTemplate(item);
             // A missing item template leaves the icon empty.
-            iconItem.sprite = (iab == null) ? null : iab.GetIcon();
+            iconItem.sprite = (itemTemplate == null) ? null : itemTemplate.GetIcon();
 
             int itemCount = MyPlayer.instance.items.GetItemCountByTemplateId(item);
             int count = !tame ? npc.tame.count : npc.tame.resurrect;

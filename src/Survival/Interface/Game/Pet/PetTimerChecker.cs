@@ -28,8 +28,8 @@ namespace Survival.Interface.Game.Pet
 
             if (Timers.Timers == null)
             {
-                Timers.Timers = new List<PetRessurectionTimer>[3];
-                for (int i = 0; i < 3; i++)
+                Timers.Timers = new List<PetRessurectionTimer>[PetResurrectionTimersCollection.SLOTS];
+                for (int i = 0; i < PetResurrectionTimersCollection.SLOTS; i++)
                 {
                     Timers.Timers[i] = new List<PetRessurectionTimer>();
                 }

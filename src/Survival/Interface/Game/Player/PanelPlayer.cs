@@ -126,7 +126,7 @@ namespace Survival.Interface.Game.Player
         private void SetValueInItems()
         {
             isFilling = true;
-            var one = true;
+            var noneEquipped = true;
             for (int i = 0; i < itemCountAll; i++)
             {
                 var child = GetChildObject(i);
@@ -141,13 +141,13 @@ namespace Survival.Interface.Game.Player
                         child.HideIcon();
                     }
 
-                    // one becomes false when any listed item is equipped. If none is equipped, the
-                    // empty-slot toggle is switched on.
-                    if (one && itemsSelect[i].isEquipped) one = false;
+                    // noneEquipped becomes false when any listed item is equipped. If none is equipped,
+                    // the empty-slot toggle is switched on.
+                    if (noneEquipped && itemsSelect[i].isEquipped) noneEquipped = false;
                 }
             }
 
-            if (one) emptySlot._thisToogle.isOn = one;
+            if (noneEquipped) emptySlot._thisToogle.isOn = noneEquipped;
             isFilling = false;
         }
 

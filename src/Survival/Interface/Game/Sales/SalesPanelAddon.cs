@@ -77,8 +77,8 @@ namespace Survival.Interface.Game.Sales
         private void SetNewItemPrice(ShopTemplate shopItem, CategoryDiscountSaleParams discParams)
         {
             // The coefficient is the fraction of the price kept, so 0.7 shows as "-30%".
-            var saleCost = Mathf.RoundToInt((1 - discParams.SaleCostCoef) * 100);
-            PricePercentCoefText.text = "-" + saleCost + "%";
+            var discountPercent = Mathf.RoundToInt((1 - discParams.SaleCostCoef) * 100);
+            PricePercentCoefText.text = "-" + discountPercent + "%";
 
             // The price is floored: a cost of 99 at 0.7 gives 69.3, shown as 69.
             SetNewItemPrice(shopItem, Mathf.FloorToInt(shopItem.cost * discParams.SaleCostCoef));

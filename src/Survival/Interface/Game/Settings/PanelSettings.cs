@@ -145,7 +145,7 @@ namespace Survival.Interface.Game.Settings
             // With no cloud file for the slot, one is chosen through the slot picker; otherwise
             // the link is cleared.
             if (cloudFileName == string.Empty)
-                SaveController.SelectSlotToSave(SelectSlotToLoad);
+                SaveController.SelectSlotToSave(CallbackFileName);
             else
                 SaveController.SetCloudFileName(SaveController.CurrentSlot, string.Empty);
         }
@@ -159,7 +159,7 @@ namespace Survival.Interface.Game.Settings
                 toggleHardcore.isOn = true;
         }
 
-        private void SelectSlotToLoad(string fileName)
+        private void CallbackFileName(string fileName)
         {
             // Null from the picker is stored as an empty name, meaning no cloud file.
             fileName = fileName ?? string.Empty;
@@ -194,7 +194,7 @@ namespace Survival.Interface.Game.Settings
 
         public void SliderAutoDistanceUpdate()
         {
-            var res = (float) (MyGameManager.cameraDistance - MyGameManager.MinCameraDistance);
+            var res = MyGameManager.cameraDistance - MyGameManager.MinCameraDistance;
             res /= MyGameManager.MaxCameraDistance - MyGameManager.MinCameraDistance;
 
             if (sliderAutoDistance.value != res)
@@ -239,9 +239,8 @@ namespace Survival.Interface.Game.Settings
 
         public void ToggleQualityUpdate()
         {
-            var res = MyGameManager.qualityLevel;
             // Levels outside 0..2 leave both checkmarks unchanged.
-            switch (res)
+            switch (MyGameManager.qualityLevel)
             {
                 case 0:
                     checkmarkEnergySaving.SetActive(true);

@@ -226,8 +226,7 @@ namespace Survival.Interface.Game.Shop
         {
             for (var i = 0; i < toggleGroup.Length; i++)
             {
-                var tog = toggleGroup[i];
-                if (tog.isOn)
+                if (toggleGroup[i].isOn)
                 {
                     return i;
                 }

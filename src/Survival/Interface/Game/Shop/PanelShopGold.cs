@@ -382,15 +382,14 @@ namespace Survival.Interface.Game.Shop
         {
             while (i >= childObject.Count)
             {
-                var o = Instantiate(panelTemplateRectTransform.gameObject) as GameObject;
+                var o = Instantiate(panelTemplateRectTransform.gameObject);
                 var t = o.GetComponent<RectTransform>();
                 o.SetActive(true);
                 o.name = "Item_" + i;
                 t.SetParent(panelContentRectTransform);
                 o.transform.localScale = Vector3.one;
 
-                var c = o.GetComponent<PanelShopSlotTemplate>();
-                childObject.Add(c);
+                childObject.Add(o.GetComponent<PanelShopSlotTemplate>());
             }
 
             return childObject[i];

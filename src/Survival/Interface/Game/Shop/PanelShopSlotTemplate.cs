@@ -73,16 +73,16 @@ namespace Survival.Interface.Game.Shop
         /// </summary>
         private bool CheckBonus(ShopCategory cat, out CategoryBonusSaleParams pars)
         {
-            CategoryBonusSale oneSale;
+            CategoryBonusSale bonusSale;
             if (
                 CastHelper.Cast(SalesChecker.Instance.CurrentSale.ActiveSale,
-                    out oneSale))
+                    out bonusSale))
             {
-                var onlyOneSale = oneSale.CategoriesSale.AsEnumerable()
+                var bonusSales = bonusSale.CategoriesSale.AsEnumerable()
                     .Where((q) => q.SaleCategory == cat); // Select all bonus sales for this category
-                if (onlyOneSale.Any())
+                if (bonusSales.Any())
                 {
-                    pars = onlyOneSale.ToList()[0];
+                    pars = bonusSales.ToList()[0];
                     return true;
                 }
             }
@@ -120,26 +120,26 @@ namespace Survival.Interface.Game.Shop
                 case ShopItemType.GOLD:
                     imgCurrency.sprite = MyLoad.GetIcon(Currency.GOLD);
                     SetTimerActive(false);
-                    CategoryBonusSaleParams a;
-                    if (CheckBonus(ShopCategory.GOLD, out a))
+                    CategoryBonusSaleParams pars;
+                    if (CheckBonus(ShopCategory.GOLD, out pars))
                     {
                         BonusRibbon.SetActive(true);
                         // The ribbon shows only the extra amount the sale adds. For example,
                         // coefficient 1.2 on 500 gold gives "+100", and the value is floored, so
                         // 1.25 on 99 gives "+24".
                         BonusText.text = "+" + Mathf.FloorToInt(
-                                             (a.SaleQuantityCoef - 1f) * newTemplate.money[0].amount);
+                                             (pars.SaleQuantityCoef - 1f) * newTemplate.money[0].amount);
                     }
 
                     break;
                 case ShopItemType.SAPPHIRE:
                     imgCurrency.sprite = MyLoad.GetIcon(Currency.SAPPHIRE);
                     SetTimerActive(false);
-                    if (CheckBonus(ShopCategory.SAPPHIRE, out a))
+                    if (CheckBonus(ShopCategory.SAPPHIRE, out pars))
                     {
                         BonusRibbon.SetActive(true);
                         BonusText.text = "+" + Mathf.FloorToInt(
-                                             (a.SaleQuantityCoef - 1f) * newTemplate.money[0].amount);
+                                             (pars.SaleQuantityCoef - 1f) * newTemplate.money[0].amount);
                     }
 
                     break;
@@ -305,12 +305,12 @@ namespace Survival.Interface.Game.Shop
             {
                 // The prefab path is made from the icon name with "Shop" appended. If no prefab
                 // exists at that path, the card shows an empty model area.
-                GameObject temp =
+                GameObject prefab =
                     Resources.Load<GameObject>("prefab/NPC_UI/" + newTemplate.properties.icon + "Shop");
-                if (temp != null)
+                if (prefab != null)
                 {
                     var dino = new PetUIModel();
-                    dino.Create(newTemplate, temp, SceneOption.instance.panelShop.NpcPrefabs.Count);
+                    dino.Create(newTemplate, prefab, SceneOption.instance.panelShop.NpcPrefabs.Count);
                     dino.Show(RawImageItem);
                     _animalGameObject = dino;
                     SceneOption.instance.panelShop.NpcPrefabs.Add(dino);
